@@ -1,0 +1,114 @@
+#region Using directives
+
+using System;
+
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Data;
+using Welririx.CDRCommon.Library;
+using Welririx.UI.Session;
+using Welririx.CDR;
+using Welririx.CDR.Library;
+using Welririx.UI;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
+using Welririx.UI.Web.WebObject;
+using Welririx.UI.Web.Session;
+
+
+#endregion
+
+namespace Welririx.CDR.Planning
+{
+    public class PlanUpdateCodeViolationStatusApplet : ChildVisualApplet
+    {
+
+		#region Protected Properties
+		protected string					SessionPopupSource { get { return this.VContext.InstanceId + "_SOURCE"; }}
+		#endregion
+
+        #region Private Members
+        private const string				m_UPDATEStatusPage = "/UpdatePlanCodeViolationStatus.aspx";
+        private const int					m_PageWidth = 800;
+        private const int					m_PageHeight = 600;
+        private const string				m_InspCodeV = "InspectionCodeViolation";
+
+		#endregion
+
+		protected override void CleanUpStateSettings()
+		{
+			base.CleanUpStateSettings();					// clean up the base applet states
+			VContext.Session.Remove(SessionPopupSource);
+		}
+
+		protected override Result InitialLoad()
+		{
+			Result retVal = Result.Success;
+
+			retVal += base.InitialLoad();
+
+			return retVal;
+		}
+
+
+		public override Welririx.Core.Result InitView()
+		{
+			Result retVal = Result.Success;
+
+			try
+			{
+				retVal = OpenWindow(PagePath + m_UPDATEStatusPage, m_PageWidth, m_PageHeight);
+			}
+			catch (Exception ex)
+			{
+				OpenErrorBox(ex);
+			}
+
+			return retVal;
+		}
+
+		protected override Result SetDefaultValues()
+		{
+			Result retVal = Result.Success;
+			retVal += base.SetDefaultValues();
+
+			if (retVal.IsSuccess)
+			{
+				IInspectionCodeViolation insp = ServerApplication.NewComponent("Welririx.CDR.Planning.InspectionCodeViolation", null, CurrentUser) as IInspectionCodeViolation;
+				if (insp != null)
+				{
+					CompList.Add(insp, m_InspCodeV);
+				}
+			}
+ 
+			return retVal;
+		}
+
+		#region PlanUpdateCodeViolationStatusApplet public methods
+
+		/// <summary>
+		/// Save Update Status Page.
+		/// </summary>
+		/// <returns></returns>
+		public Result OnClickSaveUpdateStatus()
+		{
+			Result retVal = Result.Success;
+		
+			if (ValidatePageControls())
+			{
+				IInspectionCodeViolation insp = CompList.GetByID(m_InspCodeV) as IInspectionCodeViolation;
+				if (insp != null)
+				{
+					DateTime vDTm = insp.StatusDateTime; 
+					string vSt = insp.ViolationStatus.Code; 
+					string vComnt = insp.Comments; 
+					retVal += CloseView(vSt, vDTm, vComnt);
+				}
+			}   
+		
+			return retVal;
+		}
+		#endregion
+    }
+}

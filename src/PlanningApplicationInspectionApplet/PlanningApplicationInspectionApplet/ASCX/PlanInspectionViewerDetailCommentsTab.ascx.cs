@@ -1,0 +1,21 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+
+using Welririx.Core;
+
+using Welririx.UI;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+namespace Welririx.CDR.Planning
+	{
+	public class PlanInspectionViewerDetailCommentsTab : System.Web.UI.UserControl
+		{
+		protected void Page_Load(object sender, EventArgs e)
+			{
+			// Put user code to initialize the page here
+			}
+		}
+	}

@@ -1,0 +1,49 @@
+using System;
+using System.ComponentModel;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+
+using Welririx.Core;
+
+using Welririx.UI;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+
+namespace Welririx.CDR.Planning
+	{
+	/// <summary>
+	/// Summary description for PlanInspectionViewerDetails.
+	/// </summary>
+	public class PlanInspectionViewerDetails : System.Web.UI.UserControl
+		{
+		protected Welririx.UI.Web.Controls.GridColumn gcKey;
+		protected Welririx.UI.Web.Controls.GridColumn gridColumn1;
+		protected Welririx.UI.Web.Controls.Grid gridInspectionDetails;
+		#region ASP.NET generated code
+		private void Page_Load(object sender, System.EventArgs e)
+			{
+			// Put user code to initialize the page here
+			}
+
+		override protected void OnInit(EventArgs e)
+			{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+			}
+
+		/// <summary>
+		/// Required method for Designer support - do not modify
+		/// the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+			{
+			this.Load += new System.EventHandler(this.Page_Load);
+			}
+		#endregion
+		}
+	}

@@ -1,0 +1,34 @@
+using Welririx.UI.Web;
+using Welririx.Core;
+using Welririx.Core.Data;
+using Welririx.Core.Business;
+using Welririx.Core.Business.Services;
+using Welririx.Search;
+
+
+namespace Welririx.CDR.Planning
+{
+    public class PlanInspectionPopupApplet : SearchApplet
+    {
+
+        public PlanInspectionPopupApplet()
+            : base()
+        {
+        }
+
+        public override Result InitView()
+        {
+            DefaultTitle = "Planning Inspection Popup Form";
+            return InitView(true, this.PagePath + "/PlanInspectionPopup.ascx");
+
+        }
+
+        public Result InitView(bool modal)
+        {
+            return InitView(modal, true, this.PagePath + "/PlanInspectionPopup.ascx");
+        }
+
+    }
+
+
+}

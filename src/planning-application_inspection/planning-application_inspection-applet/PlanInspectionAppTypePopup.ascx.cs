@@ -1,0 +1,45 @@
+using Welririx.CDR.Common.Search;
+using System;
+
+namespace Welririx.CDR.Planning
+{
+	/// <summary>
+	///		Summary description for PlanInspectionAppTypePopup.
+	/// </summary>
+	public abstract class PlanInspectionAppTypePopup : System.Web.UI.UserControl
+	{
+		#region web page controls	
+		protected Welririx.UI.Web.Controls.GroupBox GroupBox1;
+		protected Welririx.UI.Web.Controls.EditBox Editbox1;
+		protected Welririx.UI.Web.Controls.EditBox Editbox2;
+		protected Welririx.UI.Web.Controls.GridColumn gridColumn1;
+		protected Welririx.UI.Web.Controls.SearchGridLayout SearchGridLayout1;
+		protected Welririx.UI.Web.Controls.Grid gdSearch;
+		#endregion
+		#region Webcontrol_Events
+
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+		}
+		#endregion
+		#region Web Form Designer generated code
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}
