@@ -6,7 +6,6 @@ namespace Welririx.CDR.Planning
 	using System.Web.UI;
 	using Welririx.CDR;
 	using Welririx.CDR.Controls;
-	using Welririx.CDR.UI.Web.Controls;
 	using System.Web.UI.HtmlControls;
 	using System.Web.UI.WebControls;
 	using Welririx.Configuration;

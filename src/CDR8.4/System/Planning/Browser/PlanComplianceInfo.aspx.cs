@@ -9,7 +9,6 @@ using Welririx.De.Classes;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web;
 using ServerApplication = Welririx.Core.ServerApplication;
-using Instance = Welririx.Core.Instance;
 using Converter = Welririx.Core.Converter;
 using Result = Welririx.Core.Result;
 using Welririx.CDR;

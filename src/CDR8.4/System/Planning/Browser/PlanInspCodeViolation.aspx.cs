@@ -10,7 +10,6 @@ using Welririx.UI.Web.Controls;
 using Welririx.UI.Web;
 using Welririx.Core;
 using ServerApplication = Welririx.Core.ServerApplication;
-using Instance = Welririx.Core.Instance;
 using Converter = Welririx.Core.Converter;
 using Result = Welririx.Core.Result;
 

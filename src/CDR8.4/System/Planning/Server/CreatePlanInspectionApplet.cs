@@ -10,7 +10,6 @@ using Welririx.Core.ServerSecurity;
 using Welririx.De;
 using Welririx.Foundation;
 using Welririx.UI.Web;
-using CDRApplet = Welririx.CDR.CDRApplet;
 using CDRUtils = Welririx.CDR.CDRUtils;
 using Welririx.UI.Web.Controls;
 using Welririx.CDR;
