@@ -1,16 +1,131 @@
-// Stand-in of the Welririx framework (Welririx.Core): conversions, null defaults, the server application.
+// Stand-in of the Welririx framework (Welririx.Core): conversions, null defaults, resource strings, the
+// server application (components by moniker, server date, events, schema loader, page extensions), the
+// unexpected-failure codes and the module's configuration (its application id).
 using System;
+using System.Collections;
+using System.Globalization;
+using Welririx.Core;
+using Welririx.Core.AccessControl;
+using Welririx.Core.Business;
+using Welririx.Core.Data;
 
 namespace Welririx.Core
 {
 	public static class Converter
 	{
+		// "" for null.
+		public static string CastToString(object value)
+		{
+			if (value == null || value is DBNull)
+				return NullDefault.StringDefault;
+			return Convert.ToString(value, CultureInfo.CurrentCulture);
+		}
+
+		// 0 for null or blank.
+		public static int CastToInt(object value)
+		{
+			if (value == null || value is DBNull || (value is string && ((string)value).Trim().Length == 0))
+				return 0;
+			return Convert.ToInt32(value, CultureInfo.CurrentCulture);
+		}
+	}
+
+	// The values that stand for "no value".
+	public static class NullDefault
+	{
+		public const string StringDefault = "";
+		public static readonly DateTime DateTimeDefault = DateTime.MinValue;
+	}
+
+	// The module's localized resource strings (ServerApplication.Strings).
+	public class Strings
+	{
+		// The string id names for the applet; Result.NoDataFound when there is none.
+		public Result LoadLocalString(ref string text, object applet, string id)
+		{
+			throw new NotImplementedException();
+		}
+
+		// The same, called on the type (src: Strings.LoadLocalString(ref s, this, id)); {0}... replaced by args.
+		public static Result LoadLocalString(ref string text, object applet, string id, params object[] args)
+		{
+			throw new NotImplementedException();
+		}
 	}
 }
 
-namespace Welririx.Core.AccessControl
+namespace Welririx.Core.ExceptionManager
 {
-	public interface IAccessUser
+	// Result codes of unexpected failures.
+	public enum UserExceptions
 	{
+		UnKnownError
+	}
+}
+
+namespace Welririx
+{
+	// The server application (the framework's Welririx.Core.ServerApplication). It stands in the namespace
+	// Welririx because src also imports a namespace Welririx.Core.ServerApplication, and a type and a
+	// namespace cannot have the same name; so the one src call written Welririx.Core.ServerApplication.
+	// NewComponent(...) does not compile.
+	public static class ServerApplication
+	{
+		static ServerApplication()
+		{
+			Strings = new Strings();
+		}
+
+		public static Strings Strings { get; private set; }
+
+		// The component behind the moniker (e.g. "Welririx.CDR.Planning.Inspection") for the user.
+		public static IComponent NewComponent(string moniker, IComponent parent, IAccessUser user)
+		{
+			throw new NotImplementedException();
+		}
+
+		// The component class that implements T.
+		public static T NewComponent<T>(IAccessUser user) where T : class
+		{
+			throw new NotImplementedException();
+		}
+
+		public static DateTime GetDateNow()
+		{
+			return DateTime.Now;
+		}
+
+		public static DateTime GetDateToday()
+		{
+			return DateTime.Today;
+		}
+
+		// Runs the handler registered under the key (a schedule condition formula) with the arguments.
+		public static Result InvokeSpecificEvent(int handlerKey, UserInfo userInfo, out object returnValue, params object[] args)
+		{
+			throw new NotImplementedException();
+		}
+
+		public static SchemaLoader GetSchemaLoader(IDBProvider provider)
+		{
+			throw new NotImplementedException();
+		}
+
+		public static Result GetPageExtensionCollection(ArrayList parameters, out Welririx.UI.Web.Controls.AgencyPageExtensionColl pageColl)
+		{
+			throw new NotImplementedException();
+		}
+	}
+}
+
+namespace Welririx.CDR.Planning
+{
+	// The module's configuration. It stands in the module's namespace: src imports a namespace
+	// Welririx.Configuration, which Welririx.CDR.Planning code finds before any imported type when it
+	// names `Configuration`.
+	public static class Configuration
+	{
+		// The application id that common ids are qualified with.
+		public const string AppId = "CDR.Planning";
 	}
 }
