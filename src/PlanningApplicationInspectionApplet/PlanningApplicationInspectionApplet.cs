@@ -8,12 +8,7 @@ namespace Welririx.CDR.Planning
 	using System.Web.SessionState;
 	using Welririx.Search;
 	using Welririx.Core;
-	using Welririx.CDR.Common;
-	using Welririx.CDR.Security;
 	using Welririx.UI.Web.Controls;
-	using Welririx.CDR.Common.Web.UI.WebControls;
-	using Welririx.CDR.Planning.Controls;
-	using Welririx.CDR.Common.AppletInterfaces;
 
 	#endregion Using Directives
 

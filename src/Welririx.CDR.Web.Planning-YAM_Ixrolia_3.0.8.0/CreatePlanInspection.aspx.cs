@@ -1,5 +1,4 @@
 using System;
-using Welririx.Core;
 using Welririx.UI.Web.Controls;
 
 namespace Welririx.CDR.Planning

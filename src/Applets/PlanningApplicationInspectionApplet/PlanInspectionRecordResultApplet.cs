@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Welririx.CDR;
 using Welririx.Core;
-using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
 using Welririx.Resources;
 using Welririx.UI.Web;

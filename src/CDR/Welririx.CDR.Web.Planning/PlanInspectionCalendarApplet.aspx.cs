@@ -4,13 +4,9 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using Welririx.Core;
-using Welririx.UI.Web;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.Controls;
 using Welririx.Core.Data;
-using Welririx.Core.Business;
 using Welririx.Core.Calendar;
-using Welririx.Core.UserMessageBoard;
 using Welririx.Resources;
 
 namespace Welririx.CDR.Planning

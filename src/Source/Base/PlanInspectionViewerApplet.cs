@@ -1,16 +1,13 @@
 namespace Welririx.CDR.Planning {
 	using System;
 	using Welririx.Core;
-	using Welririx.Core.Collections;
 	using Welririx.Core.Business;
 	using Welririx.Core.Data;
 	using Welririx.UI.Web;
 	using Welririx.UI.Web.Controls;
-	using Welririx.UI.Web.Localization;
 	using Welririx.UI.Web.Events;
 	using System.Collections;
 	using Welririx.CDR;
-	using Welririx.User;
 	using System.Collections.Generic;
 	using Welririx.Property;
 	using Welririx.Property.Parcel;

@@ -3,18 +3,11 @@ using System.Collections.Generic;
 
 using Welririx;
 using Welririx.Core;
-using Welririx.Core.AccessControl;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
-using Welririx.Core.Logging;
-using Welririx.CDR.Common;
-using Welririx.CDR.Common.Search;
 using Welririx.UI.Web;
-using Welririx.Utility;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Events;
 using Welririx.Core.Business;
-using Welririx.Core.Configuration;
 
 namespace Welririx.CDR.Planning
 {

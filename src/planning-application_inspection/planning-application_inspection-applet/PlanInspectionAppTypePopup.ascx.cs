@@ -1,4 +1,3 @@
-using Welririx.CDR.Common.Search;
 using System;
 
 namespace Welririx.CDR.Planning

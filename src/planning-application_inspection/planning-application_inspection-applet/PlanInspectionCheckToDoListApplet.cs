@@ -1,19 +1,14 @@
 using System;
 using System.Collections.Specialized;
 
-using Welririx;
 using Welririx.Core;
 using Welririx.Core.AccessControl;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
-using Welririx.Core.Logging;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.Utility;
 using Welririx.UI.Web.Events;
-using Welririx.Resources;
 using Welririx.Core.Business;
-using Welririx.Core.Configuration;
 using Welririx.Property;
 
 namespace Welririx.CDR.Planning

@@ -1,13 +1,8 @@
 using System;
-using Welririx.Security;
-using Welririx.Core;
-using Welririx.Core.Configuration;
-using Welririx.Core.Logging;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.Core.Business;
 using Welririx.Property;
-using Welririx.Utility;
 namespace Welririx.CDR.Planning
 {
 	public class PlanInspectionDeleteConfirm : Welririx.UI.Web.Controls.Page

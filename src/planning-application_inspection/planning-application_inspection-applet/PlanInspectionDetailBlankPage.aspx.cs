@@ -1,11 +1,7 @@
 using System;
-using Welririx.UI.Web;
 using Welririx.Core.Business;
-using Welririx.Utility;
-using Welririx.Core.Events;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;
-using Welririx.Core.Configuration;
 
 namespace Welririx.CDR.Planning
 {

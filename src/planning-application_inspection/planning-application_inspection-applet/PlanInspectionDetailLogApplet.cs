@@ -1,24 +1,12 @@
 using System;
 using Welririx.Core;
-using Welririx.Core.AccessControl;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
-using Welririx.Core.Events;
-using Welririx.Core.Exceptions;
-using Welririx.Core.Logging;
-using Welririx.Core.Schema;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.Utility;
 using Welririx.UI.Web.Events;
 using Welririx.Core.Business;
-using Welririx.Core.Configuration;
-using Welririx.CDR.Common;
-using Welririx.CDR.Common.Search;
-using Welririx.Core.Events.CommonIDs;
 using Welririx.CDR.Planning;
-using Welririx.Core.AccessControl.Components;
-using Welririx.Core.Classes;
 namespace Welririx.CDR.Planning
 {
 	///

@@ -1,7 +1,9 @@
 // Stand-in of the components of other Welririx products that the CDR entities reference
 // (Welririx.Resources, Welririx.Property, Welririx.AssetManagement, Welririx.Core.AccessControl).
 using System;
+using Welririx.Core;
 using Welririx.Core.Business;
+using Welririx.Core.Data;
 
 namespace Welririx.Resources
 {
@@ -17,6 +19,11 @@ namespace Welririx.Property
 	public interface IAddress : IComponent
 	{
 		int AddressKey { get; set; }
+
+		// Adds the address fields under the path to the result columns of a search.
+		Result GetSearchParams(string appId, string qualifiedCommonID, DBOperativeCollection resultFields, DBOperativeCollection wheres, DBOperativeCollection sortOrder, bool includeParcel, bool includeUnit);
+		// Adds the address tables under the path to the schema.
+		Result AddTablesToSchema(SchemaLoader loader, string appId, string qualifiedCommonID, ref CDBSchema schema);
 	}
 
 	public interface IProperty : IComponent

@@ -33,11 +33,9 @@ namespace Welririx.Core.AccessControl
 	}
 }
 
-namespace Welririx.CDR
+namespace Welririx.Core.User
 {
-	// The user behind IAccessUser (src casts CurrentUser to it). It stands in Welririx.CDR: src imports a
-	// namespace Welririx.User, which Welririx.CDR.Planning code finds before any imported type when it
-	// names `User`.
+	// The user behind IAccessUser (src casts CurrentUser to it).
 	public class User : IAccessUser
 	{
 		public IEmployee Employee { get; set; }

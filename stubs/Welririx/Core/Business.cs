@@ -114,17 +114,8 @@ namespace Welririx.Core.Business
 	public class BusObjPageCollection : List<BusObjPageItem>
 	{
 	}
-}
 
-namespace Welririx
-{
-	using System;
-	using Welririx.Core;
-	using Welririx.Core.Business;
-
-	// A component that is also written to the database (the framework's Welririx.Core.Business.IComponent).
-	// It stands in the namespace Welririx so that it wins over System.ComponentModel.IComponent in the src
-	// files that import both namespaces.
+	// A component that is also written to the database.
 	public interface IComponent : IReadOnlyComponent
 	{
 		DateTime LastModifiedDateTime { get; set; }

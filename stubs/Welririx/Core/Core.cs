@@ -63,12 +63,9 @@ namespace Welririx.Core.ExceptionManager
 	}
 }
 
-namespace Welririx
+namespace Welririx.Core
 {
-	// The server application (the framework's Welririx.Core.ServerApplication). It stands in the namespace
-	// Welririx because src also imports a namespace Welririx.Core.ServerApplication, and a type and a
-	// namespace cannot have the same name; so the one src call written Welririx.Core.ServerApplication.
-	// NewComponent(...) does not compile.
+	// The server application.
 	public static class ServerApplication
 	{
 		static ServerApplication()
@@ -118,11 +115,9 @@ namespace Welririx
 	}
 }
 
-namespace Welririx.CDR.Planning
+namespace Welririx.Core
 {
-	// The module's configuration. It stands in the module's namespace: src imports a namespace
-	// Welririx.Configuration, which Welririx.CDR.Planning code finds before any imported type when it
-	// names `Configuration`.
+	// The module's configuration.
 	public static class Configuration
 	{
 		// The application id that common ids are qualified with.

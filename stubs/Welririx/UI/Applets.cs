@@ -101,6 +101,7 @@ namespace Welririx.UI.Web
 		// Components.
 		protected IComponent NewComponent(string moniker) { throw new NotImplementedException(); }
 		protected IComponent NewComponent(string moniker, IAccessUser user) { throw new NotImplementedException(); }
+		protected IComponent NewComponent(string moniker, UserInfo userInfo) { throw new NotImplementedException(); }
 		protected IComponent NewComponent(string moniker, IComponent parent, IAccessUser user) { throw new NotImplementedException(); }
 		protected T NewComponent<T>() { throw new NotImplementedException(); }
 		protected T NewComponent<T>(IAccessUser user) { throw new NotImplementedException(); }

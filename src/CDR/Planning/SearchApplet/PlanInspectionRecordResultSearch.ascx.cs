@@ -1,16 +1,10 @@
 using System;
-using Welririx.UI.Web.Controls;
-using Welririx.CDR.Planning.DA;
 using Welririx.Core.Data;
-using Welririx.CDR.DA;
-using Welririx.CDR.ComponentInterface;
 using Welririx.Core;
-using Welririx.UI.Theme;
 using Welririx.UI.Web.Events;
 using Welririx.Search;
 using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
-using Welririx.UI.ControlTypes;
 using System.Web;
 using System.Web.Services;
 using System.Web.SessionState;

@@ -7,17 +7,10 @@ namespace Welririx.CDR.Planning
 	using System.Linq;
 	using Welririx.Core;
 	using Welririx.Core.Business;
-	using Welririx.CDR.DA;
 	using Welririx.Core.Data;
-	using Welririx.Core.AccessControl;
 	using Welririx.UI.Web.Events;
-	using Welririx.UI.Theme;
-	using Welririx.CDR.ComponentInterface;
 	using Welririx.Search;
-	using Welririx.CDR.Planning.DA;
 	using Welririx.UI.Web.Controls;
-	using Welririx.UI.ControlTypes;
-	using Welririx.CDR.Applicant;
 
 	/// <summary>
 	/// Description of class PlanInspectionRecordResultSearchApplet.

@@ -6,14 +6,10 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Welririx.Search;
 using Welririx.Core;
-using Welririx.UI.Theme;
-using Welririx.TableMaintenance;
 using Welririx.Core.AccessControl;
 using Welririx.Core.Data;
-using Welririx.Server.DataAdapter;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Field.Control;
 
 namespace Welririx.CDR.Planning
 {

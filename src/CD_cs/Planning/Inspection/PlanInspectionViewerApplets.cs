@@ -8,21 +8,13 @@ using System.Web.UI.HtmlControls;
 
 using Welririx.Core;
 using Welririx.UI;
-using Welririx.Logging;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Session;
-using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.UI.Web.Events;
-using Welririx.Internationalisation;
-using Welririx.Security;
-using Welririx.Security.Authorization;
-using Welririx.CDRCommon.Library;
 
 
 using Welririx.CDR;
-using Welririx.CDR.Library;
 
 #endregion
 

@@ -10,20 +10,12 @@ using System.Web.UI.HtmlControls;
 
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.CDRCommon.Library;
-using Welririx.UI.Session;
 using Welririx.CDR;
-using Welririx.CDR.Library;
 using Welririx.UI;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.Session;
-using Welririx.UI.Web.WebObject;
 using Welririx.Core.Data;
-using Welririx.Security.Authorization;
-using Welririx.Internationalisation;
-using Welririx.Security;
 
 #endregion
 

@@ -3,18 +3,11 @@
 using System;
 
 using Welririx.Core;
-using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.CDRCommon.Library;
-using Welririx.UI.Session;
 using Welririx.CDR;
-using Welririx.CDR.Library;
 using Welririx.UI;
 using Welririx.UI.Web;
-using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.WebObject;
-using Welririx.UI.Web.Session;
 
 
 #endregion

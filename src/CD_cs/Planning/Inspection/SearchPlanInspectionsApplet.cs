@@ -2,14 +2,9 @@
 
 using System;
 using Welririx.Core;
-using Welririx.CDRCommon.Library;
-using Welririx.UI.Session;
-using Welririx.CDR;
-using Welririx.CDR.Library;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.Search;
-using Welririx.UI;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;

@@ -5,18 +5,8 @@ namespace Welririx.CDR.Planning
 	using System.Web.SessionState;
 	using System.Web.UI;
 	using Welririx.CDR;
-	using Welririx.CDR.Controls;
 	using System.Web.UI.HtmlControls;
 	using System.Web.UI.WebControls;
-	using Welririx.Configuration;
-	using Welririx.DSSDataEntry.Applet;
-	using Welririx.DSSDataEntry.Control;
-	using Welririx.DSSDataEntry.DisplayData;
-	using Welririx.DSSDataEntry.Records.Inspection;
-	using Welririx.DSSDataEntry.Web;
-	using Welririx.DSSDataEntry.Web.BasePages;
-	using Welririx.DSSDataEntry.Web.Controls;
-	using Welririx.DSSDataEntry.Forms;
 	using Welririx.UI.Web.Controls;
 
 	/// <summary>

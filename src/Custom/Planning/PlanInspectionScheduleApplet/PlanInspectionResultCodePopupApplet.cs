@@ -4,8 +4,6 @@ using System.ComponentModel;
 
 using Welririx.Core;
 using Welririx.Core.Data;
-using Welririx.Core.Business;
-using Welririx.CDR.Common;
 using Welririx.UI.Web.Controls;
 
 namespace Welririx.CDR.Planning

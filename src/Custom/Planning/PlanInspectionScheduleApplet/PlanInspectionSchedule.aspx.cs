@@ -7,11 +7,8 @@ using System.Web.UI.HtmlControls;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.CDR.Common;
-using Welririx.CDR.InspectionScheduleCommon;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Applet;
 
 
 namespace Welririx.CDR.Planning

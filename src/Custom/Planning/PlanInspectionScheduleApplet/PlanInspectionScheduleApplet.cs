@@ -1,8 +1,5 @@
 using System;
 
-using Welririx.Core;
-using Welririx.CDR.Common;
-using Welririx.CDR.InspectionScheduleCommon;
 
 using Welririx.UI.Web.Controls;
 

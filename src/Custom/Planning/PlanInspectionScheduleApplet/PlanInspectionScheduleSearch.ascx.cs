@@ -6,11 +6,8 @@ namespace Welririx.CDR.Planning
 	using System.Web.UI.HtmlControls;
 	using Welririx.Core;
 	using Welririx.Core.Data;
-	using Welririx.CDR.Common;
 	using Welririx.UI.Web;
 	using Welririx.UI.Web.Controls;
-	using Welririx.UI.Web.Applet;
-	using Welririx.CDR.InspectionScheduleCommon;
 
 	public abstract class PlanInspectionScheduleSearch : System.Web.UI.UserControl
 	{

@@ -5,11 +5,9 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Web.UI;
 using Welririx.Core;
-using Welririx.Core.Business;
 using Welririx.UI;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.CDR.Common.Controls;
 
 namespace Welririx.CDR.Planning
 	{

@@ -9,7 +9,6 @@ using Welririx.Core;
 using Welririx.UI;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.CDR.Common.Controls;
 
 namespace Welririx.CDR.Planning
 	{

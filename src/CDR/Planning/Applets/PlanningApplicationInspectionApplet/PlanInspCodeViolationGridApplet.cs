@@ -2,14 +2,9 @@ using System;
 using System.Collections;
 using System.Web.UI;
 using Welririx.Core;
-using Welririx.Core.Data;
 using Welririx.Core.Business;
-using Welririx.Core.Serialization;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.Service;
-using Welririx.UI.Web.Validation;
-using Welririx.Core.ServerApplication;
 using Welririx.Core.User;
 using Welririx.UI.Web;
 

@@ -4,12 +4,8 @@ using System.ComponentModel;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using Welririx.De;
-using Welririx.De.Classes;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web;
 using Welririx.Core;
-using ServerApplication = Welririx.Core.ServerApplication;
 using Converter = Welririx.Core.Converter;
 using Result = Welririx.Core.Result;
 

@@ -6,19 +6,13 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using Welririx.Core;
-using Welririx.Core.ServerSecurity;
-using Welririx.De;
-using Welririx.Foundation;
-using Welririx.UI.Web;
 using CDRUtils = Welririx.CDR.CDRUtils;
 using Welririx.UI.Web.Controls;
-using Welririx.CDR;
 using Welririx.UI.Web.Events;
 using System.Collections.Generic;
 using Welririx.Resources;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.CDR.Server;
 
 namespace Welririx.CDR.Planning
 {

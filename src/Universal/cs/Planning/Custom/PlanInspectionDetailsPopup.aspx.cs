@@ -1,4 +1,3 @@
-using Welririx.Core;
 using Welririx.UI.Web.Controls;
 using System;
 

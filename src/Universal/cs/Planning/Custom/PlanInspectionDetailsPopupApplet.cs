@@ -5,12 +5,8 @@ using System.Collections;
 using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
-using Welririx.Core.ExceptionHandling;
-using Welririx.Core.ExceptionHandling.Services;
-using Welririx.Core.ExceptionHandling.UserMessages;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.Security.SecurityServer;
 
 namespace Welririx.CDR.Planning
 {

@@ -1,8 +1,5 @@
-using Welririx.UI.Web;
 using Welririx.Core;
-using Welririx.Core.Data;
 using Welririx.Core.Business;
-using Welririx.Core.Business.Services;
 using Welririx.Search;
 
 

@@ -1,6 +1,5 @@
 using System;
 
-using Welririx.UI.Web.Controls;
 
 namespace Welririx.CDR.Planning
 {

@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Web;
 using System.Web.SessionState;
 using System.Web.UI;

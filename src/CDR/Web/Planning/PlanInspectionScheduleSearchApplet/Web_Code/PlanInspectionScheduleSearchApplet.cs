@@ -1,17 +1,12 @@
 using System;
 using System.Collections;
-using System.ComponentModel;
 using System.Data;
-using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Welririx.Core;
-using Welririx.Core.Components;
 using Welririx.Core.Business;
-using Welririx.Core.AccessControl;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
-using Welririx.Resources;
 using Welririx.CDR;
 using Welririx.CDR.Planning;
 using Welririx.Search;

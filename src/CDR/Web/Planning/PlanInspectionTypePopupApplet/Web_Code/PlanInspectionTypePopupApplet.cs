@@ -2,19 +2,12 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Data;
-using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Events;
 using Welririx.Core;
-using Welririx.Core.Components;
-using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
-using Welririx.CDR;
 using Welririx.CDR.Planning;
 using Welririx.Search;
-using Welririx.CDR.AddressPartControl;
-using Welririx.Core.AccessControl;
 
 namespace Welririx.CDR.Planning {
     /// <summary>

@@ -1,9 +1,7 @@
 using System;
 
-using Welririx.Core;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.CDR.Common.Controls;
 
 namespace Welririx.CDR.Planning
 	{

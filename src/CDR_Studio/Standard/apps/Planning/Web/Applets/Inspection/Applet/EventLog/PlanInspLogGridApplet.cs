@@ -3,26 +3,11 @@ using System.ComponentModel;
 using System.Collections;
 
 using Welririx.Core;
-using Welririx.Core.Audit;
-using Welririx.Core.AutoNumber;
-using Welririx.Core.Business;
-using Welririx.Core.Messaging;
-using Welririx.Core.Services;
 using Welririx.Core.ExceptionManager;
 
-using Welririx.UI;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 
-using Welririx.CDR.Common;
-using Welririx.CDR.Common.Calendar;
-using Welririx.CDR.Common.Controls;
-using Welririx.CDR.Common.Communication;
-using Welririx.CDR.Common.FinancialDetail;
-using Welririx.CDR.Common.ListOfValues;
-using Welririx.CDR.Common.LOV;
-using Welririx.CDR.Planning;
-using Welririx.CDR.Planning.ExtendDetails;
 
 
 
