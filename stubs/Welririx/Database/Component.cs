@@ -141,6 +141,7 @@ namespace Welririx.Core.Business
 				{
 					property.SetValue(this, value);
 				}
+				m_Original[property.Name] = property.GetValue(this);
 			}
 			foreach (PropertyInfo property in References())
 			{
