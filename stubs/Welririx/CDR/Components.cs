@@ -16,14 +16,14 @@ namespace Welririx.CDR.Planning
 	{
 		public int PlanningApplicationKey { get; set; }
 		public string ApplicationNumber { get; set; }
-		public IApplicationType ApplicationType { get; set; }
-		public IPlanApplicationStatus PlanApplicationStatus { get; set; }
-		public IProcessState ProcessState { get; set; }
+		public IApplicationType ApplicationType { get { return Reference<IApplicationType>(); } set { SetReference(value); } }
+		public IPlanApplicationStatus PlanApplicationStatus { get { return Reference<IPlanApplicationStatus>(); } set { SetReference(value); } }
+		public IProcessState ProcessState { get { return Reference<IProcessState>(); } set { SetReference(value); } }
 		public DateTime? ExpireDateTime { get; set; }
-		public IAddress Address { get; set; }
-		public IParcel Parcel { get; set; }
-		public IProperty Property { get; set; }
-		public IAsset Asset { get; set; }
+		public IAddress Address { get { return Reference<IAddress>(); } set { SetReference(value); } }
+		public IParcel Parcel { get { return Reference<IParcel>(); } set { SetReference(value); } }
+		public IProperty Property { get { return Reference<IProperty>(); } set { SetReference(value); } }
+		public IAsset Asset { get { return Reference<IAsset>(); } set { SetReference(value); } }
 		public decimal LinearFromFeet { get; set; }
 		public decimal LinearToFeet { get; set; }
 		public IInspectionCollection Inspections { get { return Children<IInspectionCollection>("PlanningApplication"); } }
@@ -48,15 +48,15 @@ namespace Welririx.CDR.Planning
 	public partial class ApplicationDetail : Component, IApplicationDetail
 	{
 		public int ApplicationDetailKey { get; set; }
-		public IPlanningApplication PlanningApplication { get; set; }
-		public IApplicationDetailType ApplicationDetailType { get; set; }
+		public IPlanningApplication PlanningApplication { get { return Reference<IPlanningApplication>(); } set { SetReference(value); } }
+		public IApplicationDetailType ApplicationDetailType { get { return Reference<IApplicationDetailType>(); } set { SetReference(value); } }
 	}
 
 	public partial class ApplicationDetailType : Component, IApplicationDetailType
 	{
 		public int ApplicationDetailTypeKey { get; set; }
 		public string Description { get; set; }
-		public IAccessItem AccessItem { get; set; }
+		public IAccessItem AccessItem { get { return Reference<IAccessItem>(); } set { SetReference(value); } }
 	}
 
 	public partial class ApplicationDetailCollection : ComponentCollection<IApplicationDetail>, IApplicationDetailCollection
@@ -66,14 +66,14 @@ namespace Welririx.CDR.Planning
 	public partial class Inspection : Component, IInspection
 	{
 		public int InspectionKey { get; set; }
-		public IPlanningApplication PlanningApplication { get; set; }
-		public IInspectionType InspectionType { get; set; }
-		public IInspectionResult InspectionResult { get; set; }
-		public IInspectionStatus InspectionStatus { get; set; }
-		public IEmployee AssignedTo { get; set; }
-		public IEmployee ScheduledBy { get; set; }
-		public IEmployee InspectedBy { get; set; }
-		public IEmployee ResultBy { get; set; }
+		public IPlanningApplication PlanningApplication { get { return Reference<IPlanningApplication>(); } set { SetReference(value); } }
+		public IInspectionType InspectionType { get { return Reference<IInspectionType>(); } set { SetReference(value); } }
+		public IInspectionResult InspectionResult { get { return Reference<IInspectionResult>(); } set { SetReference(value); } }
+		public IInspectionStatus InspectionStatus { get { return Reference<IInspectionStatus>(); } set { SetReference(value); } }
+		public IEmployee AssignedTo { get { return Reference<IEmployee>(); } set { SetReference(value); } }
+		public IEmployee ScheduledBy { get { return Reference<IEmployee>(); } set { SetReference(value); } }
+		public IEmployee InspectedBy { get { return Reference<IEmployee>(); } set { SetReference(value); } }
+		public IEmployee ResultBy { get { return Reference<IEmployee>(); } set { SetReference(value); } }
 		public bool IsAssigned { get; set; }
 		public DateTime ScheduledDateTime { get; set; }
 		public DateTime StartDateTime { get; set; }
@@ -104,9 +104,9 @@ namespace Welririx.CDR.Planning
 		public int InspectionTypeKey { get; set; }
 		public string Code { get; set; }
 		public string Description { get; set; }
-		public IApplicationType ApplicationType { get; set; }
-		public IProcessState AddOnProcessState { get; set; }
-		public IFormula ScheduleConditionFormula { get; set; }
+		public IApplicationType ApplicationType { get { return Reference<IApplicationType>(); } set { SetReference(value); } }
+		public IProcessState AddOnProcessState { get { return Reference<IProcessState>(); } set { SetReference(value); } }
+		public IFormula ScheduleConditionFormula { get { return Reference<IFormula>(); } set { SetReference(value); } }
 	}
 
 	public partial class InspectionTypeCollection : ComponentCollection<IInspectionType>, IInspectionTypeCollection
@@ -119,7 +119,7 @@ namespace Welririx.CDR.Planning
 		public string Description { get; set; }
 		public PlanningInspectionResultAction ResultAction { get; set; }
 		public bool CheckForPartial { get; set; }
-		public ICodeViolationStatus AutoComplianceCodeViolationStatus { get; set; }
+		public ICodeViolationStatus AutoComplianceCodeViolationStatus { get { return Reference<ICodeViolationStatus>(); } set { SetReference(value); } }
 	}
 
 	public partial class InspectionResultCollection : ComponentCollection<IInspectionResult>, IInspectionResultCollection
@@ -139,7 +139,7 @@ namespace Welririx.CDR.Planning
 
 	public partial class InspectionResultGroupLink : Component, IInspectionResultGroupLink
 	{
-		public IInspectionResult InspectionResult { get; set; }
+		public IInspectionResult InspectionResult { get { return Reference<IInspectionResult>(); } set { SetReference(value); } }
 	}
 
 	public partial class InspectionResultGroupLinkCollection : ComponentCollection<IInspectionResultGroupLink>, IInspectionResultGroupLinkCollection
@@ -151,7 +151,7 @@ namespace Welririx.CDR.Planning
 		public string Code { get; set; }
 		public string Description { get; set; }
 		public string CodeText { get; set; }
-		public ICodeViolationGroup CodeViolationGroup { get; set; }
+		public ICodeViolationGroup CodeViolationGroup { get { return Reference<ICodeViolationGroup>(); } set { SetReference(value); } }
 		public DateTime EffectiveDate { get; set; }
 		public DateTime ExpireDate { get; set; }
 	}
@@ -173,9 +173,9 @@ namespace Welririx.CDR.Planning
 	public partial class InspectionCodeViolation : Component, IInspectionCodeViolation
 	{
 		public int InspectionCodeViolationKey { get; set; }
-		public IInspection Inspection { get; set; }
-		public ICodeViolation CodeViolation { get; set; }
-		public ICodeViolationStatus ViolationStatus { get; set; }
+		public IInspection Inspection { get { return Reference<IInspection>(); } set { SetReference(value); } }
+		public ICodeViolation CodeViolation { get { return Reference<ICodeViolation>(); } set { SetReference(value); } }
+		public ICodeViolationStatus ViolationStatus { get { return Reference<ICodeViolationStatus>(); } set { SetReference(value); } }
 		public string Location { get; set; }
 		public string Comments { get; set; }
 		public DateTime ViolationDateTime { get; set; }
@@ -190,8 +190,8 @@ namespace Welririx.CDR.Planning
 	public partial class InspectionDetail : Component, IInspectionDetail
 	{
 		public int InspectionDetailKey { get; set; }
-		public IInspection Inspection { get; set; }
-		public IInspectionDetailType InspectionDetailType { get; set; }
+		public IInspection Inspection { get { return Reference<IInspection>(); } set { SetReference(value); } }
+		public IInspectionDetailType InspectionDetailType { get { return Reference<IInspectionDetailType>(); } set { SetReference(value); } }
 	}
 
 	public partial class InspectionDetailType : Component, IInspectionDetailType
@@ -199,8 +199,8 @@ namespace Welririx.CDR.Planning
 		public int InspectionDetailTypeKey { get; set; }
 		public string Description { get; set; }
 		public string ClassName { get; set; }
-		public IInspectionType InspectionType { get; set; }
-		public IAccessItem AccessItem { get; set; }
+		public IInspectionType InspectionType { get { return Reference<IInspectionType>(); } set { SetReference(value); } }
+		public IAccessItem AccessItem { get { return Reference<IAccessItem>(); } set { SetReference(value); } }
 	}
 
 	public partial class InspectionDetailCollection : ComponentCollection<IInspectionDetail>, IInspectionDetailCollection
@@ -215,8 +215,8 @@ namespace Welririx.CDR.Planning
 	public partial class Log : Component, ILog
 	{
 		public int LogKey { get; set; }
-		public IInspection Inspection { get; set; }
-		public IPlanningApplication PlanningApplication { get; set; }
+		public IInspection Inspection { get { return Reference<IInspection>(); } set { SetReference(value); } }
+		public IPlanningApplication PlanningApplication { get { return Reference<IPlanningApplication>(); } set { SetReference(value); } }
 	}
 
 	public partial class LogCollection : ComponentCollection<ILog>, ILogCollection

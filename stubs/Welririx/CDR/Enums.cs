@@ -2,6 +2,9 @@
 using System;
 using Welririx.Core;
 using Welririx.Core.AccessControl;
+using System.Linq;
+using Welririx.CDR.Planning;
+using Welririx.Core.Data;
 
 namespace Welririx.CDR
 {
@@ -58,7 +61,28 @@ namespace Welririx.CDR
 		// True when code is in the filter group of that type for the key (e.g. a result code allowed for an inspection type).
 		public static bool ValidateFilterCode(CDRProductFamily family, CDRFilterCodeGroupType groupType, int key, string code, IAccessUser user)
 		{
-			throw new NotImplementedException();
+			IFilterGroupCollection groups = ServerApplication.NewComponent<IFilterGroupCollection>(user);
+			DBOperativeCollection wheres = new DBOperativeCollection();
+			wheres.Add(new IDOperativeByCommonID("CDR.Planning", "FilterGroup.InspectionType", ComparisonOperator.EqualsTo, key));
+			wheres.Add(new IDOperativeByCommonID("CDR.Planning", "FilterGroup.GroupType", ComparisonOperator.EqualsTo, groupType));
+			groups.Load(wheres);
+			foreach (FilterGroup group in groups)
+			{
+				if (group.ShowAllCode)
+				{
+					return true;
+				}
+				IInspectionResultGroupLinkCollection links = ServerApplication.NewComponent<IInspectionResultGroupLinkCollection>(user);
+				DBOperativeCollection linkWheres = new DBOperativeCollection();
+				linkWheres.Add(new IDOperativeByCommonID("CDR.Planning", "InspectionResultGroupLink.FilterGroup", ComparisonOperator.EqualsTo, group.FilterGroupKey));
+				linkWheres.Add(new IDOperativeByCommonID("CDR.Planning", "InspectionResultGroupLink.InspectionResult.Code", ComparisonOperator.EqualsTo, code));
+				links.Load(linkWheres);
+				if (links.Cast<object>().Any())
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 	}
 }

@@ -67,8 +67,8 @@ namespace Welririx.CDR.Planning
 
 	public partial class ProcessState
 	{
-		public IProcessState NextProcessState { get; set; }
-		public IPlanApplicationStatus PlanApplicationStatus { get; set; }
+		public IProcessState NextProcessState { get { return Reference<IProcessState>(); } set { SetReference(value); } }
+		public IPlanApplicationStatus PlanApplicationStatus { get { return Reference<IPlanApplicationStatus>(); } set { SetReference(value); } }
 	}
 
 	public partial class ApplicationType
@@ -80,6 +80,18 @@ namespace Welririx.CDR.Planning
 			get { return Name; }
 			set { Name = value; }
 		}
+	}
+
+	/// <summary>A filter group: the codes (of its group type) an inspection type allows.</summary>
+	public partial class FilterGroup
+	{
+		public IInspectionType InspectionType { get { return Reference<IInspectionType>(); } set { SetReference(value); } }
+		public CDRFilterCodeGroupType GroupType { get; set; }
+	}
+
+	public partial class InspectionResultGroupLink
+	{
+		public IFilterGroup FilterGroup { get { return Reference<IFilterGroup>(); } set { SetReference(value); } }
 	}
 
 	public partial class CodeViolationStatus
@@ -288,8 +300,8 @@ namespace Welririx.CDR.Planning
 	/// <summary>A code violation group linked to an inspection type (its violations are offered for that type).</summary>
 	public class InspectionTypeCodeViolationGroup : Component
 	{
-		public IInspectionType InspectionType { get; set; }
-		public ICodeViolationGroup CodeViolationGroup { get; set; }
+		public IInspectionType InspectionType { get { return Reference<IInspectionType>(); } set { SetReference(value); } }
+		public ICodeViolationGroup CodeViolationGroup { get { return Reference<ICodeViolationGroup>(); } set { SetReference(value); } }
 		public DateTime EffectiveDate { get; set; }
 		public DateTime ExpireDate { get; set; }
 	}
@@ -297,9 +309,9 @@ namespace Welririx.CDR.Planning
 	/// <summary>A change recorded on an inspection detail.</summary>
 	public class InspectionDetailLog : Component
 	{
-		public IInspectionDetail InspectionDetail { get; set; }
+		public IInspectionDetail InspectionDetail { get { return Reference<IInspectionDetail>(); } set { SetReference(value); } }
 		public string Description { get; set; }
-		public IEmployee ChangedBy { get; set; }
+		public IEmployee ChangedBy { get { return Reference<IEmployee>(); } set { SetReference(value); } }
 		public DateTime ChangedDateTime { get; set; }
 	}
 }

@@ -2,6 +2,7 @@
 // the access paths granted to them and their employee.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Welririx.Core;
 using Welririx.Core.AccessControl;
 using Welririx.Core.Data;
@@ -35,50 +36,103 @@ namespace Welririx.Core.AccessControl
 
 namespace Welririx.Core.User
 {
-	// The user behind IAccessUser (src casts CurrentUser to it).
+	// The user behind IAccessUser (src casts CurrentUser to it): a row of stubs/Welririx/Data/Users.xml, its
+	// employee and the access paths granted to it. A path is allowed when it starts with a granted one.
 	public class User : IAccessUser
 	{
-		public IEmployee Employee { get; set; }
-		public UserInfo UserInfo { get; set; }
+		private readonly string[] m_Grants;
+
+		private User(string name, IEmployee employee, string[] grants)
+		{
+			Name = name;
+			Employee = employee;
+			m_Grants = grants;
+			UserInfo = new UserInfo { UsersDefaultProvider = MemoryProvider.Instance };
+		}
+
+		/// <summary>The user of that name, or null when none has it.</summary>
+		public static User SignIn(string name)
+		{
+			Dictionary<string, object> row = MemoryDatabase.Rows("User").FirstOrDefault(r => string.Equals((string)r["Name"], name, StringComparison.OrdinalIgnoreCase));
+			if (row == null)
+			{
+				return null;
+			}
+			string[] grants = ((string)row["Grants"]).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+			User user = new User((string)row["Name"], null, grants);
+			IEmployee employee = ServerApplication.NewComponent<IEmployee>(user);
+			employee.PrimaryKey = Convert.ToInt32(row["Employee"]);
+			employee.LoadByKey();
+			user.Employee = employee;
+			return user;
+		}
+
+		public string Name { get; private set; }
+		public IEmployee Employee { get; private set; }
+		public UserInfo UserInfo { get; private set; }
 
 		public IDBProvider GetProvider()
 		{
-			throw new NotImplementedException();
+			return MemoryProvider.Instance;
 		}
 
 		public bool HasAccess(params string[] accessPath)
 		{
-			throw new NotImplementedException();
+			return Allowed(string.Join("/", accessPath));
 		}
 
 		public bool HasAccess(IList<string> accessPath)
 		{
-			throw new NotImplementedException();
+			return Allowed(string.Join("/", accessPath));
 		}
 
 		public bool HaveAccRight(params string[] accessPaths)
 		{
-			throw new NotImplementedException();
+			return accessPaths.All(Allowed);
 		}
 
+		private bool Allowed(string path)
+		{
+			return m_Grants.Any(g => path == g || path.StartsWith(g + "/", StringComparison.Ordinal));
+		}
+
+		/// <summary>The id of the access item holding the path; fails when no item holds it.</summary>
 		public int GetAccessId(string[] accessPath, out Result result)
 		{
-			throw new NotImplementedException();
+			string path = string.Join("/", accessPath);
+			Dictionary<string, object> item = MemoryDatabase.Rows("AccessItem").FirstOrDefault(r => (string)r["AccessPath"] == path);
+			if (item == null)
+			{
+				result = new Result(0, ResultSeverity.Error, "No access item holds " + path + ".");
+				return 0;
+			}
+			result = Result.Success;
+			return Convert.ToInt32(item["AccessId"]);
 		}
 
 		public Result GetAccPath(int accessId, ref string accessPath)
 		{
-			throw new NotImplementedException();
+			Dictionary<string, object> item = MemoryDatabase.Rows("AccessItem").FirstOrDefault(r => Convert.ToInt32(r["AccessId"]) == accessId);
+			if (item == null)
+			{
+				return new Result(0, ResultSeverity.Error, "No access item has the id " + accessId + ".");
+			}
+			accessPath = (string)item["AccessPath"];
+			return Result.Success;
 		}
 
 		public Result GetAccessPath(int accessId, out IList<string> accessPath)
 		{
-			throw new NotImplementedException();
+			string path = null;
+			Result result = GetAccPath(accessId, ref path);
+			accessPath = path != null ? path.Split('/') : new string[0];
+			return result;
 		}
 
+		/// <summary>No licence server is here: no server licence is ever purchased.</summary>
 		public bool HasPurchasedServerLicense(string product)
 		{
-			throw new NotImplementedException();
+			return false;
 		}
 	}
 }

@@ -59,8 +59,16 @@ namespace Welririx.Core.Business
 		// Creates the component behind the moniker for the applet's user.
 		public Result Add(string moniker, string id)
 		{
-			throw new NotImplementedException();
+			IComponent component = ServerApplication.NewComponent(moniker, null, User);
+			if (component == null)
+			{
+				return new Result(0, ResultSeverity.Error, "No component " + moniker + ".");
+			}
+			return Add(component, id);
 		}
+
+		/// <summary>The user the components of the list work for (the applet's).</summary>
+		public IAccessUser User { get; set; }
 
 		// Null when no component has the id.
 		public IComponent GetByID(string id)

@@ -3,7 +3,10 @@
 // unexpected-failure codes and the module's configuration (its application id).
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using System.Xml;
 using Welririx.Core;
 using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
@@ -37,19 +40,71 @@ namespace Welririx.Core
 		public static readonly DateTime DateTimeDefault = DateTime.MinValue;
 	}
 
-	// The module's localized resource strings (ServerApplication.Strings).
+	// The module's localized resource strings (ServerApplication.Strings): src/Web/Planning/Strings.xml, found
+	// under the site root (or, outside a site, under the nearest folder above that holds src/Web).
 	public class Strings
 	{
+		private static Dictionary<string, string> m_Strings;
+
+		private static Dictionary<string, string> All
+		{
+			get
+			{
+				if (m_Strings == null)
+				{
+					Dictionary<string, string> strings = new Dictionary<string, string>();
+					string file = FindFile();
+					if (file != null)
+					{
+						XmlDocument doc = new XmlDocument();
+						doc.Load(file);
+						foreach (XmlElement element in doc.DocumentElement.GetElementsByTagName("String"))
+						{
+							strings[element.GetAttribute("id")] = element.InnerText;
+						}
+					}
+					m_Strings = strings;
+				}
+				return m_Strings;
+			}
+		}
+
+		private static string FindFile()
+		{
+			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+			{
+				foreach (string candidate in new[] { Path.Combine(dir.FullName, "Planning", "Strings.xml"), Path.Combine(dir.FullName, "src", "Web", "Planning", "Strings.xml") })
+				{
+					if (File.Exists(candidate))
+					{
+						return candidate;
+					}
+				}
+			}
+			return null;
+		}
+
 		// The string id names for the applet; Result.NoDataFound when there is none.
 		public Result LoadLocalString(ref string text, object applet, string id)
 		{
-			throw new NotImplementedException();
+			return Load(ref text, id, null);
 		}
 
 		// The same, called on the type (src: Strings.LoadLocalString(ref s, this, id)); {0}... replaced by args.
 		public static Result LoadLocalString(ref string text, object applet, string id, params object[] args)
 		{
-			throw new NotImplementedException();
+			return Load(ref text, id, args);
+		}
+
+		internal static Result Load(ref string text, string id, object[] args)
+		{
+			string found;
+			if (id == null || !All.TryGetValue(id, out found))
+			{
+				return Result.NoDataFound;
+			}
+			text = args != null && args.Length > 0 ? string.Format(found, args) : found;
+			return Result.Success;
 		}
 	}
 }
@@ -78,13 +133,13 @@ namespace Welririx.Core
 		// The component behind the moniker (e.g. "Welririx.CDR.Planning.Inspection") for the user.
 		public static IComponent NewComponent(string moniker, IComponent parent, IAccessUser user)
 		{
-			throw new NotImplementedException();
+			return ComponentRegistry.Create(moniker, user);
 		}
 
 		// The component class that implements T.
 		public static T NewComponent<T>(IAccessUser user) where T : class
 		{
-			throw new NotImplementedException();
+			return ComponentRegistry.Create(typeof(T), user) as T;
 		}
 
 		public static DateTime GetDateNow()
@@ -100,12 +155,12 @@ namespace Welririx.Core
 		// Runs the handler registered under the key (a schedule condition formula) with the arguments.
 		public static Result InvokeSpecificEvent(int handlerKey, UserInfo userInfo, out object returnValue, params object[] args)
 		{
-			throw new NotImplementedException();
+			return ScheduleConditions.Invoke(handlerKey, out returnValue, args);
 		}
 
 		public static SchemaLoader GetSchemaLoader(IDBProvider provider)
 		{
-			throw new NotImplementedException();
+			return new SchemaLoader();
 		}
 
 		public static Result GetPageExtensionCollection(ArrayList parameters, out Welririx.UI.Web.Controls.AgencyPageExtensionColl pageColl)

@@ -18,6 +18,8 @@ namespace Welririx.Core.Business
 		private static readonly string[] m_IdFields = { "ApplicationNumber", "EmployeeID", "Code" };
 		private Dictionary<string, object> m_Original = new Dictionary<string, object>();
 		private Dictionary<string, Component> m_Children = new Dictionary<string, Component>();
+		private Dictionary<string, Component> m_References = new Dictionary<string, Component>();
+		private Dictionary<string, int> m_ReferenceKeys = new Dictionary<string, int>();
 
 		protected Component()
 		{
@@ -42,11 +44,24 @@ namespace Welririx.Core.Business
 			get { return m_IdFields.FirstOrDefault(f => Property(f) != null); }
 		}
 
+		/// <summary>The key, in the key property or, for an entity whose interface has none, kept here.</summary>
 		public virtual object PrimaryKey
 		{
-			get { return GetValue(KeyField); }
-			set { SetValue(KeyField, value is Enum ? value.ToString() : value); }
+			get { return Property(KeyField) != null ? GetValue(KeyField) : m_Key; }
+			set
+			{
+				if (Property(KeyField) != null)
+				{
+					SetValue(KeyField, value is Enum ? value.ToString() : value);
+				}
+				else
+				{
+					m_Key = System.Convert.ToInt32(value);
+				}
+			}
 		}
+
+		private int m_Key;
 
 		public int Key
 		{
@@ -72,7 +87,8 @@ namespace Welririx.Core.Business
 
 		public virtual Result LoadByKey()
 		{
-			return LoadRow(Rows().FirstOrDefault(r => Same(Read(r, KeyField, Property(KeyField).PropertyType), PrimaryKey)));
+			Type keyType = Property(KeyField) != null ? Property(KeyField).PropertyType : typeof(int);
+			return LoadRow(Rows().FirstOrDefault(r => Same(Read(r, KeyField, keyType), PrimaryKey)));
 		}
 
 		public virtual Result LoadByID()
@@ -143,14 +159,16 @@ namespace Welririx.Core.Business
 				}
 				m_Original[property.Name] = property.GetValue(this);
 			}
+			if (Property(KeyField) == null)
+			{
+				m_Key = (int)(Read(row, KeyField, typeof(int)) ?? 0);
+			}
 			foreach (PropertyInfo property in References())
 			{
 				object key = Read(row, property.Name, typeof(int));
-				if (key != null && (int)key > 1)
+				if (key != null)
 				{
-					Component reference = (Component)property.GetValue(this);
-					reference.PrimaryKey = key;
-					reference.LoadByKey();
+					m_ReferenceKeys[property.Name] = (int)key;
 				}
 			}
 			IsLoaded = true;
@@ -208,7 +226,18 @@ namespace Welririx.Core.Business
 			}
 			foreach (PropertyInfo property in References())
 			{
+				int key;
+				if (!m_References.ContainsKey(property.Name) && m_ReferenceKeys.TryGetValue(property.Name, out key))
+				{
+					row[property.Name] = key;
+					continue;
+				}
 				Component reference = (Component)property.GetValue(this);
+				if (reference == null)
+				{
+					row[property.Name] = 1;
+					continue;
+				}
 				if (reference.Key <= 1 && reference.IdField != null && !Query.IsBlank(reference.GetValue(reference.IdField)))
 				{
 					reference.LoadByID();
@@ -229,10 +258,8 @@ namespace Welririx.Core.Business
 					: type == typeof(DateTime) ? NullDefault.DateTimeDefault
 					: type.IsValueType && Nullable.GetUnderlyingType(type) == null ? Activator.CreateInstance(type) : null);
 			}
-			foreach (PropertyInfo property in References())
-			{
-				property.SetValue(this, ComponentRegistry.Create(property.PropertyType, User));
-			}
+			m_References = new Dictionary<string, Component>();
+			m_ReferenceKeys = new Dictionary<string, int>();
 			m_Children = new Dictionary<string, Component>();
 			IsLoaded = false;
 			return Result.Success;
@@ -260,6 +287,29 @@ namespace Welririx.Core.Business
 		{
 			object value;
 			return m_Original.TryGetValue(field, out value) ? value : null;
+		}
+
+		/// <summary>A reference property's component: loaded by the row's key on first use, a blank one when none.</summary>
+		protected T Reference<T>([System.Runtime.CompilerServices.CallerMemberName] string name = null) where T : class
+		{
+			Component reference;
+			if (!m_References.TryGetValue(name, out reference))
+			{
+				reference = ComponentRegistry.Create(typeof(T), User);
+				int key;
+				if (m_ReferenceKeys.TryGetValue(name, out key) && key > 1)
+				{
+					reference.PrimaryKey = key;
+					reference.LoadByKey();
+				}
+				m_References[name] = reference;
+			}
+			return reference as T;
+		}
+
+		protected void SetReference(object value, [System.Runtime.CompilerServices.CallerMemberName] string name = null)
+		{
+			m_References[name] = (Component)value;
 		}
 
 		/// <summary>A collection the component owns: its rows whose parentField holds this key, loaded on first use.</summary>

@@ -50,6 +50,17 @@ namespace Welririx.Core.Business
 			return found != null ? Create(found, user) : null;
 		}
 
+		/// <summary>A component of the class whose rows the table holds.</summary>
+		public static Component CreateForTable(string table, IAccessUser user)
+		{
+			Type found = m_Classes.FirstOrDefault(t => t.Name == table && !typeof(IEnumerable).IsAssignableFrom(t));
+			if (found == null)
+			{
+				throw new ArgumentException("No component class for the table " + table);
+			}
+			return Create(found, user);
+		}
+
 		/// <summary>The (table, column) pairs of every reference property that can point to a row of the class.</summary>
 		public static IEnumerable<KeyValuePair<string, string>> ReferencesTo(Type type)
 		{

@@ -130,7 +130,8 @@ namespace Welririx.Core.Data
 		// A where term given as a predicate on the entity, e.g. Add<IInspection>(x => x.IsAssigned).
 		public void Add<T>(Expression<Func<T, bool>> predicate)
 		{
-			throw new NotImplementedException();
+			Func<T, bool> test = predicate.Compile();
+			Add(new IDOpExpression(typeof(T), component => test((T)component)));
 		}
 	}
 }
