@@ -163,9 +163,11 @@ namespace Welririx.Core
 			return new SchemaLoader();
 		}
 
+		// The agency's page extensions for a detail class; no agency extends a page in this stand-in.
 		public static Result GetPageExtensionCollection(ArrayList parameters, out Welririx.UI.Web.Controls.AgencyPageExtensionColl pageColl)
 		{
-			throw new NotImplementedException();
+			pageColl = null;
+			return Result.NoDataFound;
 		}
 	}
 }
