@@ -131,12 +131,12 @@ namespace Welririx.UI.Web.Controls
 				lines.AddRange(m_Run.Prepare());
 			}
 			lines.InsertRange(0, m_Session.TakeMessages());
-			m_Area.Text = Header(lines);
+			m_Area.Text = HeaderHtml(lines);
 		}
 
 		// The host's header: the way back to the start page, the applet and its window's title, the message
 		// area, and the view the form posts for.
-		private string Header(IList<string> lines)
+		private string HeaderHtml(IList<string> lines)
 		{
 			StringBuilder html = new StringBuilder();
 			html.Append("<div class=\"wx-header\"><a href=\"/\">Start page</a>");
