@@ -186,11 +186,18 @@ namespace Welririx.UI.Web
 				return StartPageUrl;
 			}
 			string view = instance.CurrentView;
-			if (view != null && view.EndsWith(".aspx", StringComparison.OrdinalIgnoreCase))
+			if (view != null && view.EndsWith(".aspx", StringComparison.OrdinalIgnoreCase) && ViewExists(view))
 			{
 				return view.TrimStart('~') + "?applet=" + instance.Id;
 			}
 			return HostPageUrl + "?applet=" + instance.Id;
+		}
+
+		// False when the site has no such view file (not written yet); the host page then says so.
+		public static bool ViewExists(string view)
+		{
+			string file = System.Web.Hosting.HostingEnvironment.IsHosted ? System.Web.Hosting.HostingEnvironment.MapPath(view) : null;
+			return file == null || System.IO.File.Exists(file);
 		}
 
 		#endregion

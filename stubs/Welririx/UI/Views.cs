@@ -581,7 +581,7 @@ namespace Welririx.UI.Web
 						break;
 				}
 			}
-			if (Applet == null || m_Instance.CurrentView == null)
+			if (Applet == null || m_Instance.CurrentView == null || !AppletSession.ViewExists(m_Instance.CurrentView))
 			{
 				if (form[EventField] == CloseEvent)
 				{
