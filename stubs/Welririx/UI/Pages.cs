@@ -152,6 +152,12 @@ namespace Welririx.UI.Web.Controls
 				html.Append("<h2>" + HttpUtility.HtmlEncode(title) + "</h2>");
 			}
 			html.Append(MessageArea(lines));
+			ControlInfo button = m_Run != null ? m_Run.DefaultButton : null;
+			if (button != null)
+			{
+				// first in the form, so that Enter in a text box presses the view's first button, not a lookup
+				html.Append("<button type=\"submit\" name=\"" + ViewRun.EventField + "\" value=\"" + HttpUtility.HtmlEncode(button.DecoratedId) + "\" tabindex=\"-1\" aria-hidden=\"true\" style=\"position:absolute;left:-9999px\">" + HttpUtility.HtmlEncode(button.Caption) + "</button>");
+			}
 			html.Append("<input type=\"hidden\" name=\"" + ViewRun.ViewField + "\" value=\"" + HttpUtility.HtmlEncode(m_Run != null ? m_Run.Url : "") + "\" />");
 			return html.ToString();
 		}

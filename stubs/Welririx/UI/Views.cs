@@ -392,6 +392,16 @@ namespace Welririx.UI.Web
 		public Control Root { get; private set; }
 		public string Url { get; private set; }
 
+		// The first button of the view (the one Enter in a text box presses), or null.
+		public ControlInfo DefaultButton
+		{
+			get
+			{
+				return m_View == null ? null : m_View.Controls.FirstOrDefault(c => c.Kind == ControlKind.Button && !string.IsNullOrEmpty(c.Method)
+					&& ViewControls.Find(Root, c.DecoratedId) is System.Web.UI.WebControls.WebControl && ((System.Web.UI.WebControls.WebControl)ViewControls.Find(Root, c.DecoratedId)).Enabled && ViewControls.Find(Root, c.DecoratedId).Visible);
+			}
+		}
+
 		private AppletSession Session
 		{
 			get { return m_Instance.Session; }
