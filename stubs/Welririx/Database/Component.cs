@@ -333,9 +333,11 @@ namespace Welririx.Core.Business
 
 		#region Properties by reflection
 
+		/// <summary>A public property, or one the class implements explicitly (IApplicationType.ApplicationType).</summary>
 		internal PropertyInfo Property(string name)
 		{
-			return GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
+			return GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance)
+				?? GetType().GetInterfaces().Select(i => i.GetProperty(name)).FirstOrDefault(p => p != null);
 		}
 
 		internal object GetValue(string name)
