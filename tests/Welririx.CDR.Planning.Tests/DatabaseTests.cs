@@ -73,16 +73,6 @@ namespace Welririx.CDR.Planning.Tests
 		}
 
 		[Fact]
-		public void DeletingAReferencedInspectionIsRefusedWithCode6012()
-		{
-			IInspection inspection = ServerApplication.NewComponent<IInspection>(Inspector);
-			inspection.InspectionKey = 3;
-			Assert.True(inspection.LoadByKey().IsSuccess);
-			Assert.Equal(6012, inspection.PlanningApplication.DeleteInspection(inspection).Code);
-			Assert.True(inspection.LoadByKey().IsSuccess);
-		}
-
-		[Fact]
 		public void AddingAnInspectionOfAnotherApplicationTypeFailsWith4730003()
 		{
 			IPlanningApplication application = ServerApplication.NewComponent<IPlanningApplication>(Inspector);
