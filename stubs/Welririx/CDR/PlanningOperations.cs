@@ -28,7 +28,7 @@ namespace Welririx.CDR.Planning
 			}
 			inspection.PlanningApplication = this;
 			Inspection row = (Inspection)inspection;
-			row.IsAssigned = !Query.IsBlank(row.AssignedTo.EmployeeID) || row.AssignedTo.PrimaryKey is int && (int)row.AssignedTo.PrimaryKey > 1;
+			row.IsAssigned = !Query.IsBlank(row.AssignedTo) || !Query.IsBlank(row.AssignedTo.EmployeeID);
 			result += inspection.Add();
 			return result;
 		}
@@ -165,7 +165,7 @@ namespace Welririx.CDR.Planning
 		public Result RecordInspectionResult(IInspection reInspection, IInspectionCodeViolation complianceInfo)
 		{
 			Result result = Result.Success;
-			if (InspectionResult.PrimaryKey is int && (int)InspectionResult.PrimaryKey <= 1 && !Query.IsBlank(InspectionResult.Code))
+			if (Query.IsBlank(InspectionResult) && !Query.IsBlank(InspectionResult.Code))
 			{
 				result += InspectionResult.LoadByID();
 			}
@@ -182,7 +182,7 @@ namespace Welririx.CDR.Planning
 			{
 				ICodeViolationStatus status = complianceInfo != null && !Query.IsBlank(complianceInfo.ViolationStatus.Code)
 					? complianceInfo.ViolationStatus : InspectionResult.AutoComplianceCodeViolationStatus;
-				if (status.PrimaryKey is int && (int)status.PrimaryKey <= 1 && !Query.IsBlank(status.Code))
+				if (Query.IsBlank(status) && !Query.IsBlank(status.Code))
 				{
 					status.LoadByID();
 				}

@@ -39,7 +39,7 @@ namespace Welririx.Core.Business
 		}
 
 		/// <summary>The property holding the natural id (ApplicationNumber, EmployeeID, Code), or null.</summary>
-		protected virtual string IdField
+		protected internal virtual string IdField
 		{
 			get { return m_IdFields.FirstOrDefault(f => Property(f) != null); }
 		}

@@ -138,8 +138,7 @@ namespace Welririx.Core.Data
 			}
 			if (value is string && !(component.PrimaryKey is int && int.TryParse((string)value, out int unused)))
 			{
-				string id = component.Property("EmployeeID") != null ? "EmployeeID" : component.Property("ApplicationNumber") != null ? "ApplicationNumber" : "Code";
-				return component.GetValue(id);
+				return component.GetValue(component.IdField ?? "Code");
 			}
 			return component.PrimaryKey;
 		}
