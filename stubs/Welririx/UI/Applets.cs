@@ -801,18 +801,3 @@ namespace Welririx.Search
 	{
 	}
 }
-
-namespace Welririx.CDR
-{
-	using System;
-
-	public abstract class InspectionScheduleBaseApplet : Welririx.UI.Web.ChildVisualApplet
-	{
-		protected abstract string CompListID { get; }
-		protected abstract Type ComponentType { get; }
-		protected abstract int Height { get; }
-		protected abstract string Title { get; }
-		protected abstract string ViewPage { get; }
-		protected abstract int Width { get; }
-	}
-}
