@@ -83,7 +83,7 @@ namespace Welririx.CDR.Planning
 		public decimal InspectionHours { get; set; }
 		public int OdometerStart { get; set; }
 		public int OdometerStop { get; set; }
-		public bool SameTripInspection { get; set; }
+		public IInspection SameTripInspection { get { return Reference<IInspection>(); } set { SetReference(value); } }
 		public string Comments { get; set; }
 		public IInspectionCodeViolationCollection InspectionCodeViolations { get { return Children<IInspectionCodeViolationCollection>("Inspection"); } }
 		public IInspectionDetailCollection InspectionDetails { get { return Children<IInspectionDetailCollection>("Inspection"); } }

@@ -96,7 +96,8 @@ namespace Welririx.CDR.Planning
 		decimal InspectionHours { get; set; }
 		int OdometerStart { get; set; }
 		int OdometerStop { get; set; }
-		bool SameTripInspection { get; set; }
+		// The inspection done on the same trip.
+		IInspection SameTripInspection { get; set; }
 		string Comments { get; set; }
 		bool IsPartial { get; }
 		IInspectionCodeViolationCollection InspectionCodeViolations { get; }

@@ -81,6 +81,8 @@ namespace Welririx.UI.Web
 		internal Result RunInitialLoad() { return InitialLoad(); }
 		internal void RunSaveStateSettings(bool final) { SaveStateSettings(final); }
 		internal void RunCleanUpStateSettings() { CleanUpStateSettings(); }
+		internal Result RunDeleteGridRows(GridState gs) { return DeleteGridRows(gs); }
+		internal Result RunLoadPrimaryComponent() { return LoadPrimaryComponent(); }
 
 		// Calls the method of the applet instance that the context names (another applet of the session).
 		public static Result CallEventProc(VisualContext context, string method, string sourceID, params object[] args)
@@ -122,8 +124,8 @@ namespace Welririx.UI.Web
 		// True while the request being served shows this applet's view.
 		protected bool InViewPage { get { return m_Instance.Session.Rendering == m_Instance; } }
 
-		// Key the applet was opened with.
-		protected object PrimaryKey { get { return m_Instance.Arguments.Length > 0 ? UnwrapArray(m_Instance.Arguments[0]) : null; } }
+		// Key the applet was opened with; for a contained applet, its parent's.
+		protected object PrimaryKey { get { return m_Instance.Key; } }
 
 		#endregion
 
@@ -143,7 +145,13 @@ namespace Welririx.UI.Web
 		// Names the view; the base opens none.
 		public virtual Result InitView() { return Result.Success; }
 		public virtual Result InitView(object key) { return InitView(); }
-		public virtual Result InitViewEx(object key, UserControlContainer ucc) { throw new NotImplementedException(); }
+
+		// A contained applet: shows its view (PageUrl) inside the container of its parent's page, for the parent's key.
+		public virtual Result InitViewEx(object key, UserControlContainer ucc)
+		{
+			m_Instance.Key = UnwrapArray(key);
+			return ViewRun.ShowContained(m_Instance, ucc, PageUrl);
+		}
 
 		// On the first showing of a view: bound controls get their components' values, bound grids their rows.
 		protected virtual Result InitialLoad()
@@ -151,7 +159,7 @@ namespace Welririx.UI.Web
 			Result result = Result.Success;
 			if (m_Instance.Run != null)
 			{
-				result += m_Instance.Run.BindFromComponents();
+				result += m_Instance.Run.BindFromComponents(null);
 			}
 			return result;
 		}
@@ -161,8 +169,45 @@ namespace Welririx.UI.Web
 		protected virtual void SaveStateSettings() { }
 		// The runtime forgets the applet's state when it closes; here the applet forgets its own.
 		protected virtual void CleanUpStateSettings() { }
-		protected virtual Result DeleteGridRows(GridState gs) { throw new NotImplementedException(); }
-		protected virtual Result LoadPrimaryComponent() { throw new NotImplementedException(); }
+
+		// The grid's rows marked deleted (DeletedKeys) are deleted: the rows of the collection the grid is bound to,
+		// and the grid's rows.
+		protected virtual Result DeleteGridRows(GridState gs)
+		{
+			Result result = Result.Success;
+			IEnumerable collection = m_Instance.Run != null ? m_Instance.Run.BoundCollection(gs.ID) : null;
+			foreach (object key in gs.DeletedKeys.Cast<object>().ToList())
+			{
+				string text = Binding.ToText(key);
+				IComponent item = collection != null ? collection.OfType<IComponent>().FirstOrDefault(i => Binding.ToText(i.PrimaryKey) == text) : null;
+				Result deleted = item != null ? item.Delete() : Result.Success;
+				result += deleted;
+				if (deleted.IsSuccess)
+				{
+					gs.Rows.RemoveAll(r => Binding.ToText(r.Key) == text);
+					gs.SelectedRows.RemoveAll(r => Binding.ToText(r.Key) == text);
+				}
+			}
+			return result;
+		}
+
+		// The applet's first component loaded for its (parent's) key; its bound controls and grids shown again.
+		protected virtual Result LoadPrimaryComponent()
+		{
+			Result result = Result.Success;
+			IComponent component = ((IEnumerable<IComponent>)m_CompList).FirstOrDefault();
+			if (component != null && m_Instance.Key != null)
+			{
+				component.Clear();
+				component.PrimaryKey = m_Instance.Key;
+				result += component.LoadByKey();
+			}
+			if (m_Instance.Run != null)
+			{
+				result += m_Instance.Run.BindFromComponents(null);
+			}
+			return result;
+		}
 		public virtual Result OnValidate() { return Result.Success; }
 
 		// The pages that show a business object; the base has none.
@@ -172,9 +217,44 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
-		protected Result DefaultSaveRule() { throw new NotImplementedException(); }
-		protected Result ToChildApplets() { throw new NotImplementedException(); }
-		protected Result UpdateGridStates() { throw new NotImplementedException(); }
+		// The bound controls of the view written into their components, and those components saved.
+		protected Result DefaultSaveRule()
+		{
+			Result result = Result.Success;
+			if (m_Instance.Run == null)
+			{
+				return Result.NoDataFound;
+			}
+			foreach (IComponent component in m_Instance.Run.WriteBoundControls())
+			{
+				result += ((Component)component).Key > 1 ? component.Update() : component.Add();
+			}
+			return result;
+		}
+
+		// The contained applets follow the key the applet shows now: each loads its primary component again.
+		protected Result ToChildApplets()
+		{
+			Result result = Result.Success;
+			object key = m_Instance.CurrentKey();
+			foreach (AppletInstance child in m_Instance.Session.Instances.Where(i => i.ContainerParent == m_Instance && i.IsOpen && i.Applet != null).ToList())
+			{
+				child.Key = key;
+				result += child.Applet.RunLoadPrimaryComponent();
+			}
+			return result;
+		}
+
+		// The applet's grids get their rows again from what they list.
+		protected Result UpdateGridStates()
+		{
+			Result result = Result.Success;
+			foreach (GridState state in VContext.ControlValues.Values.OfType<GridState>().Where(g => g.Source != null).ToList())
+			{
+				result += state.Refresh(true);
+			}
+			return result;
+		}
 
 		// The single value of a one-element array (a key passed as params), else the value itself.
 		protected object UnwrapArray(object key)
@@ -336,8 +416,16 @@ namespace Welririx.UI.Web
 			return SetControlAttribute(id, "Visible", visible);
 		}
 
-		protected Result FillTab(string tabPane, string tabPage, string url) { throw new NotImplementedException(); }
-		protected Result SetCurrentTab(string tabPane, string tabPage) { throw new NotImplementedException(); }
+		// Loads the user control at url into the tab page of the pane and shows that tab page.
+		protected Result FillTab(string tabPane, string tabPage, string url)
+		{
+			return m_Instance.Run != null ? m_Instance.Run.FillTab(tabPane, tabPage, url) : Result.NoDataFound;
+		}
+
+		protected Result SetCurrentTab(string tabPane, string tabPage)
+		{
+			return m_Instance.Run != null ? m_Instance.Run.SetCurrentTab(tabPane, tabPage) : Result.NoDataFound;
+		}
 
 		// False when a posted value did not convert to its field's type or a required control was empty.
 		protected bool ValidatePageControls()
@@ -400,7 +488,12 @@ namespace Welririx.UI.Web
 		}
 
 		// Loads the user control at url into the container control.
-		protected Result SwapView(string containerID, string url, out CmdSwapView command) { throw new NotImplementedException(); }
+		protected Result SwapView(string containerID, string url, out CmdSwapView command)
+		{
+			command = new CmdSwapView(containerID, url);
+			Control container = FindControl(containerID);
+			return container != null ? ViewRun.LoadInto(container, url) : Result.NoDataFound;
+		}
 
 		// A window: the applet's view when it has none yet, else a window over it.
 		protected Result OpenWindow(string url, int width, int height)
@@ -547,17 +640,119 @@ namespace Welririx.UI.Web
 	{
 	}
 
+	// An applet shown inside a container of its parent's page (InitViewEx).
 	public abstract class ContainedVisualApplet : VisualApplet
 	{
 	}
 
+	// An applet that shows one record of a list at a time: Next and Previous move through the list it was opened
+	// from (the opener's grid); its info panels are read-only until their edit button is pressed.
 	public abstract class InfoViewerApplet : ChildVisualApplet
 	{
-		public virtual Result InitInfoViewer(object key, string componentName) { throw new NotImplementedException(); }
-		protected virtual Result InitialLoad(string id) { throw new NotImplementedException(); }
-		public virtual Result InfoNextButtonClicked(object val, bool windowClosed) { throw new NotImplementedException(); }
-		public virtual Result InfoPreviousButtonClicked(object val, bool windowClosed) { throw new NotImplementedException(); }
-		public virtual Result InfoEditButtonClicked(string editID) { throw new NotImplementedException(); }
+		private const string InfoKeysState = "InfoViewerKeys";
+
+		// Records the first key and the component holding the record; the opener's grid gives the list.
+		public virtual Result InitInfoViewer(object key, string componentName)
+		{
+			AppletInstance parent = Instance.Parent;
+			SaveStateValue("InfoViewerGridName", parent != null && parent.ControlValues[parent.Context.SourceID ?? ""] is GridState ? parent.Context.SourceID : null);
+			SaveStateValue("InfoViewerInitVal", UnwrapArray(key));
+			SaveStateValue("InfoViewerComponentName", componentName);
+			return Result.Success;
+		}
+
+		// The key of the record shown.
+		internal object CurrentInfoKey()
+		{
+			string name = GetStateValue("InfoViewerComponentName") as string;
+			IComponent component = name != null ? CompList.GetByID(name) : null;
+			return component != null && component.PrimaryKey != null && Binding.ToText(component.PrimaryKey).Length > 0 ? component.PrimaryKey : GetStateValue("InfoViewerInitVal");
+		}
+
+		// The Next and Previous buttons: the record after or before the one shown.
+		public Result InfoNext()
+		{
+			return Move(1);
+		}
+
+		public Result InfoPrevious()
+		{
+			return Move(-1);
+		}
+
+		private Result Move(int step)
+		{
+			List<object> keys = GetStateValue(InfoKeysState) as List<object>;
+			if (keys == null)
+			{
+				keys = Instance.InfoListOfOpener(GetStateValue("InfoViewerGridName") as string, GetStateValue("InfoViewerInitVal"));
+				SaveStateValue(InfoKeysState, keys);
+			}
+			string current = Binding.ToText(CurrentInfoKey());
+			int next = keys.FindIndex(k => Binding.ToText(k) == current) + step;
+			if (next < 0 || next >= keys.Count)
+			{
+				return OpenMessageBox(step > 0 ? "This is the last record of the list." : "This is the first record of the list.");
+			}
+			return step > 0 ? InfoNextButtonClicked(keys[next], false) : InfoPreviousButtonClicked(keys[next], false);
+		}
+
+		// Shows the record of the key (a number given as text is that number).
+		public virtual Result InfoNextButtonClicked(object val, bool windowClosed)
+		{
+			return ShowRecord(val);
+		}
+
+		public virtual Result InfoPreviousButtonClicked(object val, bool windowClosed)
+		{
+			return ShowRecord(val);
+		}
+
+		private Result ShowRecord(object val)
+		{
+			Result result = Result.Success;
+			string name = GetStateValue("InfoViewerComponentName") as string;
+			IComponent component = name != null ? CompList.GetByID(name) : null;
+			int number;
+			object key = val is string && int.TryParse((string)val, out number) ? number : val;
+			if (component != null && key != null && Binding.ToText(key).Length > 0)
+			{
+				component.PrimaryKey = key;
+				result += component.LoadByKey();
+			}
+			Instance.EditingPanel = null;
+			if (result.IsSuccess)
+			{
+				result += InitialLoad(name);
+			}
+			return result;
+		}
+
+		// A record of the list shown: the view bound to it again, the contained applets following it.
+		protected virtual Result InitialLoad(string id)
+		{
+			Result result = Result.Success;
+			if (Instance.Run != null)
+			{
+				result += Instance.Run.BindFromComponents(null);
+			}
+			result += ToChildApplets();
+			return result;
+		}
+
+		// The edit button of an info panel: its fields become editable.
+		public virtual Result InfoEditButtonClicked(string editID)
+		{
+			Instance.EditingPanel = editID ?? "";
+			return Result.Success;
+		}
+
+		// The cancel button of an info panel in edit mode: the record as saved, read-only again.
+		public Result InfoCancelButtonClicked()
+		{
+			Instance.EditingPanel = null;
+			return ShowRecord(CurrentInfoKey());
+		}
 	}
 }
 

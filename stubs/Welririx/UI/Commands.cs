@@ -124,6 +124,14 @@ namespace Welririx.UI.Web.Controls
 	// Shows another user control in a container (VisualApplet.SwapView).
 	public class CmdSwapView : PageCommand
 	{
+		public CmdSwapView(string containerID, string url)
+		{
+			ContainerID = containerID;
+			Url = url;
+		}
+
+		public string ContainerID { get; private set; }
+		public string Url { get; private set; }
 	}
 
 	public class CmdShowMessageBox : PageCommand

@@ -217,8 +217,51 @@ namespace Welririx.UI.Web.Controls
 	{
 	}
 
+	// Tab pages side by side: a button per visible tab page (it posts the pane's id, "$tab$" and the page's id)
+	// and the content of the current page only.
 	public class TabPane : Panel
 	{
+		// Id of the tab page shown (kept by the runtime for the applet); null: the first visible one.
+		public string CurrentTab { get; set; }
+
+		// Only tab pages: the markup's white space between them is dropped.
+		protected override void AddParsedSubObject(object obj)
+		{
+			if (obj is TabPage)
+			{
+				base.AddParsedSubObject(obj);
+			}
+		}
+
+		public IEnumerable<TabPage> Pages
+		{
+			get { return Controls.OfType<TabPage>(); }
+		}
+
+		// The page shown: the current one while it is visible, else the first visible one.
+		public TabPage CurrentPage
+		{
+			get { return Pages.FirstOrDefault(p => p.ID == CurrentTab && p.Visible) ?? Pages.FirstOrDefault(p => p.Visible); }
+		}
+
+		protected override void Render(HtmlTextWriter writer)
+		{
+			string id = ViewControls.DecoratedId(this);
+			TabPage current = CurrentPage;
+			writer.Write("<div class=\"wx-tabpane\" id=\"" + Html.Encode(id) + "\"><div class=\"wx-tabs\">");
+			foreach (TabPage page in Pages.Where(p => p.Visible))
+			{
+				string text = string.IsNullOrEmpty(page.Caption) ? page.ID : page.Caption;
+				Html.EventButton(writer, id + Welririx.UI.Web.ViewRun.TabSuffix + page.ID, page == current ? "[" + text + "]" : text, true, null);
+				writer.Write(" ");
+			}
+			writer.Write("</div>");
+			if (current != null)
+			{
+				current.RenderControl(writer);
+			}
+			writer.Write("</div>");
+		}
 	}
 
 	public class TabPage : CaptionPanel
@@ -229,9 +272,13 @@ namespace Welririx.UI.Web.Controls
 		public string Method { get; set; }
 
 		// Loads the user control at url into the tab page.
-		public Result LoadContent(string url) { throw new NotImplementedException(); }
+		public Result LoadContent(string url)
+		{
+			return Welririx.UI.Web.ViewRun.LoadInto(this, url);
+		}
 	}
 
+	// Holds a user control: a contained applet's view (AppletMoniker names it), a swapped-in view or page extensions.
 	public class UserControlContainer : Panel
 	{
 		public string AppletMoniker { get; set; }
@@ -344,16 +391,48 @@ namespace Welririx.UI.Web.Controls
 		public string SortColumn { get; set; }
 		public bool UseBindForId { get; set; }
 		public bool MultiSelect { get; set; }
-		public bool CanAdd { get; set; }
-		public bool CanEdit { get; set; }
-		public bool CanDelete { get; set; }
-		// 0: allowed, -1: denied.
-		public int ViewAccessID { get; set; }
-		public int AddAccessID { get; set; }
-		public int DeleteAccessID { get; set; }
+		// Applet methods of the grid's Add button, of a row's Edit button (given the row's key) and of its Delete
+		// button (none: the runtime marks the ticked rows deleted and calls DeleteGridRows).
+		public string AddMethod { get; set; }
+		public string EditMethod { get; set; }
+		public string DeleteMethod { get; set; }
 
-		// The rows shown (set by the runtime before rendering).
-		public GridState State { get; set; }
+		// The rights on the grid: kept in its state (the runtime's, from one request to the next) once attached.
+		public bool CanAdd { get { return Flags.CanAdd; } set { Flags.CanAdd = value; } }
+		public bool CanEdit { get { return Flags.CanEdit; } set { Flags.CanEdit = value; } }
+		public bool CanDelete { get { return Flags.CanDelete; } set { Flags.CanDelete = value; } }
+		// 0: allowed, -1: denied.
+		public int ViewAccessID { get { return Flags.ViewAccessID; } set { Flags.ViewAccessID = value; } }
+		public int AddAccessID { get { return Flags.AddAccessID; } set { Flags.AddAccessID = value; } }
+		public int DeleteAccessID { get { return Flags.DeleteAccessID; } set { Flags.DeleteAccessID = value; } }
+
+		private GridState m_State;
+		private readonly GridState m_MarkupFlags = new GridState();
+
+		private GridState Flags
+		{
+			get { return m_State ?? m_MarkupFlags; }
+		}
+
+		// The rows shown; attaching the runtime's state gives it the markup's rights the first time.
+		public GridState State
+		{
+			get { return m_State; }
+			set
+			{
+				if (value != null && value != m_State && !value.FlagsSet)
+				{
+					value.CanAdd = m_MarkupFlags.CanAdd;
+					value.CanEdit = m_MarkupFlags.CanEdit;
+					value.CanDelete = m_MarkupFlags.CanDelete;
+					value.ViewAccessID = m_MarkupFlags.ViewAccessID;
+					value.AddAccessID = m_MarkupFlags.AddAccessID;
+					value.DeleteAccessID = m_MarkupFlags.DeleteAccessID;
+					value.FlagsSet = true;
+				}
+				m_State = value;
+			}
+		}
 
 		protected override void AddParsedSubObject(object obj)
 		{
@@ -390,6 +469,10 @@ namespace Welririx.UI.Web.Controls
 		{
 			string id = Welririx.UI.Web.ViewControls.DecoratedId(this);
 			GridState state = State ?? new GridState();
+			if (ViewAccessID == -1)
+			{
+				return;
+			}
 			List<GridState.ColumnInfo> shown = (state.Columns.Count > 0 ? state.Columns : Columns.Select(c => new GridState.ColumnInfo { ID = c.ID, Bind = c.Bind, HeaderText = c.HeaderText, HideAlways = c.HideAlways }).ToList())
 				.Where(c => !c.HideAlways).ToList();
 			writer.Write("<div class=\"wx-grid\" id=\"" + Html.Encode(id) + "\">");
@@ -398,6 +481,22 @@ namespace Welririx.UI.Web.Controls
 				writer.Write("<div>" + Html.Encode(Caption) + "</div>");
 			}
 			writer.Write("<input type=\"hidden\" name=\"" + Html.Encode(id + Welririx.UI.Web.ViewRun.PresentSuffix) + "\" value=\"1\" />");
+			bool canAdd = CanAdd && AddAccessID != -1 && !string.IsNullOrEmpty(AddMethod);
+			bool canDelete = CanDelete && DeleteAccessID != -1;
+			bool canEdit = CanEdit && !string.IsNullOrEmpty(EditMethod);
+			if (canAdd || canDelete)
+			{
+				writer.Write("<div class=\"wx-gridbar\">");
+				if (canAdd)
+				{
+					Html.EventButton(writer, id + Welririx.UI.Web.ViewRun.AddSuffix, "Add", IsEnabled, null);
+				}
+				if (canDelete)
+				{
+					Html.EventButton(writer, id + Welririx.UI.Web.ViewRun.DeleteSuffix, "Delete", IsEnabled, "Delete the ticked rows");
+				}
+				writer.Write("</div>");
+			}
 			writer.Write("<table border=\"1\" cellspacing=\"0\" cellpadding=\"3\"><tr><th>Select</th>");
 			foreach (GridState.ColumnInfo column in shown)
 			{
@@ -408,7 +507,13 @@ namespace Welririx.UI.Web.Controls
 			{
 				string key = Welririx.UI.Web.Binding.ToText(row.Key);
 				bool selected = state.SelectedRows.Contains(row);
-				writer.Write("<tr><td><input type=\"checkbox\" name=\"" + Html.Encode(id + Welririx.UI.Web.ViewRun.SelectSuffix) + "\" value=\"" + Html.Encode(key) + "\"" + (selected ? " checked=\"checked\"" : "") + " /> " + Html.Encode(key) + "</td>");
+				writer.Write("<tr><td><input type=\"checkbox\" name=\"" + Html.Encode(id + Welririx.UI.Web.ViewRun.SelectSuffix) + "\" value=\"" + Html.Encode(key) + "\"" + (selected ? " checked=\"checked\"" : "") + " /> " + Html.Encode(key));
+				if (canEdit)
+				{
+					writer.Write(" ");
+					Html.EventButton(writer, id + Welririx.UI.Web.ViewRun.EditSuffix + key, "Edit", IsEnabled, null);
+				}
+				writer.Write("</td>");
 				foreach (GridState.ColumnInfo column in shown)
 				{
 					GridState.GridCell cell = row.Cells.FirstOrDefault(c => c.Column == column) ?? row.Cells.FirstOrDefault(c => c.Column.ID == column.ID);
@@ -499,6 +604,12 @@ namespace Welririx.UI.Web.Controls
 		public bool CanAdd { get; set; }
 		public bool CanEdit { get; set; }
 		public bool CanDelete { get; set; }
+		// 0: allowed, -1: denied (as on the grid).
+		public int ViewAccessID { get; set; }
+		public int AddAccessID { get; set; }
+		public int DeleteAccessID { get; set; }
+		// True once the grid's markup gave the state its rights.
+		internal bool FlagsSet { get; set; }
 		public string KeyColumn { get; set; }
 		public bool MultiSelect { get; set; }
 		// The table the rows came from.
@@ -601,6 +712,10 @@ namespace Welririx.UI.Web.Controls
 
 	public static class ServerControlUtils
 	{
-		public static Result AddPageExtensionCollection(AgencyPageExtensionColl pages, string pageName, Control container) { throw new NotImplementedException(); }
+		// Adds the agency's page extensions for the page into the container; none are configured here.
+		public static Result AddPageExtensionCollection(AgencyPageExtensionColl pages, string pageName, Control container)
+		{
+			return Result.Success;
+		}
 	}
 }

@@ -26,6 +26,28 @@ namespace Welririx.UI.Web
 		private static readonly Regex Tag = new Regex(@"<(/?)wx:(\w+)((?:\s+[\w:.\-]+\s*=\s*(?:""[^""]*""|'[^']*'))*)\s*(/?)>", RegexOptions.Singleline);
 		private static readonly Regex Attribute = new Regex(@"([\w:.\-]+)\s*=\s*(?:""([^""]*)""|'([^']*)')", RegexOptions.Singleline);
 		private static readonly Regex Comments = new Regex(@"<%--.*?--%>|<!--.*?-->", RegexOptions.Singleline);
+		private static readonly Regex Inherits = new Regex(@"<%@\s*(?:Page|Control)\b[^>]*\bInherits\s*=\s*""([^""]+)""", RegexOptions.Singleline);
+
+		// The class the view's directive names as its code-behind (when the module or framework has a concrete one).
+		public static Type CodeBehind(string file)
+		{
+			Match match = Inherits.Match(File.ReadAllText(file));
+			if (!match.Success)
+			{
+				return null;
+			}
+			Type type = AppletSession.ModuleAssembly.GetType(match.Groups[1].Value, false) ?? typeof(Grid).Assembly.GetType(match.Groups[1].Value, false);
+			return type != null && !type.IsAbstract ? type : null;
+		}
+
+		// A user control of the view's code-behind class (else a plain one) holding the view's controls.
+		public static Control LoadControl(string file)
+		{
+			Type type = CodeBehind(file);
+			Control control = type != null && typeof(System.Web.UI.UserControl).IsAssignableFrom(type) ? (Control)Activator.CreateInstance(type) : new System.Web.UI.UserControl();
+			Load(file, control);
+			return control;
+		}
 
 		public static void Load(string file, Control into)
 		{
@@ -181,7 +203,9 @@ namespace Welririx.UI.Web
 		// The value the runtime holds for the control of the shown view.
 		public object Value(string id)
 		{
-			return m_Shown.ControlValues[DecoratedId(id)];
+			string decorated = DecoratedId(id);
+			AppletInstance owner = Session.Instances.FirstOrDefault(i => i != m_Shown && AppletSession.TopOf(i) == m_Shown && i.ControlValues.ContainsKey(decorated));
+			return (owner ?? m_Shown).ControlValues[decorated];
 		}
 
 		public GridState Grid(string id)
@@ -194,6 +218,33 @@ namespace Welririx.UI.Web
 		public Result Press(string id)
 		{
 			return Post(DecoratedId(id));
+		}
+
+		// Picks the tab page of the tab pane.
+		public Result PickTab(string paneId, string tabId)
+		{
+			return Post(DecoratedId(paneId) + ViewRun.TabSuffix + tabId);
+		}
+
+		// The grid's Add and Delete (of the ticked rows) buttons, a row's Edit button and a cell's zoom link.
+		public Result GridAdd(string gridId)
+		{
+			return Post(DecoratedId(gridId) + ViewRun.AddSuffix);
+		}
+
+		public Result GridDelete(string gridId)
+		{
+			return Post(DecoratedId(gridId) + ViewRun.DeleteSuffix);
+		}
+
+		public Result GridEdit(string gridId, object key)
+		{
+			return Post(DecoratedId(gridId) + ViewRun.EditSuffix + Binding.ToText(key));
+		}
+
+		public Result Zoom(string gridId, object key, string columnId)
+		{
+			return Post(DecoratedId(gridId) + ViewRun.ZoomSuffix + Binding.ToText(key) + "$" + columnId);
 		}
 
 		// The Close button of the host's plain page (an applet of another module).
@@ -225,7 +276,7 @@ namespace Welririx.UI.Web
 		private NameValueCollection Form()
 		{
 			NameValueCollection form = new NameValueCollection();
-			foreach (Control control in ViewControls.All(m_Page).Where(c => !string.IsNullOrEmpty(c.ID) && c.Visible))
+			foreach (Control control in ViewControls.All(m_Page).Where(c => !string.IsNullOrEmpty(c.ID) && ViewControls.IsShown(c)))
 			{
 				string id = ViewControls.DecoratedId(control);
 				bool enabled = !(control is WebControl) || ((WebControl)control).Enabled;
@@ -294,15 +345,17 @@ namespace Welririx.UI.Web
 				}
 				if (instance.Applet != null && m_ShownView != null)
 				{
-					string file = Path.Combine(m_SiteRoot, m_ShownView.TrimStart('~', '/').Replace('/', Path.DirectorySeparatorChar));
+					string file = FileOf(m_ShownView);
 					if (m_ShownView.EndsWith(".ascx", StringComparison.OrdinalIgnoreCase))
 					{
-						System.Web.UI.UserControl view = new System.Web.UI.UserControl { ID = Path.GetFileNameWithoutExtension(m_ShownView) };
-						m_Page.Controls.Add(view);
-						Markup.Load(file, view);
+						m_Page.Loader = url => Markup.LoadControl(FileOf(url));
+						m_Page.Controls.Add(m_Page.LoadViewControl(m_ShownView));
 					}
 					else
 					{
+						Type page = Markup.CodeBehind(file);
+						m_Page = page != null && typeof(Controls.Page).IsAssignableFrom(page) ? (Controls.Page)Activator.CreateInstance(page) : m_Page;
+						m_Page.Loader = url => Markup.LoadControl(FileOf(url));
 						Markup.Load(file, m_Page);
 					}
 				}
@@ -316,6 +369,11 @@ namespace Welririx.UI.Web
 				}
 			}
 			throw new InvalidOperationException("The views keep sending the browser on.");
+		}
+
+		private string FileOf(string view)
+		{
+			return Path.Combine(m_SiteRoot, view.TrimStart('~', '/').Replace('/', Path.DirectorySeparatorChar));
 		}
 
 		private void Render(ViewRun run)

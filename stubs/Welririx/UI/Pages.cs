@@ -30,6 +30,17 @@ namespace Welririx.UI.Web.Controls
 		// The applet instance whose view the page shows (its commands queue there).
 		internal AppletInstance Owner { get; set; }
 
+		// Loads a view's user control (a tab's content, a contained applet's view); the host without a browser
+		// reads the markup instead of compiling it.
+		internal Func<string, Control> Loader { get; set; }
+
+		internal Control LoadViewControl(string url)
+		{
+			Control view = Loader != null ? Loader(url) : LoadControl(url);
+			view.ID = Path.GetFileNameWithoutExtension(url);
+			return view;
+		}
+
 		// Queues a command that the runtime applies before the view renders.
 		public Result AddCommand(PageCommand command)
 		{
@@ -214,9 +225,7 @@ namespace Welririx.UI.Web
 			}
 			if (instance.Applet != null && instance.CurrentView != null)
 			{
-				Control view = LoadControl(instance.CurrentView);
-				view.ID = Path.GetFileNameWithoutExtension(instance.CurrentView);
-				form.Controls.Add(view);
+				form.Controls.Add(LoadViewControl(instance.CurrentView));
 				return this;
 			}
 			string text = instance.Applet == null

@@ -17,12 +17,21 @@ using Welririx.UI.Web.Events;
 
 namespace Welririx.UI.Web
 {
-	// How a view is shown: in the main frame, in a window, in a modal window.
+	// How a view is shown: in the main frame, in a window, in a modal window, inside its parent's page.
 	public enum ViewKind
 	{
 		Page,
 		Window,
-		Modal
+		Modal,
+		Contained
+	}
+
+	// A user control loaded into a container of a view (a tab page's content, a swapped-in view).
+	internal class ContentEntry
+	{
+		public string View;
+		public string Container;
+		public string Url;
 	}
 
 	// A view an applet has opened: the .aspx or .ascx, how it is shown and its window's size and title.
@@ -157,6 +166,36 @@ namespace Welririx.UI.Web
 			return result;
 		}
 
+		// Creates the contained applet that the container of the parent's page names, SetDefaultValues(), then
+		// InitViewEx(the parent's key, container): it shows its view inside the container.
+		internal Result OpenContained(string moniker, AppletInstance parent, string containerId, UserControlContainer container, out AppletInstance instance)
+		{
+			Result result = Result.Success;
+			VisualApplet applet = (VisualApplet)Activator.CreateInstance(AppletType(moniker));
+			object key = parent.CurrentKey();
+			instance = new AppletInstance(this, m_NextId++, moniker, applet, parent, null, new[] { key });
+			instance.ContainerParent = parent;
+			instance.ContainerId = containerId;
+			m_Instances[instance.Id] = instance;
+			applet.Attach(instance);
+			result += applet.RunSetDefaultValues();
+			if (result.IsSuccess)
+			{
+				result += applet.InitViewEx(key, container);
+			}
+			return result;
+		}
+
+		// The applet whose page shows this one: a contained applet showing in its container is shown by its parent's page.
+		public static AppletInstance TopOf(AppletInstance instance)
+		{
+			while (instance != null && instance.ContainerParent != null && instance.Views.Count <= 1 && instance.ContainerParent.IsOpen)
+			{
+				instance = instance.ContainerParent;
+			}
+			return instance;
+		}
+
 		// Drops the applet (and the children it still has open); the parent's view is shown again.
 		internal void Remove(AppletInstance instance)
 		{
@@ -181,6 +220,7 @@ namespace Welririx.UI.Web
 		// The address that shows the applet's current view.
 		public static string UrlOf(AppletInstance instance)
 		{
+			instance = TopOf(instance);
 			if (instance == null || !instance.IsOpen)
 			{
 				return StartPageUrl;
@@ -270,6 +310,10 @@ namespace Welririx.UI.Web
 			ViewInfos = new Dictionary<string, ViewInfo>(StringComparer.OrdinalIgnoreCase);
 			Commands = new List<PageCommand>();
 			ValidationMessages = new Dictionary<string, string>();
+			Contents = new List<ContentEntry>();
+			TabState = new Dictionary<string, string>();
+			ControlStates = new Dictionary<string, Dictionary<string, ControlSnapshot>>(StringComparer.OrdinalIgnoreCase);
+			Key = args != null && args.Length > 0 ? (args[0] is object[] && ((object[])args[0]).Length == 1 ? ((object[])args[0])[0] : args[0]) : null;
 			Context = new Context { InstanceId = id, ControlValues = new Hashtable(), Session = session.Session, CurrentUser = session.User };
 		}
 
@@ -298,6 +342,64 @@ namespace Welririx.UI.Web
 		internal ViewRun Run { get; set; }
 		// False once a posted value did not convert or a required control was empty.
 		internal bool ControlsValid { get; set; }
+		// The key the applet works on: the first argument, for a contained applet its parent's (ToChildApplets).
+		internal object Key { get; set; }
+		// A contained applet: the applet whose page holds it and the decorated id of its container there.
+		internal AppletInstance ContainerParent { get; set; }
+		internal string ContainerId { get; set; }
+		// User controls loaded into containers of the applet's views, loaded again at each request, in order.
+		internal List<ContentEntry> Contents { get; private set; }
+		// Decorated tab pane id -> id of the tab page shown.
+		internal Dictionary<string, string> TabState { get; private set; }
+		// View -> decorated id -> what the control showed at the end of the last request (kept as a browser keeps it).
+		internal Dictionary<string, Dictionary<string, ControlSnapshot>> ControlStates { get; private set; }
+		// The info viewer panel in edit mode (InfoEditButtonClicked), or null.
+		internal string EditingPanel { get; set; }
+
+		// The key the applet shows now: an info viewer's record, else its own key.
+		internal object CurrentKey()
+		{
+			InfoViewerApplet viewer = Applet as InfoViewerApplet;
+			object key = viewer != null ? viewer.CurrentInfoKey() : null;
+			return key ?? Key;
+		}
+
+		// Records that the user control url fills the container of the view (replacing what filled it).
+		internal void RecordContent(string view, string container, string url)
+		{
+			ContentEntry entry = Contents.FirstOrDefault(c => string.Equals(c.View, view, StringComparison.OrdinalIgnoreCase) && c.Container == container);
+			if (entry == null)
+			{
+				Contents.Add(new ContentEntry { View = view, Container = container, Url = url });
+			}
+			else
+			{
+				entry.Url = url;
+			}
+		}
+
+		// The list an info viewer opened from a grid moves through: the ticked rows holding the key, else the
+		// grid's rows; just the key when the opener has no grid holding it.
+		internal List<object> InfoListOfOpener(string gridName, object key)
+		{
+			List<object> keys = new List<object> { key };
+			if (Parent == null || key == null)
+			{
+				return keys;
+			}
+			string text = Binding.ToText(key);
+			GridState grid = (gridName != null ? Parent.ControlValues[gridName] as GridState : null)
+				?? Parent.ControlValues.Values.OfType<GridState>().FirstOrDefault(g => g.Rows.Any(r => Binding.ToText(r.Key) == text));
+			if (grid == null)
+			{
+				return keys;
+			}
+			if (grid.SelectedRows.Any(r => Binding.ToText(r.Key) == text))
+			{
+				return grid.SelectedRows.Select(r => r.Key).ToList();
+			}
+			return grid.Rows.Any(r => Binding.ToText(r.Key) == text) ? grid.Rows.Select(r => r.Key).ToList() : keys;
+		}
 
 		public Hashtable ControlValues
 		{
@@ -360,8 +462,19 @@ namespace Welririx.UI.Web
 				Views.Clear();
 			}
 			Views.Add(entry);
-			Session.Current = this;
+			if (entry.Kind != ViewKind.Contained)
+			{
+				Session.Current = this;
+			}
 		}
+	}
+
+	// What a control showed at the end of a request.
+	internal class ControlSnapshot
+	{
+		public bool? Visible;
+		public bool? Enabled;
+		public string Text;
 	}
 
 	// Picks the overload of a method that fits the arguments as a caller passed them: exact types first, then

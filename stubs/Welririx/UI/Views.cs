@@ -60,10 +60,11 @@ namespace Welririx.UI.Web
 			return Controls.FirstOrDefault(c => c.DecoratedId == id) ?? Controls.FirstOrDefault(c => c.ID == id);
 		}
 
-		public static ViewInfo Build(Control root, string url)
+		// The controls under root, not those inside the containers skip names (contained applets' views).
+		public static ViewInfo Build(Control root, string url, Func<Control, bool> skip)
 		{
 			ViewInfo view = new ViewInfo { Url = url };
-			foreach (Control control in ViewControls.All(root))
+			foreach (Control control in Walk(root, skip))
 			{
 				ControlInfo info = Describe(control);
 				if (info != null)
@@ -72,6 +73,35 @@ namespace Welririx.UI.Web
 				}
 			}
 			return view;
+		}
+
+		// Every control under root (a grid's columns included), depth first, not descending into those skip names.
+		public static IEnumerable<Control> Walk(Control root, Func<Control, bool> skip)
+		{
+			if (root == null)
+			{
+				yield break;
+			}
+			foreach (Control child in root.Controls)
+			{
+				yield return child;
+				if (skip(child))
+				{
+					continue;
+				}
+				foreach (Control inner in Walk(child, skip))
+				{
+					yield return inner;
+				}
+			}
+			Grid grid = root as Grid;
+			if (grid != null)
+			{
+				foreach (GridColumn column in grid.Columns.Where(c => c.Parent != grid))
+				{
+					yield return column;
+				}
+			}
 		}
 
 		internal static ControlInfo Describe(Control control)
@@ -155,26 +185,21 @@ namespace Welririx.UI.Web
 		// Every control under root (a grid's columns included), depth first.
 		public static IEnumerable<Control> All(Control root)
 		{
-			if (root == null)
+			return ViewInfo.Walk(root, c => false);
+		}
+
+		// False for a control the page does not show: hidden, or on a tab page that is not the one shown.
+		public static bool IsShown(Control control)
+		{
+			for (Control c = control; c != null; c = c.Parent)
 			{
-				yield break;
-			}
-			foreach (Control child in root.Controls)
-			{
-				yield return child;
-				foreach (Control inner in All(child))
+				TabPane pane = c.Parent as TabPane;
+				if (!c.Visible || pane != null && c is TabPage && pane.CurrentPage != c)
 				{
-					yield return inner;
+					return false;
 				}
 			}
-			Grid grid = root as Grid;
-			if (grid != null)
-			{
-				foreach (GridColumn column in grid.Columns.Where(c => c.Parent != grid))
-				{
-					yield return column;
-				}
-			}
+			return true;
 		}
 
 		// The control whose id or decorated id this is; null when the view has none.
@@ -226,12 +251,54 @@ namespace Welririx.UI.Web
 				}
 				return new Result(0, ResultSeverity.Error, "Nothing to bind at " + path + ".");
 			}
+			if (IsReference(property.PropertyType) && !(value is IComponent))
+			{
+				return WriteReference((Component)owner, property, value);
+			}
+			Component referenced = owner as Component;
+			if (referenced != null && owner != component && name == referenced.IdField && Convert.ToString(value) != Convert.ToString(property.GetValue(owner)))
+			{
+				// another row's id typed into a reference: that row
+				referenced.Clear();
+				property.SetValue(owner, Convert.ToString(value, CultureInfo.InvariantCulture).Trim());
+				referenced.LoadByID();
+				return Result.Success;
+			}
 			object converted;
 			if (!TryConvert(value, property.PropertyType, out converted))
 			{
 				return new Result(0, ResultSeverity.Error, "'" + value + "' is not a valid " + Describe(property.PropertyType) + ".");
 			}
 			property.SetValue(owner, converted);
+			return Result.Success;
+		}
+
+		private static bool IsReference(Type type)
+		{
+			return type.IsInterface && typeof(IComponent).IsAssignableFrom(type) && !typeof(IEnumerable).IsAssignableFrom(type) && ComponentRegistry.ClassOf(type) != null;
+		}
+
+		// Text written into a reference: the row with that id (EmployeeID, Code, ...) or, without one, that key.
+		private static Result WriteReference(Component owner, PropertyInfo property, object value)
+		{
+			Component reference = ComponentRegistry.Create(property.PropertyType, owner.User);
+			string text = Convert.ToString(value, CultureInfo.InvariantCulture).Trim();
+			int key;
+			if (text.Length > 0 && reference.IdField != null)
+			{
+				reference.GetType().GetProperty(reference.IdField).SetValue(reference, text);
+				reference.LoadByID();
+			}
+			else if (text.Length > 0 && int.TryParse(text, out key))
+			{
+				reference.PrimaryKey = key;
+				reference.LoadByKey();
+			}
+			else if (text.Length > 0)
+			{
+				return new Result(0, ResultSeverity.Error, "'" + text + "' is not a valid number.");
+			}
+			property.SetValue(owner, reference);
 			return Result.Success;
 		}
 
@@ -363,7 +430,8 @@ namespace Welririx.UI.Web
 		}
 	}
 
-	// One request to an applet's view.
+	// One request to an applet's view: the page's applet and, under it, a run per contained applet whose view
+	// shows in a container of the page.
 	internal class ViewRun
 	{
 		public const string EventField = "__wxevent";
@@ -373,20 +441,35 @@ namespace Welririx.UI.Web
 		// Suffixes of the form fields that say a check box or a grid was on the page, and a grid's ticked rows.
 		public const string PresentSuffix = "$present";
 		public const string SelectSuffix = "$sel";
+		// Suffixes of the events of a grid (zoom link, Add, Delete, a row's Edit) and of a tab pane's tab button.
 		public const string ZoomSuffix = "$zoom$";
+		public const string AddSuffix = "$add";
+		public const string DeleteSuffix = "$delete";
+		public const string EditSuffix = "$edit$";
+		public const string TabSuffix = "$tab$";
 		public const string FromSuffix = "_From";
 		public const string ToSuffix = "_To";
 
 		private readonly AppletInstance m_Instance;
 		private readonly Controls.Page m_Page;
+		private readonly ViewRun m_Parent;
+		private readonly List<ViewRun> m_Children = new List<ViewRun>();
 		private ViewInfo m_View;
+		private bool m_Restoring;
+		private bool m_Shown;
+		private bool m_New;
 
-		public ViewRun(AppletInstance instance, Controls.Page page, Control root, string url)
+		public ViewRun(AppletInstance instance, Controls.Page page, Control root, string url) : this(instance, page, root, url, null)
+		{
+		}
+
+		private ViewRun(AppletInstance instance, Controls.Page page, Control root, string url, ViewRun parent)
 		{
 			m_Instance = instance;
 			m_Page = page;
 			Root = root;
 			Url = url;
+			m_Parent = parent;
 		}
 
 		public Control Root { get; private set; }
@@ -412,17 +495,49 @@ namespace Welririx.UI.Web
 			get { return m_Instance.Applet; }
 		}
 
-		// The view context is set and the state retrieved.
+		// This run and the runs of the contained applets under it.
+		private IEnumerable<ViewRun> All()
+		{
+			yield return this;
+			foreach (ViewRun child in m_Children.ToList())
+			{
+				foreach (ViewRun run in child.All())
+				{
+					yield return run;
+				}
+			}
+		}
+
+		#region Begin, first showing, post
+
+		// The view context is set, what filled the view's containers loaded again, the state retrieved.
 		public Result Begin()
 		{
 			Result result = Result.Success;
-			Session.Rendering = m_Instance;
+			if (m_Parent == null)
+			{
+				Session.Rendering = m_Instance;
+				m_Page.Owner = m_Instance;
+			}
 			m_Instance.Run = this;
-			m_Page.Owner = m_Instance;
 			m_Instance.Context.Page = m_Page;
 			m_Instance.ControlsValid = true;
-			m_View = ViewInfo.Build(Root, Url);
-			m_Instance.ViewInfos[Url] = m_View;
+			m_Restoring = true;
+			result += JoinContainers(Root);
+			foreach (ContentEntry entry in m_Instance.Contents.Where(c => string.Equals(c.View, Url, StringComparison.OrdinalIgnoreCase)).ToList())
+			{
+				Control container = ViewControls.Find(Root, entry.Container);
+				if (container != null)
+				{
+					result += Load(container, entry.Url, false);
+				}
+			}
+			m_Restoring = false;
+			if (m_Parent == null)
+			{
+				RestoreControlState();
+			}
+			Refresh();
 			if (Applet != null)
 			{
 				result += Guard(() => Applet.RunRetrieveStateSettings());
@@ -430,12 +545,53 @@ namespace Welririx.UI.Web
 			return result;
 		}
 
-		// First showing: values kept from before go into the controls, the others join ControlValues; InitialLoad().
+		// The view's controls as the runtime knows them, its grids joined to their states, its tab panes to the tab shown.
+		private void Refresh()
+		{
+			m_View = ViewInfo.Build(Root, Url, IsContainedHost);
+			m_Instance.ViewInfos[Url] = m_View;
+			foreach (ControlInfo info in m_View.Controls.Where(c => c.Kind == ControlKind.Grid))
+			{
+				((Grid)ViewControls.Find(Root, info.DecoratedId)).State = GridStateOf(info);
+			}
+			foreach (TabPane pane in Controls().OfType<TabPane>())
+			{
+				string tab;
+				pane.CurrentTab = m_Instance.TabState.TryGetValue(ViewControls.DecoratedId(pane), out tab) ? tab : pane.CurrentTab;
+			}
+		}
+
+		// The controls of the view, not those of contained applets' views.
+		private IEnumerable<Control> Controls()
+		{
+			return ViewInfo.Walk(Root, IsContainedHost);
+		}
+
+		// First showing: values kept from before go into the controls, the others join ControlValues; InitialLoad();
+		// then the same for the contained applets.
 		public Result Show()
 		{
 			Result result = Result.Success;
+			m_Shown = true;
+			TakeControlValues(null);
+			if (Applet != null)
+			{
+				result += Guard(() => Applet.RunInitialLoad());
+				Session.RunAfterEvent();
+			}
+			foreach (ViewRun child in m_Children.ToList().Where(c => !c.m_Shown))
+			{
+				result += child.Show();
+			}
+			return result;
+		}
+
+		// Controls (under scope) not in ControlValues yet join it with what they show.
+		private void TakeControlValues(Control scope)
+		{
 			Hashtable values = m_Instance.ControlValues;
-			foreach (ControlInfo info in m_View.Controls)
+			HashSet<string> inScope = scope != null ? new HashSet<string>(ViewInfo.Walk(scope, IsContainedHost).Where(c => !string.IsNullOrEmpty(c.ID)).Select(ViewControls.DecoratedId)) : null;
+			foreach (ControlInfo info in m_View.Controls.Where(c => inScope == null || inScope.Contains(c.DecoratedId)))
 			{
 				Control control = ViewControls.Find(Root, info.DecoratedId);
 				switch (info.Kind)
@@ -459,17 +615,8 @@ namespace Welririx.UI.Web
 							values[info.DecoratedId + ToSuffix] = ((SearchRange)control).To ?? "";
 						}
 						break;
-					case ControlKind.Grid:
-						GridStateOf(info);
-						break;
 				}
 			}
-			if (Applet != null)
-			{
-				result += Guard(() => Applet.RunInitialLoad());
-				Session.RunAfterEvent();
-			}
-			return result;
 		}
 
 		// The grid's state in ControlValues (made on its first showing), its columns those of the grid.
@@ -503,12 +650,14 @@ namespace Welririx.UI.Web
 			return state;
 		}
 
-		// InitialLoad's base: bound controls get their components' values, bound grids their collections' rows.
-		public Result BindFromComponents()
+		// InitialLoad's base: bound controls (under scope) get their components' values, bound grids their
+		// collections' rows.
+		public Result BindFromComponents(Control scope)
 		{
 			Result result = Result.Success;
 			Hashtable values = m_Instance.ControlValues;
-			foreach (ControlInfo info in m_View.Controls.Where(c => !string.IsNullOrEmpty(c.Bind)))
+			HashSet<string> inScope = scope != null ? new HashSet<string>(ViewInfo.Walk(scope, IsContainedHost).Where(c => !string.IsNullOrEmpty(c.ID)).Select(ViewControls.DecoratedId)) : null;
+			foreach (ControlInfo info in m_View.Controls.Where(c => !string.IsNullOrEmpty(c.Bind) && (inScope == null || inScope.Contains(c.DecoratedId))))
 			{
 				string path;
 				IComponent component = Binding.Component(Applet, info.Bind, out path);
@@ -551,10 +700,69 @@ namespace Welririx.UI.Web
 			return result;
 		}
 
-		// A post: values copied into ControlValues and the bound components, then the pressed control's method.
+		// The collection the grid (by decorated id) is bound to, or null.
+		public IEnumerable BoundCollection(string gridId)
+		{
+			ControlInfo grid = m_View != null ? m_View.Find(gridId) : null;
+			string path = null;
+			IComponent component = grid != null ? Binding.Component(Applet, grid.Bind, out path) : null;
+			return component != null ? Binding.Read(component, path) as IEnumerable : null;
+		}
+
+		// DefaultSaveRule: the values of the bound controls written into their components; those components.
+		public IList<IComponent> WriteBoundControls()
+		{
+			List<IComponent> components = new List<IComponent>();
+			foreach (ControlInfo info in m_View.Controls.Where(c => (c.Kind == ControlKind.Text || c.Kind == ControlKind.Check) && !string.IsNullOrEmpty(c.Bind)))
+			{
+				string path;
+				IComponent component = Binding.Component(Applet, info.Bind, out path);
+				if (component != null && m_Instance.ControlValues.ContainsKey(info.DecoratedId))
+				{
+					Binding.Write(component, path, m_Instance.ControlValues[info.DecoratedId]);
+					if (!components.Contains(component))
+					{
+						components.Add(component);
+					}
+				}
+			}
+			return components;
+		}
+
+		// A post: values copied into ControlValues and the bound components, then the pressed control's method;
+		// contained applets that appeared meanwhile are shown.
 		public Result Post(NameValueCollection form)
 		{
 			Result result = Result.Success;
+			foreach (ViewRun run in All().ToList())
+			{
+				run.CopyPosted(form);
+			}
+			if (Applet == null || m_Instance.CurrentView == null || !AppletSession.ViewExists(m_Instance.CurrentView))
+			{
+				if (form[EventField] == CloseEvent)
+				{
+					Session.Remove(m_Instance);
+				}
+				return result;
+			}
+			foreach (ViewRun run in All().ToList())
+			{
+				run.WriteBoundValues(form);
+			}
+			string source = form[EventField];
+			ViewRun owner = All().LastOrDefault(r => r.Owns(source)) ?? this;
+			result += owner.Event(source);
+			Session.RunAfterEvent();
+			foreach (ViewRun run in All().Where(r => r.m_New && !r.m_Shown).ToList())
+			{
+				result += run.Show();
+			}
+			return result;
+		}
+
+		private void CopyPosted(NameValueCollection form)
+		{
 			Hashtable values = m_Instance.ControlValues;
 			foreach (ControlInfo info in m_View.Controls)
 			{
@@ -591,18 +799,25 @@ namespace Welririx.UI.Web
 						break;
 				}
 			}
-			if (Applet == null || m_Instance.CurrentView == null || !AppletSession.ViewExists(m_Instance.CurrentView))
+		}
+
+		// True when the event's control (or grid, or tab pane) is one of this run's view.
+		private bool Owns(string source)
+		{
+			if (string.IsNullOrEmpty(source) || m_View == null)
 			{
-				if (form[EventField] == CloseEvent)
-				{
-					Session.Remove(m_Instance);
-				}
-				return result;
+				return false;
 			}
-			WriteBoundValues(form);
-			result += Event(form[EventField]);
-			Session.RunAfterEvent();
-			return result;
+			string id = source;
+			foreach (string suffix in new[] { ZoomSuffix, TabSuffix, EditSuffix, AddSuffix, DeleteSuffix })
+			{
+				int at = id.IndexOf(suffix, StringComparison.Ordinal);
+				if (at > 0)
+				{
+					id = id.Substring(0, at);
+				}
+			}
+			return m_View.Controls.Any(c => c.DecoratedId == id);
 		}
 
 		// Bound controls that were posted write their values into their components; what does not convert and
@@ -638,8 +853,12 @@ namespace Welririx.UI.Web
 			}
 		}
 
+		#endregion
+
+		#region Events
+
 		// The method the pressed control names: a button's Method (with its Argument), an edit box's lookup, a
-		// grid row's zoom.
+		// grid's zoom link, Add, Delete or row Edit, a tab pane's tab.
 		private Result Event(string source)
 		{
 			Result result = Result.Success;
@@ -647,10 +866,25 @@ namespace Welririx.UI.Web
 			{
 				return result;
 			}
-			int zoom = source.IndexOf(ZoomSuffix, StringComparison.Ordinal);
-			if (zoom > 0)
+			int at;
+			if ((at = source.IndexOf(ZoomSuffix, StringComparison.Ordinal)) > 0)
 			{
-				return Zoom(source.Substring(0, zoom), source.Substring(zoom + ZoomSuffix.Length));
+				return Zoom(source.Substring(0, at), source.Substring(at + ZoomSuffix.Length));
+			}
+			if ((at = source.IndexOf(TabSuffix, StringComparison.Ordinal)) > 0)
+			{
+				return PickTab(source.Substring(0, at), source.Substring(at + TabSuffix.Length));
+			}
+			if ((at = source.IndexOf(EditSuffix, StringComparison.Ordinal)) > 0)
+			{
+				return GridEvent(source.Substring(0, at), EditSuffix, source.Substring(at + EditSuffix.Length));
+			}
+			foreach (string suffix in new[] { AddSuffix, DeleteSuffix })
+			{
+				if (source.EndsWith(suffix, StringComparison.Ordinal))
+				{
+					return GridEvent(source.Substring(0, source.Length - suffix.Length), suffix, null);
+				}
 			}
 			ControlInfo info = m_View.Find(source);
 			if (info == null || string.IsNullOrEmpty(info.Method))
@@ -659,7 +893,13 @@ namespace Welririx.UI.Web
 			}
 			m_Instance.Context.SourceID = info.DecoratedId;
 			object[] args = string.IsNullOrEmpty(info.Argument) ? new object[0] : new object[] { info.Argument };
-			result += Guard(() => m_Instance.Call(info.Method, args));
+			return CallMethod(m_Instance, info.Method, args);
+		}
+
+		// Calls the applet's method; a method missing shows in the message area.
+		private Result CallMethod(AppletInstance instance, string method, object[] args)
+		{
+			Result result = Guard(() => instance.Call(method, args));
 			if (result.IsNoDataFound && result.Description != null && result.Description.Contains(" has no method "))
 			{
 				Session.AddMessage(result.Description);
@@ -693,32 +933,318 @@ namespace Welririx.UI.Web
 			return Session.Open(column.Zoom, m_Instance, null, new[] { key }, out child);
 		}
 
+		// A grid's Add (its AddMethod), a row's Edit (EditMethod with the row's key), Delete: the ticked rows marked
+		// deleted, then DeleteMethod or DeleteGridRows.
+		private Result GridEvent(string gridId, string action, string rowKey)
+		{
+			ControlInfo info = m_View.Find(gridId);
+			Grid grid = info != null ? ViewControls.Find(Root, info.DecoratedId) as Grid : null;
+			if (grid == null)
+			{
+				return Result.NoDataFound;
+			}
+			GridState state = GridStateOf(info);
+			m_Instance.Context.SourceID = info.DecoratedId;
+			if (action == AddSuffix)
+			{
+				return CallMethod(m_Instance, grid.AddMethod, new object[0]);
+			}
+			if (action == EditSuffix)
+			{
+				GridState.GridRow row = state.Rows.FirstOrDefault(r => Binding.ToText(r.Key) == rowKey);
+				return row != null ? CallMethod(m_Instance, grid.EditMethod, new[] { row.Key }) : Result.NoDataFound;
+			}
+			if (state.SelectedRows.Count == 0)
+			{
+				Session.AddMessage("Tick the rows to delete first.");
+				return Result.NoDataFound;
+			}
+			state.DeletedKeys = new ArrayList(state.SelectedRows.Select(r => r.Key).ToList());
+			return string.IsNullOrEmpty(grid.DeleteMethod) ? Guard(() => Applet.RunDeleteGridRows(state)) : CallMethod(m_Instance, grid.DeleteMethod, new object[0]);
+		}
+
+		// A tab button: the tab page is shown and its Method called with the tab page's id (SourceID: the pane).
+		private Result PickTab(string paneId, string tabId)
+		{
+			TabPane pane = ViewControls.Find(Root, paneId) as TabPane;
+			TabPage tab = pane != null ? pane.Pages.FirstOrDefault(p => p.ID == tabId) : null;
+			if (tab == null)
+			{
+				return Result.NoDataFound;
+			}
+			return ShowTab(pane, tab);
+		}
+
+		private Result ShowTab(TabPane pane, TabPage tab)
+		{
+			Result result = Result.Success;
+			m_Instance.TabState[ViewControls.DecoratedId(pane)] = tab.ID;
+			pane.CurrentTab = tab.ID;
+			if (string.IsNullOrEmpty(tab.Method))
+			{
+				return result;
+			}
+			AppletInstance target = tab.AppletId > 0 && Session.Find(tab.AppletId) != null && Session.Find(tab.AppletId).Applet != null ? Session.Find(tab.AppletId) : m_Instance;
+			target.Context.SourceID = ViewControls.DecoratedId(pane);
+			bool takesTab = target.Applet.GetType().GetMethods().Any(m => m.Name == tab.Method && m.GetParameters().Length > 0);
+			result += CallMethod(target, tab.Method, takesTab ? new object[] { tab.ID } : new object[0]);
+			Session.RunAfterEvent();
+			return result;
+		}
+
+		// FillTab: the user control at url loaded into the pane's tab page, which is shown.
+		public Result FillTab(string paneId, string tabId, string url)
+		{
+			TabPane pane = ViewControls.Find(Root, paneId) as TabPane;
+			TabPage tab = pane != null ? pane.Pages.FirstOrDefault(p => p.ID == tabId) : ViewControls.Find(Root, tabId) as TabPage;
+			if (tab == null)
+			{
+				return new Result(0, ResultSeverity.Error, "No tab page " + tabId + " in " + paneId + ".");
+			}
+			pane = pane ?? tab.Parent as TabPane;
+			if (pane != null)
+			{
+				m_Instance.TabState[ViewControls.DecoratedId(pane)] = tab.ID;
+				pane.CurrentTab = tab.ID;
+			}
+			return Load(tab, url, true);
+		}
+
+		public Result SetCurrentTab(string paneId, string tabId)
+		{
+			TabPane pane = ViewControls.Find(Root, paneId) as TabPane;
+			if (pane == null || !pane.Pages.Any(p => p.ID == tabId))
+			{
+				return Result.NoDataFound;
+			}
+			m_Instance.TabState[ViewControls.DecoratedId(pane)] = tabId;
+			pane.CurrentTab = tabId;
+			return Result.Success;
+		}
+
+		// The tab page shown of each pane gets its content (its Method) when nothing has filled it yet.
+		private Result FillShownTabs()
+		{
+			Result result = Result.Success;
+			foreach (TabPane pane in Controls().OfType<TabPane>().ToList())
+			{
+				TabPage tab = pane.CurrentPage;
+				string tabId = tab != null ? ViewControls.DecoratedId(tab) : null;
+				if (tab != null && !m_Instance.Contents.Any(c => string.Equals(c.View, Url, StringComparison.OrdinalIgnoreCase) && c.Container == tabId))
+				{
+					result += ShowTab(pane, tab);
+				}
+			}
+			return result;
+		}
+
+		#endregion
+
+		#region Contents and contained applets
+
+		// Loads the user control at url into the container of the view that shows it (TabPage.LoadContent, SwapView).
+		public static Result LoadInto(Control container, string url)
+		{
+			Controls.Page page = container.Page as Controls.Page;
+			ViewRun run = page != null && page.Owner != null && page.Owner.Run != null ? page.Owner.Run.RunOf(container) : null;
+			if (run == null)
+			{
+				return new Result(0, ResultSeverity.Error, "No view shows the container " + container.ID + " now.");
+			}
+			return run.Load(container, url, true);
+		}
+
+		// A contained applet's InitViewEx: its view loaded into the container of its parent's page.
+		public static Result ShowContained(AppletInstance instance, UserControlContainer container, string url)
+		{
+			ViewRun parent = instance.ContainerParent != null && instance.ContainerParent.Run != null ? instance.ContainerParent.Run.RunOf(container) : null;
+			if (parent == null)
+			{
+				return new Result(0, ResultSeverity.Error, instance.Moniker + " shows only inside its parent's page.");
+			}
+			instance.Views.Clear();
+			instance.ShowView(new ViewEntry { Url = url, Kind = ViewKind.Contained }, false);
+			parent.Attach(instance, container, url, true);
+			return Result.Success;
+		}
+
+		// The run whose view holds the control.
+		private ViewRun RunOf(Control control)
+		{
+			foreach (ViewRun child in m_Children)
+			{
+				for (Control c = control; c != null; c = c.Parent)
+				{
+					if (c == child.Root)
+					{
+						return child.RunOf(control);
+					}
+				}
+			}
+			return this;
+		}
+
+		private Result Load(Control container, string url, bool record)
+		{
+			Result result = Result.Success;
+			Control view;
+			try
+			{
+				view = m_Page.LoadViewControl(url);
+			}
+			catch (Exception ex)
+			{
+				return AppletSession.Failure(ex);
+			}
+			container.Controls.Clear();
+			container.Controls.Add(view);
+			if (record)
+			{
+				m_Instance.RecordContent(Url, ViewControls.DecoratedId(container), url);
+			}
+			result += JoinContainers(view);
+			if (!m_Restoring)
+			{
+				Refresh();
+				TakeControlValues(view);
+				result += BindFromComponents(view);
+			}
+			return result;
+		}
+
+		// A container naming a contained applet (not the view's own).
+		private bool IsContainedHost(Control control)
+		{
+			UserControlContainer container = control as UserControlContainer;
+			if (container == null || string.IsNullOrEmpty(container.AppletMoniker) || container.AppletMoniker == m_Instance.Moniker)
+			{
+				return false;
+			}
+			Type type = AppletSession.AppletType(container.AppletMoniker);
+			return type != null && type.IsSubclassOf(typeof(ContainedVisualApplet));
+		}
+
+		// The containers under scope that name a contained applet show it: the one they showed before, or a new one.
+		private Result JoinContainers(Control scope)
+		{
+			Result result = Result.Success;
+			foreach (UserControlContainer container in ViewInfo.Walk(scope, IsContainedHost).Concat(new[] { scope }).OfType<UserControlContainer>().Where(IsContainedHost).ToList())
+			{
+				if (m_Children.Any(c => c.Root == container))
+				{
+					continue;
+				}
+				string id = ViewControls.DecoratedId(container);
+				AppletInstance child = Session.Instances.FirstOrDefault(i => i.ContainerParent == m_Instance && i.ContainerId == id && i.Moniker == container.AppletMoniker && i.IsOpen);
+				if (child != null && child.Views.Count > 0)
+				{
+					result += Attach(child, container, child.Views[0].Url, false);
+					continue;
+				}
+				bool restoring = m_Restoring;
+				m_Restoring = false;
+				result += Guard(() =>
+				{
+					AppletInstance created;
+					return Session.OpenContained(container.AppletMoniker, m_Instance, id, container, out created);
+				});
+				m_Restoring = restoring;
+			}
+			return result;
+		}
+
+		// The contained applet's view loaded into its container, with a run of its own under this one.
+		private Result Attach(AppletInstance instance, Control container, string url, bool isNew)
+		{
+			Control view;
+			try
+			{
+				view = m_Page.LoadViewControl(url);
+			}
+			catch (Exception ex)
+			{
+				return AppletSession.Failure(ex);
+			}
+			container.Controls.Clear();
+			container.Controls.Add(view);
+			ViewRun run = new ViewRun(instance, m_Page, container, url, this) { m_New = isNew };
+			m_Children.Add(run);
+			Result result = run.Begin();
+			if (!m_Restoring)
+			{
+				Refresh();
+			}
+			return result;
+		}
+
+		#endregion
+
+		#region End, rendering
+
 		// The state saved; the address to go to when the browser is to show another view, else null.
 		public string End()
 		{
-			if (Applet != null && m_Instance.IsOpen)
+			foreach (ViewRun run in All().ToList())
 			{
-				Guard(() =>
+				if (run.Applet != null && run.m_Instance.IsOpen)
 				{
-					Applet.RunSaveStateSettings(true);
-					return Result.Success;
-				});
+					ViewRun current = run;
+					Guard(() =>
+					{
+						current.Applet.RunSaveStateSettings(true);
+						return Result.Success;
+					});
+				}
 			}
 			Session.RunAfterEvent();
-			AppletInstance target = Session.Current;
+			AppletInstance target = AppletSession.TopOf(Session.Current);
 			if (target != m_Instance || !m_Instance.IsOpen || !string.Equals(target.CurrentView, Url, StringComparison.OrdinalIgnoreCase) && target.CurrentView != null)
 			{
-				m_Instance.Run = null;
-				Session.Rendering = null;
+				Detach();
 				return AppletSession.UrlOf(target);
 			}
 			return null;
 		}
 
-		// Before rendering: the queued commands applied, the values put into the controls; the message lines.
+		private void Detach()
+		{
+			foreach (ViewRun run in All().ToList())
+			{
+				if (run.m_Instance.Run == run)
+				{
+					run.m_Instance.Run = null;
+				}
+			}
+			Session.Rendering = null;
+		}
+
+		// Before rendering: the queued commands applied, the shown tabs filled, the values put into the controls;
+		// the message lines.
 		public IList<string> Prepare()
 		{
 			List<string> lines = new List<string>();
+			ApplyCommands(lines);
+			foreach (ViewRun run in All().ToList())
+			{
+				run.FillShownTabs();
+			}
+			foreach (ViewRun run in All().Where(r => r.m_New && !r.m_Shown).ToList())
+			{
+				run.Show();
+			}
+			ApplyCommands(lines);
+			SaveControlState();
+			foreach (ViewRun run in All().ToList())
+			{
+				run.PutValues(lines);
+				run.LockInfoPanels();
+			}
+			Detach();
+			return lines;
+		}
+
+		private void ApplyCommands(List<string> lines)
+		{
 			foreach (PageCommand command in m_Instance.Commands.ToList())
 			{
 				string text = Apply(command);
@@ -728,6 +1254,10 @@ namespace Welririx.UI.Web
 				}
 			}
 			m_Instance.Commands.Clear();
+		}
+
+		private void PutValues(List<string> lines)
+		{
 			Hashtable values = m_Instance.ControlValues;
 			foreach (ControlInfo info in m_View.Controls)
 			{
@@ -768,9 +1298,103 @@ namespace Welririx.UI.Web
 				}
 			}
 			m_Instance.ValidationMessages.Clear();
-			m_Instance.Run = null;
-			Session.Rendering = null;
-			return lines;
+		}
+
+		// An info viewer's panels (named by their edit buttons' Argument) show their bound fields read-only
+		// unless the panel is in edit mode.
+		private void LockInfoPanels()
+		{
+			if (!(Applet is InfoViewerApplet))
+			{
+				return;
+			}
+			foreach (ControlInfo button in m_View.Controls.Where(c => c.Kind == ControlKind.Button && c.Method == "InfoEditButtonClicked" && !string.IsNullOrEmpty(c.Argument)))
+			{
+				Control panel = ViewControls.Find(Root, button.Argument);
+				if (panel == null || m_Instance.EditingPanel == button.Argument)
+				{
+					continue;
+				}
+				foreach (Control control in ViewInfo.Walk(panel, IsContainedHost))
+				{
+					EditBox editBox = control as EditBox;
+					HTMLComments comments = control as HTMLComments;
+					Controls.CheckBox checkBox = control as Controls.CheckBox;
+					if (editBox != null && !string.IsNullOrEmpty(editBox.Bind))
+					{
+						editBox.ReadOnly = true;
+					}
+					else if (comments != null && !string.IsNullOrEmpty(comments.Bind))
+					{
+						comments.ReadOnly = true;
+					}
+					else if (checkBox != null && !string.IsNullOrEmpty(checkBox.Bind))
+					{
+						checkBox.Enabled = false;
+					}
+				}
+			}
+		}
+
+		// What the controls show (visible, enabled, a label's text) is kept for the next request, as a browser
+		// keeps the page it shows.
+		private void SaveControlState()
+		{
+			Dictionary<string, ControlSnapshot> previous;
+			m_Instance.ControlStates.TryGetValue(Url, out previous);
+			Dictionary<string, ControlSnapshot> states = new Dictionary<string, ControlSnapshot>();
+			foreach (Control control in ViewControls.All(Root).Where(c => !string.IsNullOrEmpty(c.ID) && !(c is GridColumn)))
+			{
+				string id = ViewControls.DecoratedId(control);
+				ControlSnapshot before = null;
+				if (previous != null)
+				{
+					previous.TryGetValue(id, out before);
+				}
+				ControlSnapshot state = new ControlSnapshot();
+				state.Visible = control.Parent == null || control.Parent.Visible ? control.Visible : before != null ? before.Visible : null;
+				System.Web.UI.WebControls.WebControl web = control as System.Web.UI.WebControls.WebControl;
+				if (web != null)
+				{
+					state.Enabled = web.Enabled;
+				}
+				System.Web.UI.WebControls.Label label = control as System.Web.UI.WebControls.Label;
+				if (label != null)
+				{
+					state.Text = label.Text;
+				}
+				states[id] = state;
+			}
+			m_Instance.ControlStates[Url] = states;
+		}
+
+		private void RestoreControlState()
+		{
+			Dictionary<string, ControlSnapshot> states;
+			if (!m_Instance.ControlStates.TryGetValue(Url, out states))
+			{
+				return;
+			}
+			foreach (Control control in ViewControls.All(Root).Where(c => !string.IsNullOrEmpty(c.ID)).ToList())
+			{
+				ControlSnapshot state;
+				if (!states.TryGetValue(ViewControls.DecoratedId(control), out state))
+				{
+					continue;
+				}
+				if (state.Visible.HasValue)
+				{
+					control.Visible = state.Visible.Value;
+				}
+				if (state.Enabled.HasValue && control is System.Web.UI.WebControls.WebControl)
+				{
+					((System.Web.UI.WebControls.WebControl)control).Enabled = state.Enabled.Value;
+				}
+				if (state.Text != null && control is System.Web.UI.WebControls.Label)
+				{
+					((System.Web.UI.WebControls.Label)control).Text = state.Text;
+				}
+			}
 		}
 
 		// A queued command applied to the page; the text to show when it is not one the page acts on.
@@ -784,7 +1408,9 @@ namespace Welririx.UI.Web
 			CmdSetActionButtonCommandsVisibility visibility = command as CmdSetActionButtonCommandsVisibility;
 			if (attribute != null)
 			{
-				Control control = ViewControls.Find(Root, attribute.ControlID);
+				// "<grid>_Outer": the box around the grid
+				Control control = ViewControls.Find(Root, attribute.ControlID)
+					?? (attribute.ControlID != null && attribute.ControlID.EndsWith("_Outer") ? ViewControls.Find(Root, attribute.ControlID.Substring(0, attribute.ControlID.Length - 6)) : null);
 				if (control != null)
 				{
 					SetAttribute(control, attribute.Attribute, attribute.Value);
@@ -823,10 +1449,10 @@ namespace Welririx.UI.Web
 			}
 			if (select != null)
 			{
-				ControlInfo grid = m_View.Find(select.GridID);
-				if (grid != null && grid.Kind == ControlKind.Grid)
+				ViewRun run = All().FirstOrDefault(r => r.m_View.Find(select.GridID) != null && r.m_View.Find(select.GridID).Kind == ControlKind.Grid);
+				if (run != null)
 				{
-					GridState state = GridStateOf(grid);
+					GridState state = run.GridStateOf(run.m_View.Find(select.GridID));
 					IEnumerable<string> keys = (select.Keys ?? new ArrayList()).Cast<object>().Select(Binding.ToText);
 					if (select.Append)
 					{
@@ -850,12 +1476,17 @@ namespace Welririx.UI.Web
 				}
 				return null;
 			}
-			return command.ToString();
+			if (command is CmdUpdateRecordSuccess)
+			{
+				m_Instance.EditingPanel = null;
+				return "The record has been saved.";
+			}
+			return command is CmdInvokeMethod ? null : command.ToString();
 		}
 
 		private static void SetAttribute(Control control, string attribute, bool value)
 		{
-			if (attribute == "Visible")
+			if (string.Equals(attribute, "Visible", StringComparison.OrdinalIgnoreCase))
 			{
 				control.Visible = value;
 				return;
@@ -885,5 +1516,7 @@ namespace Welririx.UI.Web
 				return failure;
 			}
 		}
+
+		#endregion
 	}
 }
