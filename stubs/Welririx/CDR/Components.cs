@@ -85,6 +85,7 @@ namespace Welririx.CDR.Planning
 		public int OdometerStop { get; set; }
 		public IInspection SameTripInspection { get { return Reference<IInspection>(); } set { SetReference(value); } }
 		public string Comments { get; set; }
+		public string Location { get; set; }
 		public IInspectionCodeViolationCollection InspectionCodeViolations { get { return Children<IInspectionCodeViolationCollection>("Inspection"); } }
 		public IInspectionDetailCollection InspectionDetails { get { return Children<IInspectionDetailCollection>("Inspection"); } }
 		public ILogCollection Log { get { return Children<ILogCollection>("Inspection"); } }
@@ -192,6 +193,7 @@ namespace Welririx.CDR.Planning
 		public int InspectionDetailKey { get; set; }
 		public IInspection Inspection { get { return Reference<IInspection>(); } set { SetReference(value); } }
 		public IInspectionDetailType InspectionDetailType { get { return Reference<IInspectionDetailType>(); } set { SetReference(value); } }
+		public string Comments { get; set; }
 	}
 
 	public partial class InspectionDetailType : Component, IInspectionDetailType
@@ -227,6 +229,9 @@ namespace Welririx.CDR.Planning
 	public partial class Constraint : Component, IConstraint
 	{
 		public CDRConstraintsEnum Setting { get; set; }
+		// The control it applies to and the process state (milestone) of the application it applies at.
+		public CDRConstraintControlEnum ConstraintControlType { get; set; }
+		public IProcessState Milestone { get { return Reference<IProcessState>(); } set { SetReference(value); } }
 	}
 }
 

@@ -169,7 +169,7 @@ namespace Welririx.CDR.Planning
 			{
 				result += InspectionResult.LoadByID();
 			}
-			if (!result.IsSuccess)
+			if (!result.IsSuccess || result.IsNoDataFound)
 			{
 				return new Result(4730004, ResultSeverity.Error, "Invalid Inspection Result");
 			}

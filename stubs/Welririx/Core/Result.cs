@@ -46,7 +46,8 @@ namespace Welririx.Core
 		public static Result Success { get { return new Result(); } }
 		public static Result NoDataFound { get { return new Result(0, ResultSeverity.NoDataFound, "No data found"); } }
 
-		public bool IsSuccess { get { return Severity < ResultSeverity.NoDataFound; } }
+		// No data found is a success that found nothing (callers test `IsSuccess && !IsNoDataFound`).
+		public bool IsSuccess { get { return Severity < ResultSeverity.Error; } }
 		public bool IsNoDataFound { get { return Severity == ResultSeverity.NoDataFound; } }
 		public bool HasFailed { get { return Severity >= ResultSeverity.Error; } }
 

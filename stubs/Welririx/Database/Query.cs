@@ -166,7 +166,16 @@ namespace Welririx.Core.Data
 			}
 			if (field is string || value is string)
 			{
-				return string.Compare(Text(field), Text(value), StringComparison.OrdinalIgnoreCase);
+				// a number or date field and the value typed as text: compared as numbers or dates
+				object typed = null;
+				try
+				{
+					typed = field is string ? null : Component.Convert(Text(value), Nullable.GetUnderlyingType(field.GetType()) ?? field.GetType());
+				}
+				catch (Exception)
+				{
+				}
+				return typed is IComparable && !(typed is string) ? ((IComparable)field).CompareTo(typed) : string.Compare(Text(field), Text(value), StringComparison.OrdinalIgnoreCase);
 			}
 			try
 			{

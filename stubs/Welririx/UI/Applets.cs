@@ -299,18 +299,28 @@ namespace Welririx.UI.Web
 			{
 				return null;
 			}
-			Hashtable values = VContext.ControlValues;
-			if (values.ContainsKey(id))
-			{
-				return id;
-			}
-			string found = values.Keys.OfType<string>().FirstOrDefault(k => k.EndsWith("_" + id));
+			string found = Shown(VContext.ControlValues.Keys.OfType<string>().Where(k => k == id || k.EndsWith("_" + id)).OrderBy(k => k != id));
 			if (found != null)
 			{
 				return found;
 			}
 			Control control = FindControl(id);
 			return control != null ? ViewControls.DecoratedId(control) : null;
+		}
+
+		// Of several controls standing under these ids, the first that the page shows (not one in a hidden box).
+		private string Shown(IEnumerable<string> keys)
+		{
+			List<string> candidates = keys.ToList();
+			if (candidates.Count > 1 && m_Instance.Run != null)
+			{
+				string shown = candidates.FirstOrDefault(k => FindControl(k) != null && FindControl(k).Visible);
+				if (shown != null)
+				{
+					return shown;
+				}
+			}
+			return candidates.FirstOrDefault();
 		}
 
 		// The control of the current view with this id (searched recursively); null when absent.
@@ -336,7 +346,7 @@ namespace Welririx.UI.Web
 
 		private string KeyContaining(string part)
 		{
-			return VContext.ControlValues.Keys.OfType<string>().Where(k => k.IndexOf(part, StringComparison.Ordinal) >= 0).OrderBy(k => k.Length).FirstOrDefault();
+			return Shown(VContext.ControlValues.Keys.OfType<string>().Where(k => k.IndexOf(part, StringComparison.Ordinal) >= 0).OrderBy(k => k.Length));
 		}
 
 		protected object GetControlValueContaining(string part)

@@ -57,6 +57,8 @@ namespace Welririx.UI.Web.Controls
 		// The applet method of the box's lookup button (a popup) and its argument.
 		public string Method { get; set; }
 		public string Argument { get; set; }
+		// "Date" or "Time": the box shows and takes that part of a date and time field.
+		public string Format { get; set; }
 
 		public bool Required
 		{
@@ -144,6 +146,19 @@ namespace Welririx.UI.Web.Controls
 		{
 			get { return Visible; }
 			set { Visible = value; }
+		}
+
+		// A label that is a link: the applet method it calls.
+		public string Method { get; set; }
+
+		protected override void Render(HtmlTextWriter writer)
+		{
+			if (string.IsNullOrEmpty(Method))
+			{
+				base.Render(writer);
+				return;
+			}
+			Html.EventButton(writer, ViewControls.DecoratedId(this), Text, IsEnabled, null);
 		}
 	}
 
@@ -396,6 +411,8 @@ namespace Welririx.UI.Web.Controls
 		public string AddMethod { get; set; }
 		public string EditMethod { get; set; }
 		public string DeleteMethod { get; set; }
+		// Applet method called when the user ticks or unticks a row (the page posts at once).
+		public string SelectMethod { get; set; }
 
 		// The rights on the grid: kept in its state (the runtime's, from one request to the next) once attached.
 		public bool CanAdd { get { return Flags.CanAdd; } set { Flags.CanAdd = value; } }
@@ -507,7 +524,8 @@ namespace Welririx.UI.Web.Controls
 			{
 				string key = Welririx.UI.Web.Binding.ToText(row.Key);
 				bool selected = state.SelectedRows.Contains(row);
-				writer.Write("<tr><td><input type=\"checkbox\" name=\"" + Html.Encode(id + Welririx.UI.Web.ViewRun.SelectSuffix) + "\" value=\"" + Html.Encode(key) + "\"" + (selected ? " checked=\"checked\"" : "") + " /> " + Html.Encode(key));
+				string post = string.IsNullOrEmpty(SelectMethod) ? "" : " onclick=\"var e=document.createElement('input');e.type='hidden';e.name='" + Welririx.UI.Web.ViewRun.EventField + "';e.value='" + Html.Encode(id + Welririx.UI.Web.ViewRun.RowSelectSuffix) + "';this.form.appendChild(e);this.form.submit();\"";
+				writer.Write("<tr><td><input type=\"checkbox\" name=\"" + Html.Encode(id + Welririx.UI.Web.ViewRun.SelectSuffix) + "\" value=\"" + Html.Encode(key) + "\"" + (selected ? " checked=\"checked\"" : "") + post + " /> " + Html.Encode(key));
 				if (canEdit)
 				{
 					writer.Write(" ");

@@ -163,6 +163,11 @@ namespace Welririx.UI.Web.Controls
 				html.Append("<h2>" + HttpUtility.HtmlEncode(title) + "</h2>");
 			}
 			html.Append(MessageArea(lines));
+			if (entry != null && (entry.Kind == ViewKind.Window || entry.Kind == ViewKind.Modal))
+			{
+				// the window's own close box: the window closes, returning nothing
+				html.Append("<p><button type=\"submit\" name=\"" + ViewRun.EventField + "\" value=\"" + ViewRun.CloseEvent + "\">Close window</button></p>");
+			}
 			ControlInfo button = m_Run != null ? m_Run.DefaultButton : null;
 			if (button != null)
 			{

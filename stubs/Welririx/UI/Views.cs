@@ -40,6 +40,7 @@ namespace Welririx.UI.Web
 		public string Bind;
 		public string Method;
 		public string Argument;
+		public string Format;
 		public bool Required;
 		public string Caption;
 		// Grids: the columns, the collection they list and the column holding the row key.
@@ -117,6 +118,7 @@ namespace Welririx.UI.Web
 			SearchRange range = control as SearchRange;
 			Grid grid = control as Grid;
 			Controls.Button button = control as Controls.Button;
+			Controls.Label link = control as Controls.Label;
 			if (editBox != null)
 			{
 				info.Kind = ControlKind.Text;
@@ -125,6 +127,7 @@ namespace Welririx.UI.Web
 				info.Method = editBox.Method;
 				info.Argument = editBox.Argument;
 				info.Caption = editBox.Caption;
+				info.Format = editBox.Format;
 			}
 			else if (comments != null)
 			{
@@ -160,6 +163,12 @@ namespace Welririx.UI.Web
 				info.Method = button.Method;
 				info.Argument = button.Argument;
 				info.Caption = button.Text;
+			}
+			else if (link != null && !string.IsNullOrEmpty(link.Method))
+			{
+				info.Kind = ControlKind.Button;
+				info.Method = link.Method;
+				info.Caption = link.Text;
 			}
 			return info;
 		}
@@ -233,6 +242,28 @@ namespace Welririx.UI.Web
 		public static object Read(object component, string path)
 		{
 			return Query.Evaluate(component, path);
+		}
+
+		// Sets the value at the path, text converted to the property's type; a box showing the date or the time
+		// of a field changes only that part.
+		public static Result Write(object component, string path, object value, string format)
+		{
+			object current = string.IsNullOrEmpty(format) ? null : Read(component, path);
+			if (current is DateTime)
+			{
+				string text = Convert.ToString(value, CultureInfo.InvariantCulture).Trim();
+				DateTime date = (DateTime)current;
+				DateTime part;
+				if (text.Length == 0)
+				{
+					value = format == "Time" ? (object)date.Date : NullDefault.DateTimeDefault;
+				}
+				else if (DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out part))
+				{
+					value = format == "Time" ? date.Date + part.TimeOfDay : part.Date + (date == NullDefault.DateTimeDefault ? TimeSpan.Zero : date.TimeOfDay);
+				}
+			}
+			return Write(component, path, value);
 		}
 
 		// Sets the value at the path, text converted to the property's type.
@@ -352,6 +383,16 @@ namespace Welririx.UI.Web
 			}
 		}
 
+		// The text a box showing the date or the time part of a field shows.
+		public static string ToText(object value, string format)
+		{
+			if (value is DateTime && (DateTime)value != NullDefault.DateTimeDefault && !string.IsNullOrEmpty(format))
+			{
+				return ((DateTime)value).ToString(format == "Time" ? "HH:mm" : "yyyy-MM-dd", CultureInfo.InvariantCulture);
+			}
+			return ToText(value);
+		}
+
 		// The text a control or a grid cell shows for a value.
 		public static string ToText(object value)
 		{
@@ -447,6 +488,7 @@ namespace Welririx.UI.Web
 		public const string DeleteSuffix = "$delete";
 		public const string EditSuffix = "$edit$";
 		public const string TabSuffix = "$tab$";
+		public const string RowSelectSuffix = "$select";
 		public const string FromSuffix = "_From";
 		public const string ToSuffix = "_To";
 
@@ -668,7 +710,7 @@ namespace Welririx.UI.Web
 				Control control = ViewControls.Find(Root, info.DecoratedId);
 				if (info.Kind == ControlKind.Text)
 				{
-					string text = Binding.ToText(Binding.Read(component, path));
+					string text = Binding.ToText(Binding.Read(component, path), info.Format);
 					values[info.DecoratedId] = text;
 					((ITextControl)control).Text = text;
 				}
@@ -719,7 +761,7 @@ namespace Welririx.UI.Web
 				IComponent component = Binding.Component(Applet, info.Bind, out path);
 				if (component != null && m_Instance.ControlValues.ContainsKey(info.DecoratedId))
 				{
-					Binding.Write(component, path, m_Instance.ControlValues[info.DecoratedId]);
+					Binding.Write(component, path, m_Instance.ControlValues[info.DecoratedId], info.Format);
 					if (!components.Contains(component))
 					{
 						components.Add(component);
@@ -746,11 +788,16 @@ namespace Welririx.UI.Web
 				}
 				return result;
 			}
+			string source = form[EventField];
+			if (source == CloseEvent)
+			{
+				// the window's close box: the window over the applet's view, else the applet, closes returning nothing
+				return m_Instance.Views.Count > 1 ? CloseWindow() : Applet.Close(new object[0], false);
+			}
 			foreach (ViewRun run in All().ToList())
 			{
 				run.WriteBoundValues(form);
 			}
-			string source = form[EventField];
 			ViewRun owner = All().LastOrDefault(r => r.Owns(source)) ?? this;
 			result += owner.Event(source);
 			Session.RunAfterEvent();
@@ -809,7 +856,7 @@ namespace Welririx.UI.Web
 				return false;
 			}
 			string id = source;
-			foreach (string suffix in new[] { ZoomSuffix, TabSuffix, EditSuffix, AddSuffix, DeleteSuffix })
+			foreach (string suffix in new[] { ZoomSuffix, TabSuffix, EditSuffix, AddSuffix, DeleteSuffix, RowSelectSuffix })
 			{
 				int at = id.IndexOf(suffix, StringComparison.Ordinal);
 				if (at > 0)
@@ -844,7 +891,7 @@ namespace Welririx.UI.Web
 				{
 					continue;
 				}
-				Result written = Binding.Write(component, path, value);
+				Result written = Binding.Write(component, path, value, info.Format);
 				if (written.HasFailed)
 				{
 					m_Instance.ValidationMessages[info.DecoratedId] = written.Description;
@@ -879,7 +926,7 @@ namespace Welririx.UI.Web
 			{
 				return GridEvent(source.Substring(0, at), EditSuffix, source.Substring(at + EditSuffix.Length));
 			}
-			foreach (string suffix in new[] { AddSuffix, DeleteSuffix })
+			foreach (string suffix in new[] { AddSuffix, DeleteSuffix, RowSelectSuffix })
 			{
 				if (source.EndsWith(suffix, StringComparison.Ordinal))
 				{
@@ -896,9 +943,20 @@ namespace Welririx.UI.Web
 			return CallMethod(m_Instance, info.Method, args);
 		}
 
+		private Result CloseWindow()
+		{
+			m_Instance.Views.RemoveAt(m_Instance.Views.Count - 1);
+			Session.Current = m_Instance;
+			return Result.Success;
+		}
+
 		// Calls the applet's method; a method missing shows in the message area.
 		private Result CallMethod(AppletInstance instance, string method, object[] args)
 		{
+			if (args.Length > 0 && !instance.Applet.GetType().GetMethods().Any(m => m.Name == method && m.GetParameters().Length > 0))
+			{
+				args = new object[0];
+			}
 			Result result = Guard(() => instance.Call(method, args));
 			if (result.IsNoDataFound && result.Description != null && result.Description.Contains(" has no method "))
 			{
@@ -949,6 +1007,10 @@ namespace Welririx.UI.Web
 			{
 				return CallMethod(m_Instance, grid.AddMethod, new object[0]);
 			}
+			if (action == RowSelectSuffix)
+			{
+				return CallMethod(m_Instance, grid.SelectMethod, new object[0]);
+			}
 			if (action == EditSuffix)
 			{
 				GridState.GridRow row = state.Rows.FirstOrDefault(r => Binding.ToText(r.Key) == rowKey);
@@ -986,8 +1048,7 @@ namespace Welririx.UI.Web
 			}
 			AppletInstance target = tab.AppletId > 0 && Session.Find(tab.AppletId) != null && Session.Find(tab.AppletId).Applet != null ? Session.Find(tab.AppletId) : m_Instance;
 			target.Context.SourceID = ViewControls.DecoratedId(pane);
-			bool takesTab = target.Applet.GetType().GetMethods().Any(m => m.Name == tab.Method && m.GetParameters().Length > 0);
-			result += CallMethod(target, tab.Method, takesTab ? new object[] { tab.ID } : new object[0]);
+			result += CallMethod(target, tab.Method, new object[] { tab.ID });
 			Session.RunAfterEvent();
 			return result;
 		}
