@@ -75,6 +75,7 @@ namespace Welririx.CDR.Planning
 		public IEmployee InspectedBy { get { return Reference<IEmployee>(); } set { SetReference(value); } }
 		public IEmployee ResultBy { get { return Reference<IEmployee>(); } set { SetReference(value); } }
 		public bool IsAssigned { get; set; }
+		public DateTime CallDateTime { get; set; }
 		public DateTime ScheduledDateTime { get; set; }
 		public DateTime StartDateTime { get; set; }
 		public DateTime CompletedDateTime { get; set; }

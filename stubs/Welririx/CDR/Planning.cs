@@ -88,6 +88,7 @@ namespace Welririx.CDR.Planning
 		IEmployee InspectedBy { get; set; }
 		IEmployee ResultBy { get; set; }
 		bool IsAssigned { get; set; }
+		DateTime CallDateTime { get; set; }
 		DateTime ScheduledDateTime { get; set; }
 		DateTime StartDateTime { get; set; }
 		DateTime CompletedDateTime { get; set; }

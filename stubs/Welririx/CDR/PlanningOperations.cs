@@ -65,6 +65,11 @@ namespace Welririx.CDR.Planning
 		}
 	}
 
+	public partial class PlanningApplication
+	{
+		public string Priority { get; set; }
+	}
+
 	public partial class ProcessState
 	{
 		public IProcessState NextProcessState { get { return Reference<IProcessState>(); } set { SetReference(value); } }
@@ -109,6 +114,12 @@ namespace Welririx.CDR.Planning
 
 	public partial class Inspection
 	{
+		/// <summary>Scheduled: it has a scheduled date.</summary>
+		public bool IsScheduled
+		{
+			get { return ScheduledDateTime != NullDefault.DateTimeDefault; }
+		}
+
 		/// <summary>Partly passed: code violations are still open.</summary>
 		public bool IsPartial
 		{
@@ -351,5 +362,21 @@ namespace Welririx.Property
 		}
 
 		public string FullAddress { get; set; }
+	}
+}
+
+namespace Welririx.Property.Parcel
+{
+	public partial class Parcel
+	{
+		public string ParcelArea { get; set; }
+	}
+}
+
+namespace Welririx.Resources
+{
+	public partial class Employee
+	{
+		public IEmployee Supervisor { get { return Reference<IEmployee>(); } set { SetReference(value); } }
 	}
 }

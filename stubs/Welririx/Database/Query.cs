@@ -1,7 +1,7 @@
 // Stand-in of the CDR database's query evaluation: where operatives (DBOperativeCollection) run against
 // components. A path such as "Inspection.InspectionType.Code" is followed through the component's
 // properties (a first segment naming the entity is skipped); a blank value (null, "", " ", a reference to
-// no row) matches IsNull, Is "null" and EqualsTo " " or "" alike.
+// no row) matches IsNull, Is "null" and EqualsTo " " or "" alike; a yes/no field compares with "Y" and "N".
 using System;
 using System.Collections;
 using System.Globalization;
@@ -152,6 +152,10 @@ namespace Welririx.Core.Data
 		private static int Order(object field, object value)
 		{
 			field = Scalar(field, value);
+			if (field is bool && (Equals(value, "Y") || Equals(value, "N")))
+			{
+				return ((bool)field).CompareTo(Equals(value, "Y"));
+			}
 			if (IsBlank(field) && IsBlank(value))
 			{
 				return 0;
@@ -164,7 +168,7 @@ namespace Welririx.Core.Data
 			{
 				return string.Compare(field.ToString(), value.ToString(), StringComparison.OrdinalIgnoreCase);
 			}
-			if (field is string || value is string)
+			if (field is string || value is string && !(field is DateTime))
 			{
 				return string.Compare(Text(field), Text(value), StringComparison.OrdinalIgnoreCase);
 			}
