@@ -76,10 +76,12 @@ namespace Welririx.CDR.Planning
 		public IEmployee ResultBy { get { return Reference<IEmployee>(); } set { SetReference(value); } }
 		public bool IsAssigned { get; set; }
 		public DateTime ScheduledDateTime { get; set; }
+		public DateTime CallDateTime { get; set; }
 		public DateTime StartDateTime { get; set; }
 		public DateTime CompletedDateTime { get; set; }
 		public DateTime ResultDateTime { get; set; }
 		public string TimePreference { get; set; }
+		public string Location { get; set; }
 		public decimal InspectionHours { get; set; }
 		public int OdometerStart { get; set; }
 		public int OdometerStop { get; set; }
@@ -107,6 +109,8 @@ namespace Welririx.CDR.Planning
 		public IApplicationType ApplicationType { get { return Reference<IApplicationType>(); } set { SetReference(value); } }
 		public IProcessState AddOnProcessState { get { return Reference<IProcessState>(); } set { SetReference(value); } }
 		public IFormula ScheduleConditionFormula { get { return Reference<IFormula>(); } set { SetReference(value); } }
+		public DateTime EffectiveDate { get; set; }
+		public DateTime ExpireDate { get; set; }
 	}
 
 	public partial class InspectionTypeCollection : ComponentCollection<IInspectionType>, IInspectionTypeCollection

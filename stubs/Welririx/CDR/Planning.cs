@@ -89,10 +89,12 @@ namespace Welririx.CDR.Planning
 		IEmployee ResultBy { get; set; }
 		bool IsAssigned { get; set; }
 		DateTime ScheduledDateTime { get; set; }
+		DateTime CallDateTime { get; set; }
 		DateTime StartDateTime { get; set; }
 		DateTime CompletedDateTime { get; set; }
 		DateTime ResultDateTime { get; set; }
 		string TimePreference { get; set; }
+		string Location { get; set; }
 		decimal InspectionHours { get; set; }
 		int OdometerStart { get; set; }
 		int OdometerStop { get; set; }
@@ -132,6 +134,8 @@ namespace Welririx.CDR.Planning
 		IApplicationType ApplicationType { get; set; }
 		IProcessState AddOnProcessState { get; set; }
 		IFormula ScheduleConditionFormula { get; set; }
+		DateTime EffectiveDate { get; set; }
+		DateTime ExpireDate { get; set; }
 
 		Result ValidateInspectionType();
 	}

@@ -13,10 +13,17 @@ namespace Welririx.CDR.Planning
 {
 	public partial class PlanningApplication
 	{
-		/// <summary>Adds the inspection to this application; code 4730003 when its type is not one of the application's type.</summary>
+		/// <summary>
+		/// Adds the inspection to this application (given by its key or only its number); code 4730003 when its
+		/// type is not one of the application's type.
+		/// </summary>
 		public Result AddInspection(IInspection inspection)
 		{
 			Result result = Result.Success;
+			if (Query.IsBlank(this) && !Query.IsBlank(ApplicationNumber))
+			{
+				result += LoadByID();
+			}
 			if (inspection.InspectionType.InspectionTypeKey <= 1 && !Query.IsBlank(inspection.InspectionType.Code))
 			{
 				inspection.InspectionType.ApplicationType.ApplicationTypeKey = ApplicationType.ApplicationTypeKey;

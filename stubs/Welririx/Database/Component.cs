@@ -102,10 +102,11 @@ namespace Welririx.Core.Business
 			return LoadRow(Rows().FirstOrDefault(r => Query.Compare(Read(r, field, typeof(string)), ComparisonOperator.EqualsTo, id)));
 		}
 
-		/// <summary>The row matching the fields set (non-blank values).</summary>
+		/// <summary>The row matching the fields set (non-blank values, numbers other than 0).</summary>
 		public virtual Result Load()
 		{
-			List<PropertyInfo> set = Scalars().Where(p => !Query.IsBlank(p.GetValue(this)) && !(p.GetValue(this) is bool)).ToList();
+			List<PropertyInfo> set = Scalars().Where(p => !Query.IsBlank(p.GetValue(this)) && !(p.GetValue(this) is bool)
+				&& !(p.PropertyType.IsValueType && Equals(p.GetValue(this), Activator.CreateInstance(p.PropertyType)))).ToList();
 			List<PropertyInfo> references = References().Where(p => ((Component)p.GetValue(this)).Key > 1).ToList();
 			return LoadRow(Rows().FirstOrDefault(r =>
 				set.All(p => Same(Read(r, p.Name, p.PropertyType), p.GetValue(this)))
@@ -304,7 +305,33 @@ namespace Welririx.Core.Business
 				}
 				m_References[name] = reference;
 			}
+			reference.Resolve();
 			return reference as T;
+		}
+
+		/// <summary>
+		/// A reference stands for the row its key names, else the row its natural id names: a key or an id set
+		/// since it was loaded (a bound EmployeeID, a typed Code) loads that row; an id that names none leaves it blank.
+		/// </summary>
+		private void Resolve()
+		{
+			object loadedKey = IsLoaded ? GetOriginalDataValue(KeyField) : null;
+			if (Key > 1 && !Same(loadedKey, Key))
+			{
+				LoadByKey();
+				return;
+			}
+			string field = IdField;
+			object id = field != null ? GetValue(field) : null;
+			if (Query.IsBlank(id) || IsLoaded && Query.Compare(GetOriginalDataValue(field), ComparisonOperator.EqualsTo, id))
+			{
+				return;
+			}
+			if (LoadByID().IsNoDataFound && Key > 1)
+			{
+				Clear();
+				SetValue(field, id);
+			}
 		}
 
 		protected void SetReference(object value, [System.Runtime.CompilerServices.CallerMemberName] string name = null)

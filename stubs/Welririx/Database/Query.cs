@@ -105,7 +105,7 @@ namespace Welririx.Core.Data
 					return Regex.IsMatch(Text(field), "^" + Regex.Escape(Text(value)).Replace("%", ".*").Replace("_", ".").Replace("\\?", ".") + "$",
 						RegexOptions.IgnoreCase | RegexOptions.Singleline);
 				case ComparisonOperator.Contains:
-					return Text(field).IndexOf(Text(value), StringComparison.OrdinalIgnoreCase) >= 0;
+					return Compare(field, ComparisonOperator.Like, "%" + Text(value) + "%");
 				case ComparisonOperator.GreaterThan:
 					return !IsBlank(field) && Order(field, value) > 0;
 				case ComparisonOperator.GreaterThanOrEqualTo:

@@ -217,6 +217,11 @@ namespace Welririx.CDR.Planning
 
                 if (result.IsSuccess && !result.IsNoDataFound && !boolFailed)
                 {
+                    if (Converter.CastToString(GetControlValueContaining("ebInspHrs")).Contains("-"))
+                    {
+                        result += Page.AddCommand(new CmdSetValidationMsg(ebInspectionHours.ID, LoadLocalString("NegativeHours")));
+                        return result;
+                    }
                     if (boolSaveInsp.CompareTo("true") != 0)
                     {
                         if (objPlanInspection.InspectionResult.Code.Trim() != "" && objPlanInspection.InspectionResult.CheckForPartial && objPlanInspection.IsPartial)
@@ -487,7 +492,7 @@ namespace Welririx.CDR.Planning
                                 else if ( gc.Column.Bind.CompareTo("InspectionType.Code") == 0 )
                                     SetControlValue(strPopupSource, gc.Value.ToString());
                                 else if ( gc.Column.Bind.CompareTo("InspectionType.Description") == 0 )
-                                    SetControlValue(strPopupSource, gc.Value.ToString());
+                                    SetControlValueContaining("ebInspectionDescription", gc.Value.ToString());
                             }
                         }
                     }

@@ -210,7 +210,7 @@ namespace Welririx.CDR.Planning {
                         string[] accessPath1 = new string[] { "CDR", "Planning", "Application Types", appTypeCode, m_Inspection, inspCode, "Create Inspection", "Create Inspection" };
                         string[] accessPath2 = new string[] { "CDR", "Planning", "Status Codes", m_Inspection, "Create Inspection", "Create", "Status", inspection.PlanningApplication.PlanApplicationStatus.Code };
 
-                        if (!CurrentUser.HasAccess(accessPath1) && !CurrentUser.HasAccess(accessPath2))
+                        if (!CurrentUser.HasAccess(accessPath1) || !CurrentUser.HasAccess(accessPath2))
                             rowsForRemoving.Add(row);
                     }
 

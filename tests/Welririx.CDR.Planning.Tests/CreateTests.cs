@@ -1,0 +1,116 @@
+using System;
+using System.IO;
+using System.Linq;
+using Welririx.CDR.Planning;
+using Welririx.Core;
+using Welririx.Core.User;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Xunit;
+
+namespace Welririx.CDR.Planning.Tests
+{
+	/// <summary>Creating an inspection (J7) and picking its type (J18) through the runtime.</summary>
+	public class CreateTests
+	{
+		private const string Create = "Welririx.CDR.Planning.CreatePlanInspectionApplet";
+
+		private static string SiteRoot()
+		{
+			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+			{
+				string web = Path.Combine(dir.FullName, "src", "Web");
+				if (Directory.Exists(Path.Combine(web, "Planning")))
+				{
+					return web;
+				}
+			}
+			throw new DirectoryNotFoundException("src/Web");
+		}
+
+		private static AppletHost OpenCreate(string user, string applicationNumber, string inspectionType)
+		{
+			AppletHost host = new AppletHost(SiteRoot(), user);
+			Assert.True(host.Open(Create).IsSuccess);
+			Assert.EndsWith("/CreatePlanInspection.aspx", host.View);
+			host.SetValue("ebApplicationNumber", applicationNumber);
+			host.SetValue("ebInspectionType", inspectionType);
+			return host;
+		}
+
+		private static int[] InspectionsOf(string applicationNumber)
+		{
+			IPlanningApplication application = ServerApplication.NewComponent<IPlanningApplication>(User.SignIn("inspector"));
+			application.ApplicationNumber = applicationNumber;
+			Assert.True(application.LoadByID().IsSuccess);
+			return application.Inspections.Cast<IInspection>().Select(i => i.InspectionKey).ToArray();
+		}
+
+		[Fact]
+		public void SaveAddsTheScheduledAssignedInspectionToTheApplicationAndOpensTheStatusPage()
+		{
+			AppletHost host = OpenCreate("inspector", "PA-1001", "FINAL");
+			host.SetValue("ebScheduledDateTime", "2027-03-02 10:00");
+			host.SetValue("ebAssignedTo", "INSP02");
+			host.Press("btnSave");
+
+			Assert.Null(host.Current.Applet);
+			Assert.Equal("Welririx.CDR.Planning.PlanningApplicationStatusApplet", host.Current.Moniker);
+			object[] args = host.Current.Arguments;
+			Assert.Equal("Successfully created Inspection #", args[3]);
+			int key = (int)args[7];
+			Assert.Equal(key.ToString(), args[4]);
+			Assert.Contains(key, InspectionsOf("PA-1001"));
+
+			IInspection inspection = ServerApplication.NewComponent<IInspection>(User.SignIn("inspector"));
+			inspection.InspectionKey = key;
+			Assert.True(inspection.LoadByKey().IsSuccess);
+			Assert.Equal("FINAL", inspection.InspectionType.Code);
+			Assert.Equal(new DateTime(2027, 3, 2, 10, 0, 0), inspection.ScheduledDateTime);
+			Assert.Equal("INSP02", inspection.AssignedTo.EmployeeID);
+			Assert.True(inspection.IsAssigned);
+		}
+
+		[Fact]
+		public void TheTypePopupListsOnlyTheEffectiveTypesTheUserMayCreateAndSelectFillsCodeAndDescription()
+		{
+			AppletHost host = OpenCreate("clerk", "PA-1001", "S");
+			host.Press("ebInspectionType");
+			Assert.EndsWith("/PlanInspectionTypePopup.ascx", host.View);
+			host.Press("btnSearch");
+			// SITE2 matches too, but the clerk may not create it
+			Assert.Equal(new object[] { 2 }, host.Grid("gdSearch").Rows.Select(r => r.Key).ToArray());
+
+			host.Tick("gdSearch", 2);
+			host.Press("btnSelect");
+			Assert.EndsWith("/CreatePlanInspection.aspx", host.View);
+			Assert.Equal("SITE", host.Value("ebInspectionType"));
+			Assert.Equal("Site inspection", host.Value("ebInspectionDescription"));
+		}
+
+		[Fact]
+		public void AnAssigneeWhoIsNoInspectorGivesInvalidAssigneeAndAddsNothing()
+		{
+			int[] before = InspectionsOf("PA-1001");
+			AppletHost host = OpenCreate("inspector", "PA-1001", "FINAL");
+			host.SetValue("ebAssignedTo", "CLERK01");
+			host.Press("btnSave");
+			Assert.EndsWith("/CreatePlanInspection.aspx", host.View);
+			Assert.Contains("The assigned employee is not an inspector.", host.Messages);
+			Assert.Equal("Final inspection", host.Value("ebInspectionDescription"));
+			Assert.Equal(before, InspectionsOf("PA-1001"));
+		}
+
+		[Fact]
+		public void NegativeHoursGiveTheirMessageAndAddNothing()
+		{
+			int[] before = InspectionsOf("PA-1001");
+			AppletHost host = OpenCreate("inspector", "PA-1001", "FINAL");
+			host.SetValue("ebInspHrs", "-1");
+			host.Press("btnSave");
+			Assert.EndsWith("/CreatePlanInspection.aspx", host.View);
+			Assert.Equal("Inspection hours cannot be negative.", ((EditBox)host.Find("ebInspHrs")).ValidationMessage);
+			Assert.Equal(before, InspectionsOf("PA-1001"));
+		}
+	}
+}
