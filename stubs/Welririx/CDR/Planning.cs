@@ -90,10 +90,12 @@ namespace Welririx.CDR.Planning
 		bool IsAssigned { get; set; }
 		DateTime CallDateTime { get; set; }
 		DateTime ScheduledDateTime { get; set; }
+		DateTime CallDateTime { get; set; }
 		DateTime StartDateTime { get; set; }
 		DateTime CompletedDateTime { get; set; }
 		DateTime ResultDateTime { get; set; }
 		string TimePreference { get; set; }
+		string Location { get; set; }
 		decimal InspectionHours { get; set; }
 		int OdometerStart { get; set; }
 		int OdometerStop { get; set; }
@@ -134,6 +136,8 @@ namespace Welririx.CDR.Planning
 		IApplicationType ApplicationType { get; set; }
 		IProcessState AddOnProcessState { get; set; }
 		IFormula ScheduleConditionFormula { get; set; }
+		DateTime EffectiveDate { get; set; }
+		DateTime ExpireDate { get; set; }
 
 		Result ValidateInspectionType();
 	}
