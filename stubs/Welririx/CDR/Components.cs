@@ -77,7 +77,6 @@ namespace Welririx.CDR.Planning
 		public bool IsAssigned { get; set; }
 		public DateTime CallDateTime { get; set; }
 		public DateTime ScheduledDateTime { get; set; }
-		public DateTime CallDateTime { get; set; }
 		public DateTime StartDateTime { get; set; }
 		public DateTime CompletedDateTime { get; set; }
 		public DateTime ResultDateTime { get; set; }
@@ -88,7 +87,6 @@ namespace Welririx.CDR.Planning
 		public int OdometerStop { get; set; }
 		public IInspection SameTripInspection { get { return Reference<IInspection>(); } set { SetReference(value); } }
 		public string Comments { get; set; }
-		public string Location { get; set; }
 		public IInspectionCodeViolationCollection InspectionCodeViolations { get { return Children<IInspectionCodeViolationCollection>("Inspection"); } }
 		public IInspectionDetailCollection InspectionDetails { get { return Children<IInspectionDetailCollection>("Inspection"); } }
 		public ILogCollection Log { get { return Children<ILogCollection>("Inspection"); } }

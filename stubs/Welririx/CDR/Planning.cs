@@ -90,7 +90,6 @@ namespace Welririx.CDR.Planning
 		bool IsAssigned { get; set; }
 		DateTime CallDateTime { get; set; }
 		DateTime ScheduledDateTime { get; set; }
-		DateTime CallDateTime { get; set; }
 		DateTime StartDateTime { get; set; }
 		DateTime CompletedDateTime { get; set; }
 		DateTime ResultDateTime { get; set; }

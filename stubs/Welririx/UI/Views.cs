@@ -286,15 +286,6 @@ namespace Welririx.UI.Web
 			{
 				return WriteReference((Component)owner, property, value);
 			}
-			Component referenced = owner as Component;
-			if (referenced != null && owner != component && name == referenced.IdField && Convert.ToString(value) != Convert.ToString(property.GetValue(owner)))
-			{
-				// another row's id typed into a reference: that row
-				referenced.Clear();
-				property.SetValue(owner, Convert.ToString(value, CultureInfo.InvariantCulture).Trim());
-				referenced.LoadByID();
-				return Result.Success;
-			}
 			object converted;
 			if (!TryConvert(value, property.PropertyType, out converted))
 			{
