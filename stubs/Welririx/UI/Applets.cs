@@ -326,7 +326,7 @@ namespace Welririx.UI.Web
 		// The control of the current view with this id (searched recursively); null when absent.
 		protected Control FindControl(string id)
 		{
-			return m_Instance.Run != null ? ViewControls.Find(m_Instance.Run.Root, id) : null;
+			return m_Instance.Run != null ? ViewControls.FindNamed(m_Instance.Run.Root, id) : null;
 		}
 
 		protected T FindControl<T>(string id) where T : Control
@@ -346,6 +346,10 @@ namespace Welririx.UI.Web
 
 		private string KeyContaining(string part)
 		{
+			if (part == null)
+			{
+				return null;
+			}
 			return Shown(VContext.ControlValues.Keys.OfType<string>().Where(k => k.IndexOf(part, StringComparison.Ordinal) >= 0).OrderBy(k => k.Length));
 		}
 
@@ -468,8 +472,13 @@ namespace Welririx.UI.Web
 		// Shows the text in the message area and beside the control.
 		protected Result SetValidationMessage(string id, string text)
 		{
-			m_Instance.Session.AddMessage(text);
-			m_Instance.ValidationMessages[GetDecoratedName(id) ?? id] = text;
+			string decorated = GetDecoratedName(id) ?? id;
+			if (FindControl(decorated) is IValidationTarget)
+			{
+				// beside the control and in the message area; else the message area only (when the view shows)
+				m_Instance.Session.AddMessage(text);
+			}
+			m_Instance.ValidationMessages[decorated] = text;
 			return Result.Success;
 		}
 

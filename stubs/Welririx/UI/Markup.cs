@@ -165,7 +165,7 @@ namespace Welririx.UI.Web
 		// The control of the shown view (by id or decorated id); null when absent.
 		public Control Find(string id)
 		{
-			return ViewControls.Find(m_Page, id);
+			return ViewControls.FindNamed(m_Page, id);
 		}
 
 		public string DecoratedId(string id)
@@ -182,6 +182,15 @@ namespace Welririx.UI.Web
 		public void SetValue(string id, object value)
 		{
 			Control control = Find(id);
+			foreach (string suffix in new[] { ViewRun.FromSuffix, ViewRun.ToSuffix })
+			{
+				// the from or to box of a search range
+				if (control == null && id.EndsWith(suffix) && Find(id.Substring(0, id.Length - suffix.Length)) is SearchRange)
+				{
+					m_Values[DecoratedId(id.Substring(0, id.Length - suffix.Length)) + suffix] = Convert.ToString(value, CultureInfo.InvariantCulture);
+					return;
+				}
+			}
 			string decorated = DecoratedId(id);
 			if (control is System.Web.UI.WebControls.CheckBox)
 			{
@@ -237,6 +246,13 @@ namespace Welririx.UI.Web
 			return Post(DecoratedId(gridId) + ViewRun.DeleteSuffix);
 		}
 
+		// Ticks these rows of a grid whose ticking posts at once (SelectMethod).
+		public Result GridSelect(string gridId, params object[] keys)
+		{
+			Tick(gridId, keys);
+			return Post(DecoratedId(gridId) + ViewRun.RowSelectSuffix);
+		}
+
 		public Result GridEdit(string gridId, object key)
 		{
 			return Post(DecoratedId(gridId) + ViewRun.EditSuffix + Binding.ToText(key));
@@ -258,6 +274,8 @@ namespace Welririx.UI.Web
 			Messages.Clear();
 			NameValueCollection form = Form();
 			form[ViewRun.EventField] = source;
+			// each request builds the page anew, as the web server does
+			m_Page = Build(m_Shown, m_ShownView);
 			ViewRun run = new ViewRun(m_Shown, m_Page, m_Page, m_ShownView ?? "");
 			Result result = run.Begin();
 			result += run.Post(form);
@@ -337,27 +355,11 @@ namespace Welririx.UI.Web
 				AppletInstance instance = Session.Current;
 				m_Shown = instance;
 				m_ShownView = instance != null ? instance.CurrentView : null;
-				m_Page = new Controls.Page();
+				m_Page = Build(instance, m_ShownView);
 				if (instance == null)
 				{
 					Messages.AddRange(Session.TakeMessages());
 					return;
-				}
-				if (instance.Applet != null && m_ShownView != null)
-				{
-					string file = FileOf(m_ShownView);
-					if (m_ShownView.EndsWith(".ascx", StringComparison.OrdinalIgnoreCase))
-					{
-						m_Page.Loader = url => Markup.LoadControl(FileOf(url));
-						m_Page.Controls.Add(m_Page.LoadViewControl(m_ShownView));
-					}
-					else
-					{
-						Type page = Markup.CodeBehind(file);
-						m_Page = page != null && typeof(Controls.Page).IsAssignableFrom(page) ? (Controls.Page)Activator.CreateInstance(page) : m_Page;
-						m_Page.Loader = url => Markup.LoadControl(FileOf(url));
-						Markup.Load(file, m_Page);
-					}
 				}
 				ViewRun run = new ViewRun(instance, m_Page, m_Page, m_ShownView ?? "");
 				run.Begin();
@@ -369,6 +371,37 @@ namespace Welririx.UI.Web
 				}
 			}
 			throw new InvalidOperationException("The views keep sending the browser on.");
+		}
+
+		// The page of the view: its code-behind class (a plain page for an .ascx view or none) with the view's controls.
+		private Controls.Page Build(AppletInstance instance, string view)
+		{
+			Controls.Page page = new Controls.Page();
+			if (instance == null || instance.Applet == null || view == null)
+			{
+				return page;
+			}
+			string file = FileOf(view);
+			if (!File.Exists(file))
+			{
+				// a view not in the site yet: the host's plain page
+				return page;
+			}
+			if (view.EndsWith(".aspx", StringComparison.OrdinalIgnoreCase))
+			{
+				Type type = Markup.CodeBehind(file);
+				page = type != null && typeof(Controls.Page).IsAssignableFrom(type) ? (Controls.Page)Activator.CreateInstance(type) : page;
+			}
+			page.Loader = url => Markup.LoadControl(FileOf(url));
+			if (view.EndsWith(".ascx", StringComparison.OrdinalIgnoreCase))
+			{
+				page.Controls.Add(page.LoadViewControl(view));
+			}
+			else
+			{
+				Markup.Load(file, page);
+			}
+			return page;
 		}
 
 		private string FileOf(string view)

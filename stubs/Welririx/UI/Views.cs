@@ -219,7 +219,18 @@ namespace Welririx.UI.Web
 				return null;
 			}
 			List<Control> all = All(root).Where(c => !string.IsNullOrEmpty(c.ID)).ToList();
-			return all.FirstOrDefault(c => DecoratedId(c) == id) ?? all.FirstOrDefault(c => c.ID == id);
+			return all.FirstOrDefault(c => DecoratedId(c) == id) ?? all.Where(c => c.ID == id).OrderBy(c => !c.Visible).FirstOrDefault();
+		}
+
+		// The control an applet names by its plain id: of several (a page's hidden field and a tab's), the one shown.
+		public static Control FindNamed(Control root, string id)
+		{
+			Control exact = Find(root, id);
+			if (exact == null || exact.Visible || id.IndexOf('_') >= 0)
+			{
+				return exact;
+			}
+			return All(root).FirstOrDefault(c => c.ID == id && c.Visible) ?? exact;
 		}
 	}
 
@@ -949,8 +960,10 @@ namespace Welririx.UI.Web
 				args = new object[0];
 			}
 			Result result = Guard(() => instance.Call(method, args));
-			if (result.IsNoDataFound && result.Description != null && result.Description.Contains(" has no method "))
+			if (result.IsNoDataFound && result.Description != null && result.Description.Contains(" has no method ")
+				|| result.HasFailed && result.Exception == null && !string.IsNullOrEmpty(result.Description))
 			{
+				// the error box of a method that failed
 				Session.AddMessage(result.Description);
 			}
 			return result;
@@ -1033,8 +1046,10 @@ namespace Welririx.UI.Web
 			Result result = Result.Success;
 			m_Instance.TabState[ViewControls.DecoratedId(pane)] = tab.ID;
 			pane.CurrentTab = tab.ID;
-			if (string.IsNullOrEmpty(tab.Method))
+			string tabId = ViewControls.DecoratedId(tab);
+			if (string.IsNullOrEmpty(tab.Method) || m_Instance.Contents.Any(c => string.Equals(c.View, Url, StringComparison.OrdinalIgnoreCase) && c.Container == tabId))
 			{
+				// a tab page is filled once, when it is first shown
 				return result;
 			}
 			AppletInstance target = tab.AppletId > 0 && Session.Find(tab.AppletId) != null && Session.Find(tab.AppletId).Applet != null ? Session.Find(tab.AppletId) : m_Instance;
@@ -1081,8 +1096,7 @@ namespace Welririx.UI.Web
 			foreach (TabPane pane in Controls().OfType<TabPane>().ToList())
 			{
 				TabPage tab = pane.CurrentPage;
-				string tabId = tab != null ? ViewControls.DecoratedId(tab) : null;
-				if (tab != null && !m_Instance.Contents.Any(c => string.Equals(c.View, Url, StringComparison.OrdinalIgnoreCase) && c.Container == tabId))
+				if (tab != null)
 				{
 					result += ShowTab(pane, tab);
 				}
@@ -1352,7 +1366,7 @@ namespace Welririx.UI.Web
 			m_Instance.ValidationMessages.Clear();
 		}
 
-		// An info viewer's panels (named by their edit buttons' Argument) show their bound fields read-only
+		// An info viewer's panels (named by their edit buttons' Argument) show their fields read-only
 		// unless the panel is in edit mode.
 		private void LockInfoPanels()
 		{
@@ -1372,15 +1386,15 @@ namespace Welririx.UI.Web
 					EditBox editBox = control as EditBox;
 					HTMLComments comments = control as HTMLComments;
 					Controls.CheckBox checkBox = control as Controls.CheckBox;
-					if (editBox != null && !string.IsNullOrEmpty(editBox.Bind))
+					if (editBox != null)
 					{
 						editBox.ReadOnly = true;
 					}
-					else if (comments != null && !string.IsNullOrEmpty(comments.Bind))
+					else if (comments != null)
 					{
 						comments.ReadOnly = true;
 					}
-					else if (checkBox != null && !string.IsNullOrEmpty(checkBox.Bind))
+					else if (checkBox != null)
 					{
 						checkBox.Enabled = false;
 					}
