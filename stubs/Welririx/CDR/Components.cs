@@ -222,6 +222,13 @@ namespace Welririx.CDR.Planning
 		public int LogKey { get; set; }
 		public IInspection Inspection { get { return Reference<IInspection>(); } set { SetReference(value); } }
 		public IPlanningApplication PlanningApplication { get { return Reference<IPlanningApplication>(); } set { SetReference(value); } }
+		public string LogType { get; set; }
+		public DateTime LogFromDate { get; set; }
+		public DateTime LogToDate { get; set; }
+		public decimal TotalTime { get; set; }
+		public IEmployee StartedBy { get { return Reference<IEmployee>(); } set { SetReference(value); } }
+		public IEmployee StoppedBy { get { return Reference<IEmployee>(); } set { SetReference(value); } }
+		public string Comments { get; set; }
 	}
 
 	public partial class LogCollection : ComponentCollection<ILog>, ILogCollection

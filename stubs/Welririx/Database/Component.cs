@@ -273,12 +273,28 @@ namespace Welririx.Core.Business
 			{
 				return new Result(0, ResultSeverity.Error, "Nothing to copy from.");
 			}
-			foreach (PropertyInfo property in Scalars().Concat(References()))
+			foreach (PropertyInfo property in Scalars())
 			{
 				PropertyInfo other = from.Property(property.Name);
 				if (other != null && other.PropertyType == property.PropertyType && property.Name != KeyField)
 				{
 					property.SetValue(this, other.GetValue(from));
+				}
+			}
+			foreach (PropertyInfo property in References())
+			{
+				// the same row (by its key, else its id), as a component of its own
+				PropertyInfo other = from.Property(property.Name);
+				Component reference = other != null && other.PropertyType == property.PropertyType ? (Component)other.GetValue(from) : null;
+				if (reference != null)
+				{
+					Component copy = ComponentRegistry.Create(property.PropertyType, User);
+					copy.PrimaryKey = reference.PrimaryKey;
+					if (reference.IdField != null)
+					{
+						copy.SetValue(reference.IdField, reference.GetValue(reference.IdField));
+					}
+					property.SetValue(this, copy);
 				}
 			}
 			return Result.Success;

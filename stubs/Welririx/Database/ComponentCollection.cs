@@ -9,7 +9,7 @@ using Welririx.Core.Data;
 
 namespace Welririx.Core.Business
 {
-	public abstract class ComponentCollection<T> : Component, IEnumerable<T> where T : class, IComponent
+	public abstract class ComponentCollection<T> : Component, IEnumerable<T>, IReadOnlyComponentCollection where T : class, IComponent
 	{
 		private readonly List<T> m_Items = new List<T>();
 

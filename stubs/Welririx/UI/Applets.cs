@@ -182,6 +182,10 @@ namespace Welririx.UI.Web
 				IComponent item = collection != null ? collection.OfType<IComponent>().FirstOrDefault(i => Binding.ToText(i.PrimaryKey) == text) : null;
 				Result deleted = item != null ? item.Delete() : Result.Success;
 				result += deleted;
+				if (deleted.IsSuccess && item != null)
+				{
+					collection.GetType().GetMethod("Remove").Invoke(collection, new object[] { item });
+				}
 				if (deleted.IsSuccess)
 				{
 					gs.Rows.RemoveAll(r => Binding.ToText(r.Key) == text);

@@ -352,7 +352,7 @@ namespace Welririx.UI.Web
 		{
 			for (int hops = 0; hops < 20; hops++)
 			{
-				AppletInstance instance = Session.Current;
+				AppletInstance instance = AppletSession.TopOf(Session.Current);
 				m_Shown = instance;
 				m_ShownView = instance != null ? instance.CurrentView : null;
 				m_Page = Build(instance, m_ShownView);

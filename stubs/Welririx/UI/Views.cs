@@ -241,9 +241,15 @@ namespace Welririx.UI.Web
 		public static IComponent Component(VisualApplet applet, string bind, out string path)
 		{
 			path = null;
-			if (string.IsNullOrEmpty(bind) || bind.IndexOf('.') < 0)
+			if (string.IsNullOrEmpty(bind))
 			{
 				return null;
+			}
+			if (bind.IndexOf('.') < 0)
+			{
+				// a collection of the CompList itself
+				path = "";
+				return applet.Components.GetByID(bind);
 			}
 			int dot = bind.IndexOf('.');
 			path = bind.Substring(dot + 1);
@@ -252,7 +258,7 @@ namespace Welririx.UI.Web
 
 		public static object Read(object component, string path)
 		{
-			return Query.Evaluate(component, path);
+			return string.IsNullOrEmpty(path) ? component : Query.Evaluate(component, path);
 		}
 
 		// Sets the value at the path, text converted to the property's type; a box showing the date or the time
@@ -582,8 +588,9 @@ namespace Welririx.UI.Web
 				RestoreControlState();
 			}
 			Refresh();
-			if (Applet != null)
+			if (Applet != null && !m_New)
 			{
+				// (an applet created in this request has no state to retrieve yet)
 				result += Guard(() => Applet.RunRetrieveStateSettings());
 			}
 			return result;
@@ -729,15 +736,8 @@ namespace Welririx.UI.Web
 				{
 					ControlInfo grid = info;
 					GridState state = GridStateOf(grid);
-					state.Source = () =>
-					{
-						IReadOnlyComponent collection = Binding.Read(component, path) as IReadOnlyComponent;
-						if (collection != null)
-						{
-							collection.Load();
-						}
-						return Binding.Table(Binding.Read(component, path) as IEnumerable, grid.Columns);
-					};
+					// the rows the collection holds now (the applets load it again when they want the database's)
+					state.Source = () => Binding.Table(Binding.Read(component, path) as IEnumerable, grid.Columns);
 					result += state.AddData(Binding.Table(Binding.Read(component, path) as IEnumerable, grid.Columns));
 				}
 			}
@@ -1026,6 +1026,9 @@ namespace Welririx.UI.Web
 				return Result.NoDataFound;
 			}
 			state.DeletedKeys = new ArrayList(state.SelectedRows.Select(r => r.Key).ToList());
+			// the rows leave the grid at once, as in the browser; the applet refreshes it when it keeps them
+			state.Rows.RemoveAll(r => state.SelectedRows.Contains(r));
+			state.ClearSelections();
 			return string.IsNullOrEmpty(grid.DeleteMethod) ? Guard(() => Applet.RunDeleteGridRows(state)) : CallMethod(m_Instance, grid.DeleteMethod, new object[0]);
 		}
 
@@ -1233,7 +1236,8 @@ namespace Welririx.UI.Web
 			}
 			container.Controls.Clear();
 			container.Controls.Add(view);
-			ViewRun run = new ViewRun(instance, m_Page, container, url, this) { m_New = isNew };
+			ViewRun run = new ViewRun(instance, m_Page, container, url, this);
+			run.m_New = isNew;
 			m_Children.Add(run);
 			Result result = run.Begin();
 			if (!m_Restoring)

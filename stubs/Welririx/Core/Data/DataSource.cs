@@ -71,12 +71,12 @@ namespace Welririx.Core.Data
 			return schema != null ? Result.Success : new Result(0, ResultSeverity.Error, "No schema.");
 		}
 
-		// One table with a column per column operative, the rows matching the where operatives.
+		// One table with a column per column operative, the rows matching the where operatives (NoDataFound: none).
 		public Result Select_AsSingleTable(IDBOperativeCollection columns, IDBOperativeCollection wheres, IDBOperativeCollection sortOrder, ref DataSetPager pager)
 		{
 			pager = new DataSetPager();
 			pager.Tables.Add(Select(m_Schema.Root, columns, wheres, sortOrder));
-			return Result.Success;
+			return pager.Tables[0].Rows.Count > 0 ? Result.Success : Result.NoDataFound;
 		}
 
 		internal static DataTablePager Select(string root, IDBOperativeCollection columns, IDBOperativeCollection wheres, IDBOperativeCollection sortOrder)
