@@ -42,6 +42,8 @@ namespace Welririx.UI.Web
 		public int Width { get; set; }
 		public int Height { get; set; }
 		public string Title { get; set; }
+		// True once the view was shown (InitialLoad runs at its first showing only).
+		internal bool Shown { get; set; }
 	}
 
 	// One user's applets: the ASP.NET session holds it under SessionKey.

@@ -625,10 +625,20 @@ namespace Welririx.UI.Web
 			Result result = Result.Success;
 			m_Shown = true;
 			TakeControlValues(null);
-			if (Applet != null)
+			ViewEntry entry = m_Instance.Views.LastOrDefault(v => string.Equals(v.Url, Url, StringComparison.OrdinalIgnoreCase));
+			if (Applet != null && (entry == null || !entry.Shown))
 			{
+				if (entry != null)
+				{
+					entry.Shown = true;
+				}
 				result += Guard(() => Applet.RunInitialLoad());
 				Session.RunAfterEvent();
+			}
+			else if (Applet != null)
+			{
+				// shown again (a window over it closed): what its components hold now
+				ShowComponentValues();
 			}
 			foreach (ViewRun child in m_Children.ToList().Where(c => !c.m_Shown))
 			{
@@ -803,11 +813,34 @@ namespace Welririx.UI.Web
 			ViewRun owner = All().LastOrDefault(r => r.Owns(source)) ?? this;
 			result += owner.Event(source);
 			Session.RunAfterEvent();
+			foreach (ViewRun run in All().ToList())
+			{
+				run.ShowComponentValues();
+			}
 			foreach (ViewRun run in All().Where(r => r.m_New && !r.m_Shown).ToList())
 			{
 				result += run.Show();
 			}
 			return result;
+		}
+
+		// After an event the bound boxes show what their components hold (a box whose value did not convert keeps it).
+		private void ShowComponentValues()
+		{
+			foreach (ControlInfo info in m_View.Controls.Where(c => (c.Kind == ControlKind.Text || c.Kind == ControlKind.Check) && !string.IsNullOrEmpty(c.Bind) && !m_Instance.ValidationMessages.ContainsKey(c.DecoratedId)))
+			{
+				string path;
+				IComponent component = Binding.Component(Applet, info.Bind, out path);
+				object value = component != null ? Binding.Read(component, path) : null;
+				if (info.Kind == ControlKind.Text && component != null)
+				{
+					m_Instance.ControlValues[info.DecoratedId] = Binding.ToText(value, info.Format);
+				}
+				else if (value is bool)
+				{
+					m_Instance.ControlValues[info.DecoratedId] = value;
+				}
+			}
 		}
 
 		private void CopyPosted(NameValueCollection form)
