@@ -31,7 +31,7 @@ namespace Welririx.CDR.Planning
 		public override Result InitView()
 		{
 			DBOperativeCollection wh = new DBOperativeCollection();
-			wh.Add(new IDOperativeByCommonID("CDR.Planning", "Inspection.InspectionResult.Code", ComparisonOperator.NotEqual, " "));
+			wh.Add(new IDOperativeByCommonID("CDR.Planning", "Inspection.InspectionResult.Code", ComparisonOperator.Equal, " "));
 			if(CurrentUser.Employee.EmployeeID != " ")
 			{
 			    wh.Add(new IDOperativeByCommonID("CDR.Planning", "Inspection.AssignedTo.EmployeeID", ComparisonOperator.Equal, CurrentUser.Employee.EmployeeID.ToString()));
@@ -58,7 +58,7 @@ namespace Welririx.CDR.Planning
 		public Result InitView(int key)
 		{
 			DBOperativeCollection wh = new DBOperativeCollection();
-		    wh.Add(new IDOperativeByCommonID("CDR.Planning", "Inspection.InspectionResult.Code", ComparisonOperator.NotEqual, " "));
+		    wh.Add(new IDOperativeByCommonID("CDR.Planning", "Inspection.InspectionResult.Code", ComparisonOperator.Equal, " "));
 		    wh.Add(new IDOperativeByCommonID("CDR.Planning", "Inspection.PlanningApplication.PlanningApplicationKey", ComparisonOperator.Equal, key));
 			if(CurrentUser.Employee.EmployeeID != " ")
 			{
