@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Welririx.Core;
 using Welririx.Core.AccessControl;
+using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.Resources;
 
@@ -38,7 +39,8 @@ namespace Welririx.Core.User
 {
 	// The user behind IAccessUser (src casts CurrentUser to it): a row of stubs/Welririx/Data/Users.xml, its
 	// employee and the access paths granted to it. A path is allowed when it starts with a granted one.
-	public class User : IAccessUser
+	// It is also read as a component of the database (src: ((IReadOnlyComponent)CurrentUser).GetProvider()).
+	public class User : IAccessUser, IReadOnlyComponent
 	{
 		private readonly string[] m_Grants;
 
@@ -128,6 +130,16 @@ namespace Welririx.Core.User
 			accessPath = path != null ? path.Split('/') : new string[0];
 			return result;
 		}
+
+		object IReadOnlyComponent.PrimaryKey { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+		bool IReadOnlyComponent.IsLoaded { get { return true; } }
+		Result IReadOnlyComponent.LoadByKey() { throw new NotImplementedException(); }
+		Result IReadOnlyComponent.LoadByID() { throw new NotImplementedException(); }
+		Result IReadOnlyComponent.Load() { throw new NotImplementedException(); }
+		Result IReadOnlyComponent.Load(IDBOperativeCollection wheres) { throw new NotImplementedException(); }
+		Result IReadOnlyComponent.Load(IDBOperativeCollection joins, IDBOperativeCollection wheres) { throw new NotImplementedException(); }
+		Result IReadOnlyComponent.Load(IDBOperativeCollection joins, IDBOperativeCollection wheres, IDBOperativeCollection sortOrder) { throw new NotImplementedException(); }
+		Result IReadOnlyComponent.Clear() { throw new NotImplementedException(); }
 
 		/// <summary>No licence server is here: no server licence is ever purchased.</summary>
 		public bool HasPurchasedServerLicense(string product)

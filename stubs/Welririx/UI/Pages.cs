@@ -258,7 +258,14 @@ namespace Welririx.UI.Web
 				{
 					Response.Redirect(AppletSession.UrlOf(session.Current), false);
 					Context.ApplicationInstance.CompleteRequest();
+					return;
 				}
+			}
+			string next = StartPageApplet.Of(session).Handle(Request);
+			if (next != null)
+			{
+				Response.Redirect(next, false);
+				Context.ApplicationInstance.CompleteRequest();
 			}
 		}
 
@@ -318,8 +325,7 @@ namespace Welririx.UI.Web
 				}
 				html.Append("</ul>");
 			}
-			html.Append("<h2>To-do list</h2><p>Not joined yet.</p>");
-			html.Append("<h2>Inspection calendar</h2><p>Not joined yet.</p>");
+			html.Append(StartPageApplet.Of(session).Html());
 			html.Append("</body></html>");
 			writer.Write(html.ToString());
 		}
