@@ -75,15 +75,17 @@ namespace Welririx.CDR.Planning
 		public IEmployee InspectedBy { get { return Reference<IEmployee>(); } set { SetReference(value); } }
 		public IEmployee ResultBy { get { return Reference<IEmployee>(); } set { SetReference(value); } }
 		public bool IsAssigned { get; set; }
+		public DateTime CallDateTime { get; set; }
 		public DateTime ScheduledDateTime { get; set; }
 		public DateTime StartDateTime { get; set; }
 		public DateTime CompletedDateTime { get; set; }
 		public DateTime ResultDateTime { get; set; }
 		public string TimePreference { get; set; }
+		public string Location { get; set; }
 		public decimal InspectionHours { get; set; }
 		public int OdometerStart { get; set; }
 		public int OdometerStop { get; set; }
-		public bool SameTripInspection { get; set; }
+		public IInspection SameTripInspection { get { return Reference<IInspection>(); } set { SetReference(value); } }
 		public string Comments { get; set; }
 		public IInspectionCodeViolationCollection InspectionCodeViolations { get { return Children<IInspectionCodeViolationCollection>("Inspection"); } }
 		public IInspectionDetailCollection InspectionDetails { get { return Children<IInspectionDetailCollection>("Inspection"); } }
@@ -107,6 +109,8 @@ namespace Welririx.CDR.Planning
 		public IApplicationType ApplicationType { get { return Reference<IApplicationType>(); } set { SetReference(value); } }
 		public IProcessState AddOnProcessState { get { return Reference<IProcessState>(); } set { SetReference(value); } }
 		public IFormula ScheduleConditionFormula { get { return Reference<IFormula>(); } set { SetReference(value); } }
+		public DateTime EffectiveDate { get; set; }
+		public DateTime ExpireDate { get; set; }
 	}
 
 	public partial class InspectionTypeCollection : ComponentCollection<IInspectionType>, IInspectionTypeCollection
@@ -192,6 +196,7 @@ namespace Welririx.CDR.Planning
 		public int InspectionDetailKey { get; set; }
 		public IInspection Inspection { get { return Reference<IInspection>(); } set { SetReference(value); } }
 		public IInspectionDetailType InspectionDetailType { get { return Reference<IInspectionDetailType>(); } set { SetReference(value); } }
+		public string Comments { get; set; }
 	}
 
 	public partial class InspectionDetailType : Component, IInspectionDetailType
@@ -227,6 +232,9 @@ namespace Welririx.CDR.Planning
 	public partial class Constraint : Component, IConstraint
 	{
 		public CDRConstraintsEnum Setting { get; set; }
+		// The control it applies to and the process state (milestone) of the application it applies at.
+		public CDRConstraintControlEnum ConstraintControlType { get; set; }
+		public IProcessState Milestone { get { return Reference<IProcessState>(); } set { SetReference(value); } }
 	}
 }
 

@@ -88,15 +88,18 @@ namespace Welririx.CDR.Planning
 		IEmployee InspectedBy { get; set; }
 		IEmployee ResultBy { get; set; }
 		bool IsAssigned { get; set; }
+		DateTime CallDateTime { get; set; }
 		DateTime ScheduledDateTime { get; set; }
 		DateTime StartDateTime { get; set; }
 		DateTime CompletedDateTime { get; set; }
 		DateTime ResultDateTime { get; set; }
 		string TimePreference { get; set; }
+		string Location { get; set; }
 		decimal InspectionHours { get; set; }
 		int OdometerStart { get; set; }
 		int OdometerStop { get; set; }
-		bool SameTripInspection { get; set; }
+		// The inspection done on the same trip.
+		IInspection SameTripInspection { get; set; }
 		string Comments { get; set; }
 		bool IsPartial { get; }
 		IInspectionCodeViolationCollection InspectionCodeViolations { get; }
@@ -132,6 +135,8 @@ namespace Welririx.CDR.Planning
 		IApplicationType ApplicationType { get; set; }
 		IProcessState AddOnProcessState { get; set; }
 		IFormula ScheduleConditionFormula { get; set; }
+		DateTime EffectiveDate { get; set; }
+		DateTime ExpireDate { get; set; }
 
 		Result ValidateInspectionType();
 	}

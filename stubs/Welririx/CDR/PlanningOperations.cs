@@ -13,10 +13,17 @@ namespace Welririx.CDR.Planning
 {
 	public partial class PlanningApplication
 	{
-		/// <summary>Adds the inspection to this application; code 4730003 when its type is not one of the application's type.</summary>
+		/// <summary>
+		/// Adds the inspection to this application (given by its key or only its number); code 4730003 when its
+		/// type is not one of the application's type.
+		/// </summary>
 		public Result AddInspection(IInspection inspection)
 		{
 			Result result = Result.Success;
+			if (Query.IsBlank(this) && !Query.IsBlank(ApplicationNumber))
+			{
+				result += LoadByID();
+			}
 			if (inspection.InspectionType.InspectionTypeKey <= 1 && !Query.IsBlank(inspection.InspectionType.Code))
 			{
 				inspection.InspectionType.ApplicationType.ApplicationTypeKey = ApplicationType.ApplicationTypeKey;
@@ -65,6 +72,11 @@ namespace Welririx.CDR.Planning
 		}
 	}
 
+	public partial class PlanningApplication
+	{
+		public string Priority { get; set; }
+	}
+
 	public partial class ProcessState
 	{
 		public IProcessState NextProcessState { get { return Reference<IProcessState>(); } set { SetReference(value); } }
@@ -109,6 +121,12 @@ namespace Welririx.CDR.Planning
 
 	public partial class Inspection
 	{
+		/// <summary>Scheduled: it has a scheduled date.</summary>
+		public bool IsScheduled
+		{
+			get { return ScheduledDateTime != NullDefault.DateTimeDefault; }
+		}
+
 		/// <summary>Partly passed: code violations are still open.</summary>
 		public bool IsPartial
 		{
@@ -169,7 +187,7 @@ namespace Welririx.CDR.Planning
 			{
 				result += InspectionResult.LoadByID();
 			}
-			if (!result.IsSuccess)
+			if (!result.IsSuccess || result.IsNoDataFound)
 			{
 				return new Result(4730004, ResultSeverity.Error, "Invalid Inspection Result");
 			}
@@ -351,5 +369,21 @@ namespace Welririx.Property
 		}
 
 		public string FullAddress { get; set; }
+	}
+}
+
+namespace Welririx.Property.Parcel
+{
+	public partial class Parcel
+	{
+		public string ParcelArea { get; set; }
+	}
+}
+
+namespace Welririx.Resources
+{
+	public partial class Employee
+	{
+		public IEmployee Supervisor { get { return Reference<IEmployee>(); } set { SetReference(value); } }
 	}
 }

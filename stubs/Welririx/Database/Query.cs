@@ -1,7 +1,7 @@
 // Stand-in of the CDR database's query evaluation: where operatives (DBOperativeCollection) run against
 // components. A path such as "Inspection.InspectionType.Code" is followed through the component's
 // properties (a first segment naming the entity is skipped); a blank value (null, "", " ", a reference to
-// no row) matches IsNull, Is "null" and EqualsTo " " or "" alike.
+// no row) matches IsNull, Is "null" and EqualsTo " " or "" alike; a yes/no field compares with "Y" and "N".
 using System;
 using System.Collections;
 using System.Globalization;
@@ -105,7 +105,7 @@ namespace Welririx.Core.Data
 					return Regex.IsMatch(Text(field), "^" + Regex.Escape(Text(value)).Replace("%", ".*").Replace("_", ".").Replace("\\?", ".") + "$",
 						RegexOptions.IgnoreCase | RegexOptions.Singleline);
 				case ComparisonOperator.Contains:
-					return Text(field).IndexOf(Text(value), StringComparison.OrdinalIgnoreCase) >= 0;
+					return Compare(field, ComparisonOperator.Like, "%" + Text(value) + "%");
 				case ComparisonOperator.GreaterThan:
 					return !IsBlank(field) && Order(field, value) > 0;
 				case ComparisonOperator.GreaterThanOrEqualTo:
@@ -152,6 +152,10 @@ namespace Welririx.Core.Data
 		private static int Order(object field, object value)
 		{
 			field = Scalar(field, value);
+			if (field is bool && (Equals(value, "Y") || Equals(value, "N")))
+			{
+				return ((bool)field).CompareTo(Equals(value, "Y"));
+			}
 			if (IsBlank(field) && IsBlank(value))
 			{
 				return 0;
@@ -164,9 +168,18 @@ namespace Welririx.Core.Data
 			{
 				return string.Compare(field.ToString(), value.ToString(), StringComparison.OrdinalIgnoreCase);
 			}
-			if (field is string || value is string)
+			if (field is string || value is string && !(field is DateTime))
 			{
-				return string.Compare(Text(field), Text(value), StringComparison.OrdinalIgnoreCase);
+				// a number or date field and the value typed as text: compared as numbers or dates
+				object typed = null;
+				try
+				{
+					typed = field is string ? null : Component.Convert(Text(value), Nullable.GetUnderlyingType(field.GetType()) ?? field.GetType());
+				}
+				catch (Exception)
+				{
+				}
+				return typed is IComparable && !(typed is string) ? ((IComparable)field).CompareTo(typed) : string.Compare(Text(field), Text(value), StringComparison.OrdinalIgnoreCase);
 			}
 			try
 			{

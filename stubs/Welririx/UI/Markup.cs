@@ -26,6 +26,28 @@ namespace Welririx.UI.Web
 		private static readonly Regex Tag = new Regex(@"<(/?)wx:(\w+)((?:\s+[\w:.\-]+\s*=\s*(?:""[^""]*""|'[^']*'))*)\s*(/?)>", RegexOptions.Singleline);
 		private static readonly Regex Attribute = new Regex(@"([\w:.\-]+)\s*=\s*(?:""([^""]*)""|'([^']*)')", RegexOptions.Singleline);
 		private static readonly Regex Comments = new Regex(@"<%--.*?--%>|<!--.*?-->", RegexOptions.Singleline);
+		private static readonly Regex Inherits = new Regex(@"<%@\s*(?:Page|Control)\b[^>]*\bInherits\s*=\s*""([^""]+)""", RegexOptions.Singleline);
+
+		// The class the view's directive names as its code-behind (when the module or framework has a concrete one).
+		public static Type CodeBehind(string file)
+		{
+			Match match = Inherits.Match(File.ReadAllText(file));
+			if (!match.Success)
+			{
+				return null;
+			}
+			Type type = AppletSession.ModuleAssembly.GetType(match.Groups[1].Value, false) ?? typeof(Grid).Assembly.GetType(match.Groups[1].Value, false);
+			return type != null && !type.IsAbstract ? type : null;
+		}
+
+		// A user control of the view's code-behind class (else a plain one) holding the view's controls.
+		public static Control LoadControl(string file)
+		{
+			Type type = CodeBehind(file);
+			Control control = type != null && typeof(System.Web.UI.UserControl).IsAssignableFrom(type) ? (Control)Activator.CreateInstance(type) : new System.Web.UI.UserControl();
+			Load(file, control);
+			return control;
+		}
 
 		public static void Load(string file, Control into)
 		{
@@ -143,7 +165,7 @@ namespace Welririx.UI.Web
 		// The control of the shown view (by id or decorated id); null when absent.
 		public Control Find(string id)
 		{
-			return ViewControls.Find(m_Page, id);
+			return ViewControls.FindNamed(m_Page, id);
 		}
 
 		public string DecoratedId(string id)
@@ -160,6 +182,15 @@ namespace Welririx.UI.Web
 		public void SetValue(string id, object value)
 		{
 			Control control = Find(id);
+			foreach (string suffix in new[] { ViewRun.FromSuffix, ViewRun.ToSuffix })
+			{
+				// the from or to box of a search range
+				if (control == null && id.EndsWith(suffix) && Find(id.Substring(0, id.Length - suffix.Length)) is SearchRange)
+				{
+					m_Values[DecoratedId(id.Substring(0, id.Length - suffix.Length)) + suffix] = Convert.ToString(value, CultureInfo.InvariantCulture);
+					return;
+				}
+			}
 			string decorated = DecoratedId(id);
 			if (control is System.Web.UI.WebControls.CheckBox)
 			{
@@ -181,7 +212,9 @@ namespace Welririx.UI.Web
 		// The value the runtime holds for the control of the shown view.
 		public object Value(string id)
 		{
-			return m_Shown.ControlValues[DecoratedId(id)];
+			string decorated = DecoratedId(id);
+			AppletInstance owner = Session.Instances.FirstOrDefault(i => i != m_Shown && AppletSession.TopOf(i) == m_Shown && i.ControlValues.ContainsKey(decorated));
+			return (owner ?? m_Shown).ControlValues[decorated];
 		}
 
 		public GridState Grid(string id)
@@ -196,6 +229,40 @@ namespace Welririx.UI.Web
 			return Post(DecoratedId(id));
 		}
 
+		// Picks the tab page of the tab pane.
+		public Result PickTab(string paneId, string tabId)
+		{
+			return Post(DecoratedId(paneId) + ViewRun.TabSuffix + tabId);
+		}
+
+		// The grid's Add and Delete (of the ticked rows) buttons, a row's Edit button and a cell's zoom link.
+		public Result GridAdd(string gridId)
+		{
+			return Post(DecoratedId(gridId) + ViewRun.AddSuffix);
+		}
+
+		public Result GridDelete(string gridId)
+		{
+			return Post(DecoratedId(gridId) + ViewRun.DeleteSuffix);
+		}
+
+		// Ticks these rows of a grid whose ticking posts at once (SelectMethod).
+		public Result GridSelect(string gridId, params object[] keys)
+		{
+			Tick(gridId, keys);
+			return Post(DecoratedId(gridId) + ViewRun.RowSelectSuffix);
+		}
+
+		public Result GridEdit(string gridId, object key)
+		{
+			return Post(DecoratedId(gridId) + ViewRun.EditSuffix + Binding.ToText(key));
+		}
+
+		public Result Zoom(string gridId, object key, string columnId)
+		{
+			return Post(DecoratedId(gridId) + ViewRun.ZoomSuffix + Binding.ToText(key) + "$" + columnId);
+		}
+
 		// The Close button of the host's plain page (an applet of another module).
 		public Result Close()
 		{
@@ -207,6 +274,8 @@ namespace Welririx.UI.Web
 			Messages.Clear();
 			NameValueCollection form = Form();
 			form[ViewRun.EventField] = source;
+			// each request builds the page anew, as the web server does
+			m_Page = Build(m_Shown, m_ShownView);
 			ViewRun run = new ViewRun(m_Shown, m_Page, m_Page, m_ShownView ?? "");
 			Result result = run.Begin();
 			result += run.Post(form);
@@ -225,7 +294,7 @@ namespace Welririx.UI.Web
 		private NameValueCollection Form()
 		{
 			NameValueCollection form = new NameValueCollection();
-			foreach (Control control in ViewControls.All(m_Page).Where(c => !string.IsNullOrEmpty(c.ID) && c.Visible))
+			foreach (Control control in ViewControls.All(m_Page).Where(c => !string.IsNullOrEmpty(c.ID) && ViewControls.IsShown(c)))
 			{
 				string id = ViewControls.DecoratedId(control);
 				bool enabled = !(control is WebControl) || ((WebControl)control).Enabled;
@@ -286,25 +355,11 @@ namespace Welririx.UI.Web
 				AppletInstance instance = Session.Current;
 				m_Shown = instance;
 				m_ShownView = instance != null ? instance.CurrentView : null;
-				m_Page = new Controls.Page();
+				m_Page = Build(instance, m_ShownView);
 				if (instance == null)
 				{
 					Messages.AddRange(Session.TakeMessages());
 					return;
-				}
-				if (instance.Applet != null && m_ShownView != null)
-				{
-					string file = Path.Combine(m_SiteRoot, m_ShownView.TrimStart('~', '/').Replace('/', Path.DirectorySeparatorChar));
-					if (m_ShownView.EndsWith(".ascx", StringComparison.OrdinalIgnoreCase))
-					{
-						System.Web.UI.UserControl view = new System.Web.UI.UserControl { ID = Path.GetFileNameWithoutExtension(m_ShownView) };
-						m_Page.Controls.Add(view);
-						Markup.Load(file, view);
-					}
-					else
-					{
-						Markup.Load(file, m_Page);
-					}
 				}
 				ViewRun run = new ViewRun(instance, m_Page, m_Page, m_ShownView ?? "");
 				run.Begin();
@@ -316,6 +371,42 @@ namespace Welririx.UI.Web
 				}
 			}
 			throw new InvalidOperationException("The views keep sending the browser on.");
+		}
+
+		// The page of the view: its code-behind class (a plain page for an .ascx view or none) with the view's controls.
+		private Controls.Page Build(AppletInstance instance, string view)
+		{
+			Controls.Page page = new Controls.Page();
+			if (instance == null || instance.Applet == null || view == null)
+			{
+				return page;
+			}
+			string file = FileOf(view);
+			if (!File.Exists(file))
+			{
+				// a view not in the site yet: the host's plain page
+				return page;
+			}
+			if (view.EndsWith(".aspx", StringComparison.OrdinalIgnoreCase))
+			{
+				Type type = Markup.CodeBehind(file);
+				page = type != null && typeof(Controls.Page).IsAssignableFrom(type) ? (Controls.Page)Activator.CreateInstance(type) : page;
+			}
+			page.Loader = url => Markup.LoadControl(FileOf(url));
+			if (view.EndsWith(".ascx", StringComparison.OrdinalIgnoreCase))
+			{
+				page.Controls.Add(page.LoadViewControl(view));
+			}
+			else
+			{
+				Markup.Load(file, page);
+			}
+			return page;
+		}
+
+		private string FileOf(string view)
+		{
+			return Path.Combine(m_SiteRoot, view.TrimStart('~', '/').Replace('/', Path.DirectorySeparatorChar));
 		}
 
 		private void Render(ViewRun run)
