@@ -61,7 +61,7 @@ namespace Welririx.CDR.Planning
 
                 if (oResult.IsSuccess && oInspections.Count > 0)
                 {
-                    for (DateTime calDate = oItems.BeginRange; calDate < oItems.EndRange; calDate = calDate.AddDays((double)1))
+                    for (DateTime calDate = oItems.BeginRange; calDate <= oItems.EndRange; calDate = calDate.AddDays((double)1))
                     {
                         int count = 0;
                         foreach (IInspection oInspection in oInspections)
@@ -165,6 +165,7 @@ namespace Welririx.CDR.Planning
             if (oResult.IsSuccess)
             {
                 // Evaluate the schedule condition of the inspection type
+                oInspection.ScheduledDateTime = startDate;
                 oResult = ServerApplication.InvokeSpecificEvent(oInspection.InspectionType.ScheduleConditionFormula.HandlerKey, this.CurrentUser.UserInfo, out oResultValue, oInspection.PlanningApplication, oInspection);
                 if (oResult.IsSuccess && oResultValue != null && oResultValue.GetType() == typeof(bool) && !((bool)oResultValue))
                     // Set error if the inspection cannot be scheduled

@@ -19,6 +19,11 @@ namespace Welririx.Core
 		public static Result Invoke(int handlerKey, out object returnValue, object[] args)
 		{
 			returnValue = null;
+			if (handlerKey <= 1)
+			{
+				// no formula (key 1 = none): nothing to evaluate, nothing refused
+				return Result.Success;
+			}
 			Func<IPlanningApplication, IInspection, bool> handler;
 			if (!m_Handlers.TryGetValue(handlerKey, out handler))
 			{

@@ -313,7 +313,7 @@ namespace Welririx.UI.Web
 
 		protected override void Render(HtmlTextWriter writer)
 		{
-			if (Response.IsRequestBeingRedirected)
+			if (Response.IsRequestBeingRedirected || Response.RedirectLocation != null)
 			{
 				return;
 			}

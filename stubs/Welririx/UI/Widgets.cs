@@ -3,7 +3,6 @@
 // (ICalendarPopulator) and the to-do list (IToDoList) -- created by moniker and called through their
 // interfaces; what they add is shown on the start page, and the applets they open return to it.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
@@ -231,21 +230,17 @@ namespace Welririx.UI.Web
 			return Populate();
 		}
 
-		// The calendar form's choices (calShow), or a day picked in the month (calPick).
+		// The calendar form's choices: Show (calShow), or a day of the month picked (calPick) as the day.
 		internal Result Choose(NameValueCollection query)
 		{
-			DateTime month = Month;
-			DateTime day = Day;
-			if (query["calPick"] != null && !DateTime.TryParseExact(query["calPick"], "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out day))
+			DateTime month;
+			DateTime day;
+			if (query["calShow"] == null && query["calPick"] == null)
 			{
-				day = Day;
-			}
-			if (query["calShow"] == null)
-			{
-				return query["calPick"] != null ? Show(EmployeeIds, month, day, ShowCompleted, ShowUnassigned) : Result.Success;
+				return Result.Success;
 			}
 			if (!DateTime.TryParseExact(query["calMonth"] ?? "", "yyyy-MM", CultureInfo.InvariantCulture, DateTimeStyles.None, out month)
-				|| !DateTime.TryParseExact(query["calDay"] ?? "", "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out day))
+				|| !DateTime.TryParseExact(query["calPick"] ?? query["calDay"] ?? "", "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out day))
 			{
 				return new Result(0, ResultSeverity.Error, "Give the month as yyyy-MM and the day as yyyy-MM-dd.");
 			}
@@ -273,6 +268,10 @@ namespace Welririx.UI.Web
 		internal Result Reschedule(string key, string employeeId, string dateText)
 		{
 			DateTime date;
+			if (string.IsNullOrEmpty(key))
+			{
+				return new Result(0, ResultSeverity.Error, "Pick an item of the day to reschedule.");
+			}
 			if (!DateTime.TryParse(dateText ?? "", CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
 			{
 				return new Result(0, ResultSeverity.Error, "'" + dateText + "' is not a date.");
@@ -439,6 +438,20 @@ namespace Welririx.UI.Web
 			return m_Instance.Session.Open(column.Zoom, m_Instance, null, new[] { key }, out child);
 		}
 
+		// A cell's text; a column another module's applet renders (SourceMoniker: the address) shows the result
+		// columns under its Bind.
+		private string Cell(GridState.GridRow row, GridState.ColumnInfo column)
+		{
+			string text = Binding.ToText(row.Cells[column.ID] != null ? row.Cells[column.ID].Value : null);
+			GridColumn source = Grid.Columns.FirstOrDefault(c => c.ID == column.ID && !string.IsNullOrEmpty(c.SourceMoniker));
+			if (text.Length > 0 || source == null || row.DataRow == null)
+			{
+				return text;
+			}
+			return string.Join(" ", row.DataRow.Table.Columns.Cast<System.Data.DataColumn>().Where(c => c.ColumnName.StartsWith(source.Bind + ".", StringComparison.Ordinal))
+				.Select(c => Binding.ToText(row.DataRow[c]).Trim()).Where(t => t.Length > 0));
+		}
+
 		internal string Html()
 		{
 			GridState state = State ?? new GridState();
@@ -455,7 +468,7 @@ namespace Welririx.UI.Web
 				html.Append("<tr><td><input type=\"" + (Grid.MultiSelect ? "checkbox" : "radio") + "\" name=\"todoSel\" value=\"" + StartPageApplet.Encode(key) + "\" /></td>");
 				foreach (GridState.ColumnInfo column in shown)
 				{
-					string text = Binding.ToText(row.Cells[column.ID] != null ? row.Cells[column.ID].Value : null);
+					string text = Cell(row, column);
 					html.Append("<td>" + (!string.IsNullOrEmpty(column.Zoom) && text.Length > 0 ? StartPageApplet.Button("todoZoom:" + key + "$" + column.ID, text) : StartPageApplet.Encode(text)) + "</td>");
 				}
 				html.Append("</tr>");
