@@ -272,7 +272,14 @@ namespace Welririx.UI.Web
 				{
 					Response.Redirect(AppletSession.UrlOf(session.Current), false);
 					Context.ApplicationInstance.CompleteRequest();
+					return;
 				}
+			}
+			string next = StartPageApplet.Of(session).Handle(Request);
+			if (next != null)
+			{
+				Response.Redirect(next, false);
+				Context.ApplicationInstance.CompleteRequest();
 			}
 		}
 
@@ -306,7 +313,7 @@ namespace Welririx.UI.Web
 
 		protected override void Render(HtmlTextWriter writer)
 		{
-			if (Response.IsRequestBeingRedirected)
+			if (Response.IsRequestBeingRedirected || Response.RedirectLocation != null)
 			{
 				return;
 			}
@@ -332,8 +339,7 @@ namespace Welririx.UI.Web
 				}
 				html.Append("</ul>");
 			}
-			html.Append("<h2>To-do list</h2><p>Not joined yet.</p>");
-			html.Append("<h2>Inspection calendar</h2><p>Not joined yet.</p>");
+			html.Append(StartPageApplet.Of(session).Html());
 			html.Append("</body></html>");
 			writer.Write(html.ToString());
 		}
