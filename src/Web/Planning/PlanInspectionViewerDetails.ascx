@@ -3,4 +3,5 @@
 <wx:Grid ID="gridInspectionDetails" runat="server" Bind="Inspection.InspectionDetails" CanAdd="true" CanDelete="true" AddMethod="OnAddInspectionDetail">
 	<wx:GridColumn ID="gcKey" runat="server" HeaderText="Detail #" Bind="InspectionDetailKey" Zoom="Welririx.CDR.Planning.PlanInspectionViewerDetailApplet" />
 	<wx:GridColumn ID="gridColumn1" runat="server" HeaderText="Detail type" Bind="InspectionDetailType.Description" />
+	<wx:GridColumn ID="gcComments" runat="server" HeaderText="Comments" Bind="Comments" />
 </wx:Grid>

@@ -121,11 +121,12 @@ namespace Welririx.Core.User
 			return Result.Success;
 		}
 
+		/// <summary>The item's path by its parts, in a list the caller may change (the detail viewer swaps the last part).</summary>
 		public Result GetAccessPath(int accessId, out IList<string> accessPath)
 		{
 			string path = null;
 			Result result = GetAccPath(accessId, ref path);
-			accessPath = path != null ? path.Split('/') : new string[0];
+			accessPath = path != null ? new List<string>(path.Split('/')) : new List<string>();
 			return result;
 		}
 

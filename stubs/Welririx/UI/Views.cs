@@ -940,6 +940,12 @@ namespace Welririx.UI.Web
 			{
 				return new Result(0, ResultSeverity.NoDataFound, "No control " + source + " with a method.");
 			}
+			System.Web.UI.WebControls.WebControl pressed = ViewControls.Find(Root, info.DecoratedId) as System.Web.UI.WebControls.WebControl;
+			if (pressed != null && !pressed.Enabled)
+			{
+				// a disabled button cannot be pressed (a post naming it is refused, as the product's event validation does)
+				return new Result(0, ResultSeverity.NoDataFound, "The control " + source + " is disabled.");
+			}
 			m_Instance.Context.SourceID = info.DecoratedId;
 			object[] args = string.IsNullOrEmpty(info.Argument) ? new object[0] : new object[] { info.Argument };
 			return CallMethod(m_Instance, info.Method, args);
@@ -969,7 +975,8 @@ namespace Welririx.UI.Web
 			return result;
 		}
 
-		// A grid cell link: the column's Zoom applet opened with the row's key (or the ZoomColumn's value).
+		// A grid cell link: the column's Zoom applet opened with the row's key (or the ZoomColumn's value); its rows
+		// again when that applet closes.
 		private Result Zoom(string gridId, string rest)
 		{
 			string[] parts = rest.Split(new[] { '$' }, 2);
@@ -992,7 +999,8 @@ namespace Welririx.UI.Web
 			}
 			m_Instance.Context.SourceID = grid.DecoratedId;
 			AppletInstance child;
-			return Session.Open(column.Zoom, m_Instance, null, new[] { key }, out child);
+			// when the zoomed applet closes, the grid lists its rows again (what was changed there shows)
+			return Session.Open(column.Zoom, m_Instance, args => state.Refresh(true), new[] { key }, out child);
 		}
 
 		// A grid's Add (its AddMethod), a row's Edit (EditMethod with the row's key), Delete: the ticked rows marked
