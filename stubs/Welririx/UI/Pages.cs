@@ -71,6 +71,8 @@ namespace Welririx.UI.Web.Controls
 		protected override void OnInit(EventArgs e)
 		{
 			base.OnInit(e);
+			// the runtime keeps what the controls show (ControlStates); the view state would bring back a panel's lock
+			EnableViewState = false;
 			if (IsAppletView)
 			{
 				Join();

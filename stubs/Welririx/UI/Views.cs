@@ -746,8 +746,17 @@ namespace Welririx.UI.Web
 				{
 					ControlInfo grid = info;
 					GridState state = GridStateOf(grid);
-					// the rows the collection holds now (the applets load it again when they want the database's)
-					state.Source = () => Binding.Table(Binding.Read(component, path) as IEnumerable, grid.Columns);
+					// the rows again: a collection its parent owns from the database, another (a search's) as it holds them
+					state.Source = () =>
+					{
+						IReadOnlyComponent owned = Binding.Read(component, path) as IReadOnlyComponent;
+						PropertyInfo parent = owned != null ? owned.GetType().GetProperty("ParentField") : null;
+						if (parent != null && parent.GetValue(owned) != null)
+						{
+							owned.Load();
+						}
+						return Binding.Table(Binding.Read(component, path) as IEnumerable, grid.Columns);
+					};
 					result += state.AddData(Binding.Table(Binding.Read(component, path) as IEnumerable, grid.Columns));
 				}
 			}
