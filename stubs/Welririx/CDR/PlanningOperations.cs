@@ -64,8 +64,9 @@ namespace Welririx.CDR.Planning
 		{
 			if (inspection.AssignedTo.IsInspector)
 			{
-				employee = inspection.AssignedTo;
-				return Result.Success;
+				employee = ServerApplication.NewComponent<IEmployee>(User);
+				employee.PrimaryKey = inspection.AssignedTo.PrimaryKey;
+				return employee.LoadByKey();
 			}
 			employee = null;
 			return Result.NoDataFound;

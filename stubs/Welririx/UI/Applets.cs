@@ -206,10 +206,7 @@ namespace Welririx.UI.Web
 				component.PrimaryKey = m_Instance.Key;
 				result += component.LoadByKey();
 			}
-			if (m_Instance.Run != null)
-			{
-				result += m_Instance.Run.BindFromComponents(null);
-			}
+			result += UpdateGridStates();
 			return result;
 		}
 		public virtual Result OnValidate() { return Result.Success; }

@@ -635,9 +635,9 @@ namespace Welririx.UI.Web
 				result += Guard(() => Applet.RunInitialLoad());
 				Session.RunAfterEvent();
 			}
-			else if (Applet != null)
+			if (Applet != null)
 			{
-				// shown again (a window over it closed): what its components hold now
+				// the bound boxes show what their components hold (also shown again after a window over it closed)
 				ShowComponentValues();
 			}
 			foreach (ViewRun child in m_Children.ToList().Where(c => !c.m_Shown))

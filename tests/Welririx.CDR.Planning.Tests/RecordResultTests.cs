@@ -1,0 +1,171 @@
+using System;
+using System.IO;
+using System.Linq;
+using Welririx.Core;
+using Welririx.Core.User;
+using Welririx.Resources;
+using Welririx.UI.Web;
+using Xunit;
+
+namespace Welririx.CDR.Planning.Tests
+{
+	/// <summary>The record-result search (J2) and recording one inspection's result (J5), through the runtime.</summary>
+	public class RecordResultTests
+	{
+		private static readonly User Inspector = User.SignIn("inspector");
+
+		private static string SiteRoot()
+		{
+			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+			{
+				string web = Path.Combine(dir.FullName, "src", "Web");
+				if (Directory.Exists(Path.Combine(web, "Planning")))
+				{
+					return web;
+				}
+			}
+			throw new DirectoryNotFoundException("src/Web");
+		}
+
+		// A SITE inspection of PA-1001 of its own, assigned to INSP01, with an open violation when asked.
+		private static int NewInspection(bool openViolation)
+		{
+			IPlanningApplication application = ServerApplication.NewComponent<IPlanningApplication>(Inspector);
+			application.ApplicationNumber = "PA-1001";
+			application.LoadByID();
+			IInspection inspection = ServerApplication.NewComponent<IInspection>(Inspector);
+			inspection.InspectionType.Code = "SITE";
+			inspection.AssignedTo.EmployeeID = "INSP01";
+			Assert.True(application.AddInspection(inspection).IsSuccess);
+			if (openViolation)
+			{
+				IInspectionCodeViolation violation = ServerApplication.NewComponent<IInspectionCodeViolation>(Inspector);
+				violation.CodeViolation.Code = "B-101";
+				violation.ViolationStatus.Code = "OPEN";
+				Assert.True(inspection.UpdateInspectionCodeViolation(violation).IsSuccess);
+			}
+			return inspection.InspectionKey;
+		}
+
+		private static IInspection Reloaded(int key)
+		{
+			IInspection inspection = ServerApplication.NewComponent<IInspection>(Inspector);
+			inspection.InspectionKey = key;
+			inspection.LoadByKey();
+			return inspection;
+		}
+
+		private static AppletHost Search()
+		{
+			AppletHost host = new AppletHost(SiteRoot(), "inspector");
+			host.Open("Welririx.CDR.Planning.PlanInspectionRecordResultSearchApplet");
+			host.Press("button1");
+			return host;
+		}
+
+		// The record page of the inspection, opened from the search.
+		private static AppletHost RecordPage(int key)
+		{
+			AppletHost host = Search();
+			host.Tick("gPlanInspections", key);
+			host.Press("button2");
+			Assert.EndsWith("/PlanInspectionRecordResult.aspx", host.View);
+			Assert.Equal(key.ToString(), host.Value("ebInspectionNo"));
+			return host;
+		}
+
+		[Fact]
+		public void TheSearchListsTheUsersInspectionsWithoutAResult()
+		{
+			int key = NewInspection(false);
+			AppletHost host = Search();
+			object[] keys = host.Grid("gPlanInspections").Rows.Select(r => r.Key).ToArray();
+			Assert.Contains(key, keys);
+			Assert.DoesNotContain(3, keys);
+			Assert.DoesNotContain(4, keys);
+			Assert.All(keys.Cast<int>(), k => Assert.True(Reloaded(k).InspectionResult.Code.Trim() == "" && Reloaded(k).AssignedTo.EmployeeID == "INSP01"));
+			host.Press("button2");
+			Assert.Contains("No inspections are selected in the grid.", host.Messages);
+		}
+
+		[Fact]
+		public void SaveRecordsTheResultAndRefusesACodeOrInspectorNotAllowed()
+		{
+			int key = NewInspection(false);
+			AppletHost host = RecordPage(key);
+			host.SetValue("ebInspectionResult", "COMPLY");
+			host.Press("btnAssignInspection");
+			Assert.Contains("Invalid Inspection Result", host.Messages);
+			host.SetValue("ebInspectionResult", "PASS");
+			host.SetValue("ebInspBy", "CLERK01");
+			host.Press("btnAssignInspection");
+			Assert.Contains("Invalid Inspector", host.Messages);
+			Assert.Equal("", Reloaded(key).InspectionResult.Code.Trim());
+
+			host.SetValue("ebInspBy", "INSP01");
+			host.SetValue("ebReviewStartedDate", "2026-12-14 09:00");
+			host.SetValue("ebReviewComplDate", "2026-12-14 10:30");
+			host.SetValue("ebInspHrs", "1.5");
+			host.Press("btnAssignInspection");
+			Assert.Contains("The inspection result has been recorded.", host.Messages);
+			IInspection recorded = Reloaded(key);
+			Assert.Equal("PASS", recorded.InspectionResult.Code);
+			Assert.Equal("INSP01", recorded.InspectedBy.EmployeeID);
+			Assert.Equal(1.5m, recorded.InspectionHours);
+			Assert.Equal(new DateTime(2026, 12, 14, 10, 30, 0), recorded.CompletedDateTime);
+
+			host.Press("btnSaveClose");
+			Assert.EndsWith("/PlanInspectionRecordResultSearch.ascx", host.View);
+			Assert.DoesNotContain(key, host.Grid("gPlanInspections").Rows.Select(r => r.Key));
+		}
+
+		[Fact]
+		public void AResultAskingForAReInspectionAddsItToTheApplication()
+		{
+			int key = NewInspection(false);
+			AppletHost host = RecordPage(key);
+			host.SetValue("ebInspectionResult", "NOACC");
+			host.Press("btnAssignInspection");
+			Assert.EndsWith("/PlanReInspection.aspx", host.View);
+			Assert.Equal("INSP01", host.Value("EBAssignedTo"));
+			host.SetValue("EBAssignedTo", "CLERK01");
+			host.Press("btnOK");
+			Assert.Contains("The assigned employee is not an inspector", host.Messages);
+			host.SetValue("EBAssignedTo", "INSP02");
+			host.SetValue("EBScheduledDateTime", "2026-12-28 09:00");
+			host.Press("btnOK");
+			Assert.EndsWith("/PlanInspectionRecordResult.aspx", host.View);
+
+			Assert.Equal("NOACC", Reloaded(key).InspectionResult.Code);
+			IInspection reInspection = Reloaded(key).PlanningApplication.Inspections.Cast<IInspection>().Single(i => i.InspectionKey > key);
+			Assert.Equal("SITE", reInspection.InspectionType.Code);
+			Assert.Equal(new DateTime(2026, 12, 28, 9, 0, 0), reInspection.ScheduledDateTime);
+			Assert.Equal("INSP02", reInspection.AssignedTo.EmployeeID);
+			Assert.Equal("INSP01", Reloaded(key).AssignedTo.EmployeeID);
+		}
+
+		[Fact]
+		public void AViolationResultGivesTheOpenViolationsTheAutomaticOrTheEnteredStatus()
+		{
+			int automatic = NewInspection(true);
+			AppletHost host = RecordPage(automatic);
+			host.SetValue("ebInspectionResult", "VIOLC");
+			host.Press("btnAssignInspection");
+			Assert.Contains("The inspection result has been recorded.", host.Messages);
+			Assert.Equal("CORR", Reloaded(automatic).InspectionCodeViolations.Cast<IInspectionCodeViolation>().Single().ViolationStatus.Code);
+
+			int entered = NewInspection(true);
+			host = RecordPage(entered);
+			host.SetValue("ebInspectionResult", "VIOL");
+			host.Press("btnAssignInspection");
+			Assert.EndsWith("/PlanComplianceInfo.aspx", host.View);
+			host.SetValue("EBViolationStatus", "COMP");
+			host.SetValue("EBStatusDateTime", "2026-12-15");
+			host.Press("btnOK");
+			IInspectionCodeViolation violation = Reloaded(entered).InspectionCodeViolations.Cast<IInspectionCodeViolation>().Single();
+			Assert.Equal("COMP", violation.ViolationStatus.Code);
+			Assert.Equal(new DateTime(2026, 12, 15), violation.StatusDateTime);
+			Assert.Equal("VIOL", Reloaded(entered).InspectionResult.Code);
+		}
+	}
+}
