@@ -726,21 +726,9 @@ namespace Welririx.UI.Web
 				{
 					continue;
 				}
-				Control control = ViewControls.Find(Root, info.DecoratedId);
-				if (info.Kind == ControlKind.Text)
+				if (info.Kind == ControlKind.Text || info.Kind == ControlKind.Check)
 				{
-					string text = Binding.ToText(Binding.Read(component, path), info.Format);
-					values[info.DecoratedId] = text;
-					((ITextControl)control).Text = text;
-				}
-				else if (info.Kind == ControlKind.Check)
-				{
-					object value = Binding.Read(component, path);
-					if (value is bool)
-					{
-						values[info.DecoratedId] = value;
-						((Controls.CheckBox)control).Checked = (bool)value;
-					}
+					ShowComponentValue(info, component, path);
 				}
 				else if (info.Kind == ControlKind.Grid)
 				{
@@ -840,15 +828,28 @@ namespace Welririx.UI.Web
 			{
 				string path;
 				IComponent component = Binding.Component(Applet, info.Bind, out path);
-				object value = component != null ? Binding.Read(component, path) : null;
-				if (info.Kind == ControlKind.Text && component != null)
+				if (component != null)
 				{
-					m_Instance.ControlValues[info.DecoratedId] = Binding.ToText(value, info.Format);
+					ShowComponentValue(info, component, path);
 				}
-				else if (value is bool)
-				{
-					m_Instance.ControlValues[info.DecoratedId] = value;
-				}
+			}
+		}
+
+		// A bound box or check box gets the value at its path.
+		private void ShowComponentValue(ControlInfo info, IComponent component, string path)
+		{
+			object value = Binding.Read(component, path);
+			Control control = ViewControls.Find(Root, info.DecoratedId);
+			if (info.Kind == ControlKind.Text)
+			{
+				string text = Binding.ToText(value, info.Format);
+				m_Instance.ControlValues[info.DecoratedId] = text;
+				((ITextControl)control).Text = text;
+			}
+			else if (value is bool)
+			{
+				m_Instance.ControlValues[info.DecoratedId] = value;
+				((Controls.CheckBox)control).Checked = (bool)value;
 			}
 		}
 
