@@ -107,7 +107,7 @@ namespace Welririx.CDR
 			}
 			if (refused.Length > 0)
 			{
-				return SetValidationMessage("ebScheduledDateTime", LoadLocalString("NotScheduleGroup") + refused);
+				return SetValidationMessage("ebScheduledDateTime", LoadLocalString("NotScheduleGroup", refused));
 			}
 
 			foreach (IInspection inspection in inspections)

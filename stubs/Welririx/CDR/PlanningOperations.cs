@@ -100,6 +100,21 @@ namespace Welririx.CDR.Planning
 	{
 		public IInspectionType InspectionType { get { return Reference<IInspectionType>(); } set { SetReference(value); } }
 		public CDRFilterCodeGroupType GroupType { get; set; }
+
+		/// <summary>The group's links to inspection types: in this database a group is linked to the one type it names.</summary>
+		public FilterGroup InspectionTypeLinks
+		{
+			get { return this; }
+		}
+	}
+
+	public partial class InspectionResult
+	{
+		/// <summary>A result code is keyed by its code: without a key, the row of the code set.</summary>
+		public override Result LoadByKey()
+		{
+			return Key <= 1 && !Query.IsBlank(Code) ? LoadByID() : base.LoadByKey();
+		}
 	}
 
 	public partial class InspectionResultGroupLink
@@ -229,7 +244,10 @@ namespace Welririx.CDR.Planning
 			return result;
 		}
 
-		/// <summary>Group recording: takes the result of resultSource (code, inspector, dates, hours), then records it.</summary>
+		/// <summary>
+		/// Group recording: takes the result of resultSource (code, inspector, dates, hours), then records it; the code
+		/// violations recorded on an unsaved resultSource (the group's) are added to this inspection too.
+		/// </summary>
 		public Result RecordInspectionResult(IInspection resultSource, IInspectionCodeViolation complianceInfo, IInspection reInspection, bool partialResults, bool validate)
 		{
 			InspectionResult = resultSource.InspectionResult;
@@ -247,7 +265,17 @@ namespace Welririx.CDR.Planning
 			{
 				return new Result(4730005, ResultSeverity.Error, "The result is for partly passed inspections only.");
 			}
-			return RecordInspectionResult(reInspection, complianceInfo);
+			Result result = RecordInspectionResult(reInspection, complianceInfo);
+			if (result.IsSuccess && resultSource != this && ((Inspection)resultSource).Key <= 1)
+			{
+				foreach (IInspectionCodeViolation violation in resultSource.InspectionCodeViolations.Cast<IInspectionCodeViolation>().ToList())
+				{
+					IInspectionCodeViolation copy = ServerApplication.NewComponent<IInspectionCodeViolation>(User);
+					result += copy.CopyFrom(violation);
+					result += UpdateInspectionCodeViolation(copy);
+				}
+			}
+			return result;
 		}
 	}
 

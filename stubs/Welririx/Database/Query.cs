@@ -13,6 +13,13 @@ namespace Welririx.Core.Data
 {
 	internal static class Query
 	{
+		// The database columns that free-form terms (IDOpFreeForm " TABLE.COLUMN = 'value'") name, by their common ids.
+		private static readonly System.Collections.Generic.Dictionary<string, string> m_Columns = new System.Collections.Generic.Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+		{
+			{ "PLANINSP.RESULT", "Inspection.InspectionResult" }
+		};
+		private static readonly Regex FreeFormTerm = new Regex(@"^\s*(\w+\.\w+)\s*=\s*'((?:[^']|'')*)'\s*$");
+
 		/// <summary>True when the component satisfies every operative (joined by And; a nested group by its own joins).</summary>
 		public static bool Matches(object component, IDBOperativeCollection wheres)
 		{
@@ -29,6 +36,8 @@ namespace Welririx.Core.Data
 				IDOpNestCollection nest = operative as IDOpNestCollection;
 				IDOperativeByCommonID term = operative as IDOperativeByCommonID;
 				IDOpExpression expression = operative as IDOpExpression;
+				IDOpFreeForm freeForm = operative as IDOpFreeForm;
+				Match freeFormTerm = freeForm != null ? FreeFormTerm.Match(freeForm.Text) : null;
 				if (nest != null)
 				{
 					value = Matches(component, nest.Operatives, nest.InnerConcatinator == Concatinator.End ? Concatinator.And : nest.InnerConcatinator);
@@ -41,6 +50,10 @@ namespace Welririx.Core.Data
 				else if (expression != null)
 				{
 					value = !expression.EntityType.IsInstanceOfType(component) || expression.Test(component);
+				}
+				else if (freeFormTerm != null && freeFormTerm.Success && m_Columns.ContainsKey(freeFormTerm.Groups[1].Value))
+				{
+					value = Compare(Evaluate(component, m_Columns[freeFormTerm.Groups[1].Value]), ComparisonOperator.EqualsTo, freeFormTerm.Groups[2].Value.Replace("''", "'"));
 				}
 				else
 				{

@@ -634,6 +634,11 @@ namespace Welririx.UI.Web
 				}
 				result += Guard(() => Applet.RunInitialLoad());
 				Session.RunAfterEvent();
+				// bound grids an InitialLoad override left empty (it does not call the base's) list their collections
+				foreach (ControlInfo grid in m_View.Controls.Where(c => c.Kind == ControlKind.Grid && !string.IsNullOrEmpty(c.Bind) && GridStateOf(c).Source == null && GridStateOf(c).Rows.Count == 0).ToList())
+				{
+					result += BindFromComponents(null, grid.DecoratedId);
+				}
 			}
 			if (Applet != null)
 			{
@@ -713,12 +718,12 @@ namespace Welririx.UI.Web
 
 		// InitialLoad's base: bound controls (under scope) get their components' values, bound grids their
 		// collections' rows.
-		public Result BindFromComponents(Control scope)
+		public Result BindFromComponents(Control scope, string only = null)
 		{
 			Result result = Result.Success;
 			Hashtable values = m_Instance.ControlValues;
 			HashSet<string> inScope = scope != null ? new HashSet<string>(ViewInfo.Walk(scope, IsContainedHost).Where(c => !string.IsNullOrEmpty(c.ID)).Select(ViewControls.DecoratedId)) : null;
-			foreach (ControlInfo info in m_View.Controls.Where(c => !string.IsNullOrEmpty(c.Bind) && (inScope == null || inScope.Contains(c.DecoratedId))))
+			foreach (ControlInfo info in m_View.Controls.Where(c => !string.IsNullOrEmpty(c.Bind) && (inScope == null || inScope.Contains(c.DecoratedId)) && (only == null || c.DecoratedId == only)))
 			{
 				string path;
 				IComponent component = Binding.Component(Applet, info.Bind, out path);
@@ -746,12 +751,13 @@ namespace Welririx.UI.Web
 				{
 					ControlInfo grid = info;
 					GridState state = GridStateOf(grid);
-					// the rows again: a collection its parent owns from the database, another (a search's) as it holds them
+					// the rows again: a collection its (saved) parent owns from the database, another (a search's, an
+					// unsaved parent's) as it holds them
 					state.Source = () =>
 					{
 						IReadOnlyComponent owned = Binding.Read(component, path) as IReadOnlyComponent;
 						PropertyInfo parent = owned != null ? owned.GetType().GetProperty("ParentField") : null;
-						if (parent != null && parent.GetValue(owned) != null)
+						if (parent != null && parent.GetValue(owned) != null && owned.PrimaryKey is int && (int)owned.PrimaryKey > 1)
 						{
 							owned.Load();
 						}

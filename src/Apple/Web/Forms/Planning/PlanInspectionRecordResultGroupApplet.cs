@@ -1456,7 +1456,7 @@ namespace Welririx.CDR.Planning
 
             // Make sure that we are able to get the inspection code violation passed
             // from the returned event from PlanInspCodeViolationGroupApplet
-            if (keys.Length > 0)
+            if (keys.Length > 0 && keys[0] is IInspectionCodeViolation)
             {
                 IInspectionCodeViolation insCodVio
                     = (IInspectionCodeViolation)keys[0];
@@ -1622,7 +1622,7 @@ namespace Welririx.CDR.Planning
                                 // a Violation Status of anything - but if it has a violation
                                 // status we don't care
                                 if (insCodVio.ViolationStatus == null ||
-                                    insCodVio.ViolationStatus.Code.CompareTo(" ") == 0)
+                                    insCodVio.ViolationStatus.Code.Trim().Length == 0)
                                 {
                                     // Add to the returned collection
                                     result += insCodVioColl.Add(insCodVio);

@@ -1,0 +1,250 @@
+using System;
+using System.IO;
+using System.Linq;
+using Welririx.Core;
+using Welririx.Core.User;
+using Welririx.UI.Web;
+using Xunit;
+
+namespace Welririx.CDR.Planning.Tests
+{
+	/// <summary>Recording one result for several inspections (J6), the group's code violations (J11) and the result-code
+	/// popup (J19), through the runtime.</summary>
+	public class GroupResultTests
+	{
+		private const string Group = "Welririx.CDR.Planning.PlanInspectionRecordResultGroupApplet";
+		private static readonly User Inspector = User.SignIn("inspector");
+
+		private static string SiteRoot()
+		{
+			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+			{
+				string web = Path.Combine(dir.FullName, "src", "Web");
+				if (Directory.Exists(Path.Combine(web, "Planning")))
+				{
+					return web;
+				}
+			}
+			throw new DirectoryNotFoundException("src/Web");
+		}
+
+		// An unresulted inspection of the type on PA-1001 of its own, assigned to INSP01, with a violation of that
+		// status ("" none) when asked.
+		private static int NewInspection(string type, string violationStatus = null)
+		{
+			IPlanningApplication application = ServerApplication.NewComponent<IPlanningApplication>(Inspector);
+			application.ApplicationNumber = "PA-1001";
+			application.LoadByID();
+			IInspection inspection = ServerApplication.NewComponent<IInspection>(Inspector);
+			inspection.InspectionType.Code = type;
+			inspection.AssignedTo.EmployeeID = "INSP01";
+			Assert.True(application.AddInspection(inspection).IsSuccess);
+			if (violationStatus != null)
+			{
+				IInspectionCodeViolation violation = ServerApplication.NewComponent<IInspectionCodeViolation>(Inspector);
+				violation.CodeViolation.Code = "B-101";
+				violation.ViolationStatus.Code = violationStatus;
+				Assert.True(inspection.UpdateInspectionCodeViolation(violation).IsSuccess);
+			}
+			return inspection.InspectionKey;
+		}
+
+		private static IInspection Reloaded(int key)
+		{
+			IInspection inspection = ServerApplication.NewComponent<IInspection>(Inspector);
+			inspection.InspectionKey = key;
+			inspection.LoadByKey();
+			return inspection;
+		}
+
+		private static IInspectionCodeViolation[] Violations(int key)
+		{
+			return Reloaded(key).InspectionCodeViolations.Cast<IInspectionCodeViolation>().ToArray();
+		}
+
+		private static AppletHost OpenGroup(string user, params int[] keys)
+		{
+			AppletHost host = new AppletHost(SiteRoot(), user);
+			host.Open(Group, keys);
+			Assert.EndsWith("/PlanInspectionRecordResultGroup.aspx", host.View);
+			return host;
+		}
+
+		private static object[] Keys(AppletHost host, string grid)
+		{
+			return host.Grid(grid).Rows.Select(r => r.Key).ToArray();
+		}
+
+		[Fact]
+		public void TwoInspectionsTickedInTheSearchGetOneResult()
+		{
+			int first = NewInspection("SITE");
+			int second = NewInspection("SITE");
+			AppletHost host = new AppletHost(SiteRoot(), "inspector");
+			host.Open("Welririx.CDR.Planning.PlanInspectionRecordResultSearchApplet");
+			host.Press("button1");
+			host.Tick("gPlanInspections", first, second);
+			host.Press("button2");
+			Assert.EndsWith("/PlanInspectionRecordResultGroup.aspx", host.View);
+			Assert.Equal(new object[] { first, second }, Keys(host, "gInspections"));
+			Assert.NotNull(host.Find("Label1"));
+
+			host.SetValue("ebInspResult", "PASS");
+			host.SetValue("ebInspBy", "INSP01");
+			host.SetValue("ebInspComplDate", "2026-12-14 10:30");
+			host.SetValue("ebInspHrs", "2");
+			host.Press("nbSave");
+			Assert.EndsWith("/PlanInspectionRecordResultSearch.ascx", host.View);
+			Assert.DoesNotContain(first, Keys(host, "gPlanInspections"));
+			foreach (int key in new[] { first, second })
+			{
+				IInspection recorded = Reloaded(key);
+				Assert.Equal("PASS", recorded.InspectionResult.Code);
+				Assert.Equal("INSP01", recorded.InspectedBy.EmployeeID);
+				Assert.Equal(2m, recorded.InspectionHours);
+				Assert.Equal(new DateTime(2026, 12, 14, 10, 30, 0), recorded.CompletedDateTime);
+			}
+		}
+
+		[Fact]
+		public void ACodeTheTypeDoesNotAllowLeavesThatInspectionAndAnInspectorMustBeOne()
+		{
+			int site = NewInspection("SITE");
+			int final = NewInspection("FINAL");
+			AppletHost host = OpenGroup("inspector", site, final);
+			host.SetValue("ebInspResult", "VIOL");
+			host.SetValue("ebInspBy", "CLERK01");
+			host.Press("nbSave");
+			Assert.Equal("The employee is not an inspector.", ((Welririx.UI.Web.Controls.EditBox)host.Find("ebInspBy")).ValidationMessage);
+			Assert.Equal("", Reloaded(site).InspectionResult.Code.Trim());
+
+			host.SetValue("ebInspBy", "INSP01");
+			host.Press("nbSave");
+			Assert.Contains("The result code VIOL is not allowed for these inspections: " + final + " ", host.Messages);
+			Assert.Equal("VIOL", Reloaded(site).InspectionResult.Code);
+			Assert.Equal("", Reloaded(final).InspectionResult.Code.Trim());
+		}
+
+		[Fact]
+		public void TheClerkRecordsOnlyWhereTheRightIsGranted()
+		{
+			int site = NewInspection("SITE");
+			int final = NewInspection("FINAL");
+			AppletHost host = OpenGroup("clerk", site, final);
+			host.SetValue("ebInspResult", "PASS");
+			host.Press("nbSave");
+			Assert.Contains("You do not have the right to record results for these inspections: " + final, host.Messages);
+			Assert.Equal("PASS", Reloaded(site).InspectionResult.Code);
+			Assert.Equal("", Reloaded(final).InspectionResult.Code.Trim());
+
+			host = OpenGroup("clerk", final, NewInspection("FINAL"));
+			Assert.False(((System.Web.UI.WebControls.WebControl)host.Find("nbSave")).Enabled);
+		}
+
+		[Fact]
+		public void AReInspectionOrAComplianceResultAsksForItsPageFirst()
+		{
+			int first = NewInspection("SITE");
+			int second = NewInspection("SITE");
+			AppletHost host = OpenGroup("inspector", first, second);
+			host.SetValue("ebInspResult", "REINSP");
+			host.Press("nbSave");
+			Assert.EndsWith("/PlanReInspection.aspx", host.View);
+			host.SetValue("EBAssignedTo", "INSP02");
+			host.SetValue("EBScheduledDateTime", "2027-01-05 09:00");
+			host.Press("btnOK");
+			Assert.Null(host.Current);
+			foreach (int key in new[] { first, second })
+			{
+				Assert.Equal("REINSP", Reloaded(key).InspectionResult.Code);
+			}
+			IInspection[] reInspections = Reloaded(first).PlanningApplication.Inspections.Cast<IInspection>().Where(i => i.InspectionKey > second).ToArray();
+			Assert.Equal(2, reInspections.Length);
+			Assert.All(reInspections, r => Assert.Equal(new DateTime(2027, 1, 5, 9, 0, 0), r.ScheduledDateTime));
+			Assert.All(reInspections, r => Assert.Equal("INSP02", r.AssignedTo.EmployeeID));
+
+			int open = NewInspection("SITE", "OPEN");
+			host = OpenGroup("inspector", open, NewInspection("SITE"));
+			host.SetValue("ebInspResult", "PASS");
+			host.Press("nbSave");
+			Assert.EndsWith("/PlanComplianceInfo.aspx", host.View);
+			host.SetValue("EBViolationStatus", "COMP");
+			host.SetValue("EBStatusDateTime", "2026-12-20");
+			host.Press("btnOK");
+			Assert.Equal("PASS", Reloaded(open).InspectionResult.Code);
+			Assert.Equal("COMP", Violations(open).Single().ViolationStatus.Code);
+			Assert.Equal(new DateTime(2026, 12, 20), Violations(open).Single().StatusDateTime);
+		}
+
+		[Fact]
+		public void TheGroupsViolationsAreListedAddedChangedAndGivenAStatus()
+		{
+			int withViolation = NewInspection("SITE", "");
+			int other = NewInspection("SITE");
+			AppletHost host = OpenGroup("inspector", withViolation, other);
+			int violation = Violations(withViolation).Single().InspectionCodeViolationKey;
+			Assert.Equal(new object[] { violation }, Keys(host, "gInspCodeViols"));
+			host.Press("lblUpdateStatus");
+			Assert.Contains("Please select one row in the grid.", host.Messages);
+			host.Tick("gInspCodeViols", violation);
+			host.Press("lblUpdateStatus");
+			Assert.EndsWith("/UpdatePlanCodeViolationStatus.aspx", host.View);
+			host.SetValue("ebStatus", "CORR");
+			host.SetValue("ebViolatedStatusDateTime", "2026-12-21");
+			host.Press("btnSave");
+			Assert.Empty(Keys(host, "gInspCodeViols"));
+			Assert.Equal("CORR", Violations(withViolation).Single().ViolationStatus.Code);
+
+			// the violations found at this group's inspections (J11)
+			host.Press("nbNewViolations");
+			host.GridAdd("gInspCodeViols");
+			Assert.EndsWith("/PlanInspCodeViolation.aspx", host.View);
+			host.SetValue("ebCodeViolation", "B-102");
+			host.SetValue("ebCodeViolStatus", "OPEN");
+			host.SetValue("ebLocation", "Garage");
+			host.Press("btnSave");
+			Assert.EndsWith("/PlanInspectionRecordResultGroup.aspx", host.View);
+			object added = Keys(host, "gInspCodeViols").Single();
+			host.GridEdit("gInspCodeViols", added);
+			host.SetValue("ebLocation", "Garage door");
+			host.Press("btnSave");
+			Assert.Equal("Garage door", host.Grid("gInspCodeViols").Rows.Single().Cells["gcCodeViolLocation"].Value);
+			host.GridEdit("gInspCodeViols", added);
+			host.Press("btnClose");
+			Assert.Empty(host.Messages);
+
+			host.SetValue("ebInspResult", "PASS");
+			host.Press("nbSave");
+			Assert.Null(host.Current);
+			Assert.Equal("Garage door", Violations(other).Single().Location);
+			Assert.Contains(Violations(withViolation), v => v.CodeViolation.Code == "B-102");
+		}
+
+		[Fact]
+		public void TheResultCodePopupListsTheTypesCodesAndFillsTheResult()
+		{
+			AppletHost host = OpenGroup("inspector", NewInspection("SITE"), NewInspection("SITE"));
+			host.Press("ebInspResult");
+			Assert.EndsWith("/PlanInspectionResultCodePopup.aspx", host.View);
+			Assert.Equal(new object[] { "PASS", "REINSP", "VIOL", "NOACC", "CANC" }, Keys(host, "gInspResult"));
+			host.SetValue("ebResultCode", "%I%");
+			host.Press("btnSearch");
+			Assert.Equal(new object[] { "REINSP", "VIOL" }, Keys(host, "gInspResult"));
+
+			host.SetValue("ebResultCode", "");
+			host.Press("btnSearch");
+			host.Tick("gInspResult", "PASS");
+			host.GridDelete("gInspResult");
+			Assert.Contains("The result code cannot be deleted because it is currently in use.", host.Messages);
+			Assert.Contains("PASS", Keys(host, "gInspResult"));
+			host.Tick("gInspResult", "CANC");
+			host.GridDelete("gInspResult");
+			Assert.DoesNotContain("CANC", Keys(host, "gInspResult"));
+
+			host.Tick("gInspResult", "VIOL");
+			host.Press("btnSelect");
+			Assert.EndsWith("/PlanInspectionRecordResultGroup.aspx", host.View);
+			Assert.Equal("VIOL", host.Value("ebInspResult"));
+		}
+	}
+}
