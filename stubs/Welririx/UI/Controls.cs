@@ -413,6 +413,8 @@ namespace Welririx.UI.Web.Controls
 		public string DeleteMethod { get; set; }
 		// Applet method called when the user ticks or unticks a row (the page posts at once).
 		public string SelectMethod { get; set; }
+		// Whether the applet showing the grid has a method (a view shared by applets offers only their actions).
+		internal Func<string, bool> HasMethod { get; set; }
 
 		// The rights on the grid: kept in its state (the runtime's, from one request to the next) once attached.
 		public bool CanAdd { get { return Flags.CanAdd; } set { Flags.CanAdd = value; } }
@@ -498,9 +500,10 @@ namespace Welririx.UI.Web.Controls
 				writer.Write("<div>" + Html.Encode(Caption) + "</div>");
 			}
 			writer.Write("<input type=\"hidden\" name=\"" + Html.Encode(id + Welririx.UI.Web.ViewRun.PresentSuffix) + "\" value=\"1\" />");
-			bool canAdd = CanAdd && AddAccessID != -1 && !string.IsNullOrEmpty(AddMethod);
-			bool canDelete = CanDelete && DeleteAccessID != -1;
-			bool canEdit = CanEdit && !string.IsNullOrEmpty(EditMethod);
+			Func<string, bool> has = HasMethod ?? (m => true);
+			bool canAdd = CanAdd && AddAccessID != -1 && !string.IsNullOrEmpty(AddMethod) && has(AddMethod);
+			bool canDelete = CanDelete && DeleteAccessID != -1 && (string.IsNullOrEmpty(DeleteMethod) || has(DeleteMethod));
+			bool canEdit = CanEdit && !string.IsNullOrEmpty(EditMethod) && has(EditMethod);
 			if (canAdd || canDelete)
 			{
 				writer.Write("<div class=\"wx-gridbar\">");

@@ -1409,6 +1409,7 @@ namespace Welririx.UI.Web
 						break;
 					case ControlKind.Grid:
 						((Grid)control).State = GridStateOf(info);
+						((Grid)control).HasMethod = m_Instance.HasMethod;
 						break;
 				}
 			}
