@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Welririx.Core;
 using Welririx.Core.User;
@@ -15,31 +14,11 @@ namespace Welririx.CDR.Planning.Tests
 	{
 		private const string Grid = "gInspCodeViols";
 
-		private static string SiteRoot()
-		{
-			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
-			{
-				string web = Path.Combine(dir.FullName, "src", "Web");
-				if (Directory.Exists(Path.Combine(web, "Planning")))
-				{
-					return web;
-				}
-			}
-			throw new DirectoryNotFoundException("src/Web");
-		}
-
 		// The viewer of a SITE inspection of PA-1001 of its own (code violation group BLDG), on the tab.
 		private static AppletHost ViewerOfNewInspection(string tab)
 		{
-			User user = User.SignIn("inspector");
-			IPlanningApplication application = ServerApplication.NewComponent<IPlanningApplication>(user);
-			application.ApplicationNumber = "PA-1001";
-			application.LoadByID();
-			IInspection inspection = ServerApplication.NewComponent<IInspection>(user);
-			inspection.InspectionType.Code = "SITE";
-			Assert.True(application.AddInspection(inspection).IsSuccess);
-			AppletHost host = new AppletHost(SiteRoot(), "inspector");
-			host.Open("Welririx.CDR.Planning.PlanInspectionViewerApplet", inspection.InspectionKey);
+			AppletHost host = new AppletHost(Site.Root(), "inspector");
+			host.Open("Welririx.CDR.Planning.PlanInspectionViewerApplet", Site.NewInspection("SITE").InspectionKey);
 			host.PickTab("tpApplInfo", tab);
 			return host;
 		}
@@ -61,14 +40,14 @@ namespace Welririx.CDR.Planning.Tests
 		[Fact]
 		public void TheTabListsTheInspectionsViolationsAndTheClerkMayNotChangeThem()
 		{
-			AppletHost host = new AppletHost(SiteRoot(), "inspector");
+			AppletHost host = new AppletHost(Site.Root(), "inspector");
 			host.Open("Welririx.CDR.Planning.PlanInspectionViewerApplet", 3);
 			host.PickTab("tpApplInfo", "tabPage5");
 			Assert.Equal(new[] { "B-101", "B-102" }, Column(host, Grid, "gcCodeViolCode"));
 			Assert.Equal(new[] { "Front gate", "East wall" }, Column(host, Grid, "gcCodeViolLocation"));
 			Assert.True(((Grid)host.Find(Grid)).CanAdd);
 
-			host = new AppletHost(SiteRoot(), "clerk");
+			host = new AppletHost(Site.Root(), "clerk");
 			host.Open("Welririx.CDR.Planning.PlanInspectionViewerApplet", 2);
 			host.PickTab("tpApplInfo", "tabPage5");
 			Grid grid = (Grid)host.Find(Grid);

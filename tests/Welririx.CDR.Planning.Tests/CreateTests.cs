@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Welririx.CDR.Planning;
 using Welririx.Core;
@@ -15,22 +14,9 @@ namespace Welririx.CDR.Planning.Tests
 	{
 		private const string Create = "Welririx.CDR.Planning.CreatePlanInspectionApplet";
 
-		private static string SiteRoot()
-		{
-			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
-			{
-				string web = Path.Combine(dir.FullName, "src", "Web");
-				if (Directory.Exists(Path.Combine(web, "Planning")))
-				{
-					return web;
-				}
-			}
-			throw new DirectoryNotFoundException("src/Web");
-		}
-
 		private static AppletHost OpenCreate(string user, string applicationNumber, string inspectionType)
 		{
-			AppletHost host = new AppletHost(SiteRoot(), user);
+			AppletHost host = new AppletHost(Site.Root(), user);
 			Assert.True(host.Open(Create).IsSuccess);
 			Assert.EndsWith("/CreatePlanInspection.aspx", host.View);
 			host.SetValue("ebApplicationNumber", applicationNumber);

@@ -12,13 +12,11 @@ namespace Welririx.CDR.Planning.Tests
 	/// <summary>The stand-in CDR database and business components the jobs rest on, through the framework's own calls.</summary>
 	public class DatabaseTests
 	{
-		private static readonly User Inspector = User.SignIn("inspector");
-
 		private static int[] Inspections(params IDOperative[] wheres)
 		{
 			DBOperativeCollection collection = new DBOperativeCollection();
 			collection.AddRange(wheres);
-			IInspectionCollection inspections = ServerApplication.NewComponent<IInspectionCollection>(Inspector);
+			IInspectionCollection inspections = ServerApplication.NewComponent<IInspectionCollection>(Site.Inspector);
 			inspections.Load(collection);
 			return inspections.Cast<IInspection>().Select(i => i.InspectionKey).OrderBy(k => k).ToArray();
 		}
@@ -26,17 +24,6 @@ namespace Welririx.CDR.Planning.Tests
 		private static IDOperative Where(string path, ComparisonOperator op, object value)
 		{
 			return new IDOperativeByCommonID("CDR.Planning", path, op, value);
-		}
-
-		private static IInspection NewInspection(string applicationNumber, string typeCode)
-		{
-			IPlanningApplication application = ServerApplication.NewComponent<IPlanningApplication>(Inspector);
-			application.ApplicationNumber = applicationNumber;
-			Assert.True(application.LoadByID().IsSuccess);
-			IInspection inspection = ServerApplication.NewComponent<IInspection>(Inspector);
-			inspection.InspectionType.Code = typeCode;
-			Assert.True(application.AddInspection(inspection).IsSuccess);
-			return inspection;
 		}
 
 		[Fact]
@@ -75,10 +62,10 @@ namespace Welririx.CDR.Planning.Tests
 		[Fact]
 		public void AddingAnInspectionOfAnotherApplicationTypeFailsWith4730003()
 		{
-			IPlanningApplication application = ServerApplication.NewComponent<IPlanningApplication>(Inspector);
+			IPlanningApplication application = ServerApplication.NewComponent<IPlanningApplication>(Site.Inspector);
 			application.ApplicationNumber = "PA-1001";
 			application.LoadByID();
-			IInspection inspection = ServerApplication.NewComponent<IInspection>(Inspector);
+			IInspection inspection = ServerApplication.NewComponent<IInspection>(Site.Inspector);
 			inspection.InspectionType.Code = "ZONE";
 			Assert.Equal(4730003, application.AddInspection(inspection).Code);
 		}
@@ -86,7 +73,7 @@ namespace Welririx.CDR.Planning.Tests
 		[Fact]
 		public void ScheduleConditionRefusesAWeekendForSiteInspections()
 		{
-			IInspection inspection = NewInspection("PA-1001", "SITE");
+			IInspection inspection = Site.NewInspection("SITE");
 			inspection.ScheduledDateTime = new DateTime(2026, 12, 19);
 			Assert.Equal(4730992, inspection.CheckScheduleCondition().Code);
 			inspection.ScheduledDateTime = new DateTime(2026, 12, 21);
@@ -96,19 +83,19 @@ namespace Welririx.CDR.Planning.Tests
 		[Fact]
 		public void RecordingAResultGivesOpenViolationsTheAutomaticStatusAndAddsTheReInspection()
 		{
-			IInspection inspection = NewInspection("PA-1001", "SITE");
-			IInspectionCodeViolation violation = ServerApplication.NewComponent<IInspectionCodeViolation>(Inspector);
+			IInspection inspection = Site.NewInspection("SITE");
+			IInspectionCodeViolation violation = ServerApplication.NewComponent<IInspectionCodeViolation>(Site.Inspector);
 			violation.CodeViolation.Code = "B-101";
 			violation.ViolationStatus.Code = "OPEN";
 			Assert.True(inspection.UpdateInspectionCodeViolation(violation).IsSuccess);
 			Assert.True(inspection.IsPartial);
 
 			inspection.InspectionResult.Code = "VIOLC";
-			IInspection reInspection = ServerApplication.NewComponent<IInspection>(Inspector);
+			IInspection reInspection = ServerApplication.NewComponent<IInspection>(Site.Inspector);
 			reInspection.ScheduledDateTime = new DateTime(2026, 12, 22);
 			Assert.True(inspection.RecordInspectionResult(reInspection, null).IsSuccess);
 
-			IInspection reloaded = ServerApplication.NewComponent<IInspection>(Inspector);
+			IInspection reloaded = ServerApplication.NewComponent<IInspection>(Site.Inspector);
 			reloaded.InspectionKey = inspection.InspectionKey;
 			reloaded.LoadByKey();
 			Assert.Equal("VIOLC", reloaded.InspectionResult.Code);
@@ -120,7 +107,7 @@ namespace Welririx.CDR.Planning.Tests
 		[Fact]
 		public void ProcessNextStateMovesTheApplicationToTheNextStatus()
 		{
-			IPlanningApplication application = ServerApplication.NewComponent<IPlanningApplication>(Inspector);
+			IPlanningApplication application = ServerApplication.NewComponent<IPlanningApplication>(Site.Inspector);
 			application.ApplicationNumber = "PA-1002";
 			application.LoadByID();
 			Assert.True(application.ProcessNextState().IsSuccess);
@@ -131,8 +118,8 @@ namespace Welririx.CDR.Planning.Tests
 		[Fact]
 		public void FilterCodesAreTheResultCodesOfTheTypesGroup()
 		{
-			Assert.True(CDRUtils.ValidateFilterCode(CDRProductFamily.Planning, CDRFilterCodeGroupType.InspectionResult, 2, "PASS", Inspector));
-			Assert.False(CDRUtils.ValidateFilterCode(CDRProductFamily.Planning, CDRFilterCodeGroupType.InspectionResult, 2, "COMPLY", Inspector));
+			Assert.True(CDRUtils.ValidateFilterCode(CDRProductFamily.Planning, CDRFilterCodeGroupType.InspectionResult, 2, "PASS", Site.Inspector));
+			Assert.False(CDRUtils.ValidateFilterCode(CDRProductFamily.Planning, CDRFilterCodeGroupType.InspectionResult, 2, "COMPLY", Site.Inspector));
 		}
 
 		[Fact]
@@ -145,7 +132,7 @@ namespace Welririx.CDR.Planning.Tests
 			Result result;
 			clerk.GetAccessId(new[] { "CDR", "Planning", "Nowhere" }, out result);
 			Assert.False(result.IsSuccess);
-			Assert.False(Inspector.HasPurchasedServerLicense("Asset Management"));
+			Assert.False(Site.Inspector.HasPurchasedServerLicense("Asset Management"));
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Web.UI.WebControls;
 using Welririx.Core;
@@ -15,35 +14,15 @@ namespace Welririx.CDR.Planning.Tests
 	{
 		private const string DetailViewer = "Welririx.CDR.Planning.PlanInspectionViewerDetailApplet";
 
-		private static string SiteRoot()
-		{
-			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
-			{
-				string web = Path.Combine(dir.FullName, "src", "Web");
-				if (Directory.Exists(Path.Combine(web, "Planning")))
-				{
-					return web;
-				}
-			}
-			throw new DirectoryNotFoundException("src/Web");
-		}
-
 		// A SITE inspection of PA-1001 of its own with a Soil test (type 2) and a Drainage (type 3) detail.
 		private static int[] NewInspectionWithDetails()
 		{
-			User user = User.SignIn("inspector");
-			IPlanningApplication application = ServerApplication.NewComponent<IPlanningApplication>(user);
-			application.ApplicationNumber = "PA-1001";
-			application.LoadByID();
-			IInspection inspection = ServerApplication.NewComponent<IInspection>(user);
-			inspection.InspectionType.Code = "SITE";
-			inspection.ScheduledDateTime = new DateTime(2026, 12, 21, 9, 0, 0);
-			Assert.True(application.AddInspection(inspection).IsSuccess);
+			IInspection inspection = Site.NewInspection("SITE", i => i.ScheduledDateTime = new DateTime(2026, 12, 21, 9, 0, 0));
 			int[] keys = new int[3];
 			keys[0] = inspection.InspectionKey;
 			for (int i = 1; i <= 2; i++)
 			{
-				IInspectionDetail detail = ServerApplication.NewComponent<IInspectionDetail>(user);
+				IInspectionDetail detail = ServerApplication.NewComponent<IInspectionDetail>(Site.Inspector);
 				detail.Inspection.InspectionKey = inspection.InspectionKey;
 				detail.InspectionDetailType.InspectionDetailTypeKey = i + 1;
 				Assert.True(detail.Add().IsSuccess);
@@ -54,7 +33,7 @@ namespace Welririx.CDR.Planning.Tests
 
 		private static string Comments(int detailKey)
 		{
-			IInspectionDetail detail = ServerApplication.NewComponent<IInspectionDetail>(User.SignIn("inspector"));
+			IInspectionDetail detail = ServerApplication.NewComponent<IInspectionDetail>(Site.Inspector);
 			detail.InspectionDetailKey = detailKey;
 			detail.LoadByKey();
 			return ((InspectionDetail)detail).Comments;
@@ -64,7 +43,7 @@ namespace Welririx.CDR.Planning.Tests
 		public void TheDetailOpenedFromTheViewerIsEditedSavedAndTheViewerShowsIt()
 		{
 			int[] keys = NewInspectionWithDetails();
-			AppletHost host = new AppletHost(SiteRoot(), "inspector");
+			AppletHost host = new AppletHost(Site.Root(), "inspector");
 			host.Open("Welririx.CDR.Planning.PlanInspectionViewerApplet", keys[0]);
 			host.PickTab("tpApplInfo", "tpgInspectionDetailsPage");
 			host.Zoom("gridInspectionDetails", keys[1], "gcKey");
@@ -90,7 +69,7 @@ namespace Welririx.CDR.Planning.Tests
 		public void NextAndPreviousMoveThroughTheInspectionsDetails()
 		{
 			int[] keys = NewInspectionWithDetails();
-			AppletHost host = new AppletHost(SiteRoot(), "inspector");
+			AppletHost host = new AppletHost(Site.Root(), "inspector");
 			host.Open("Welririx.CDR.Planning.PlanInspectionViewerApplet", keys[0]);
 			host.PickTab("tpApplInfo", "tpgInspectionDetailsPage");
 			host.Zoom("gridInspectionDetails", keys[1], "gcKey");
@@ -106,7 +85,7 @@ namespace Welririx.CDR.Planning.Tests
 		[Fact]
 		public void WithoutTheDetailStatusPathTheCommentsAreHiddenAndSaveIsRefused()
 		{
-			AppletHost host = new AppletHost(SiteRoot(), "clerk");
+			AppletHost host = new AppletHost(Site.Root(), "clerk");
 			host.Open(DetailViewer, 20);
 			Assert.Empty(host.Messages);
 			Assert.False(((WebControl)host.Find("btnSave")).Enabled);
@@ -118,7 +97,7 @@ namespace Welririx.CDR.Planning.Tests
 			host.Press("btnSave");
 			Assert.Equal("Soil sample taken.", Comments(20));
 
-			host = new AppletHost(SiteRoot(), "inspector");
+			host = new AppletHost(Site.Root(), "inspector");
 			host.Open(DetailViewer, 20);
 			Assert.True(((WebControl)host.Find("btnSave")).Enabled);
 		}
@@ -126,7 +105,7 @@ namespace Welririx.CDR.Planning.Tests
 		[Fact]
 		public void TheDetailLogListsTheDetailsChangeLinesOnly()
 		{
-			AppletHost host = new AppletHost(SiteRoot(), "inspector");
+			AppletHost host = new AppletHost(Site.Root(), "inspector");
 			host.Open("Welririx.CDR.Planning.PlanInspectionDetailLogApplet", 20);
 			Assert.EndsWith("/PlanInspectionDetailLog.aspx", host.View);
 			Assert.Equal("Soil test", host.Value("ebDescription"));

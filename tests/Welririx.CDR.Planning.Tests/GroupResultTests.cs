@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Welririx.Core;
 using Welririx.Core.User;
@@ -13,58 +12,15 @@ namespace Welririx.CDR.Planning.Tests
 	public class GroupResultTests
 	{
 		private const string Group = "Welririx.CDR.Planning.PlanInspectionRecordResultGroupApplet";
-		private static readonly User Inspector = User.SignIn("inspector");
-
-		private static string SiteRoot()
-		{
-			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
-			{
-				string web = Path.Combine(dir.FullName, "src", "Web");
-				if (Directory.Exists(Path.Combine(web, "Planning")))
-				{
-					return web;
-				}
-			}
-			throw new DirectoryNotFoundException("src/Web");
-		}
-
-		// An unresulted inspection of the type on PA-1001 of its own, assigned to INSP01, with a violation of that
-		// status ("" none) when asked.
-		private static int NewInspection(string type, string violationStatus = null)
-		{
-			IPlanningApplication application = ServerApplication.NewComponent<IPlanningApplication>(Inspector);
-			application.ApplicationNumber = "PA-1001";
-			application.LoadByID();
-			IInspection inspection = ServerApplication.NewComponent<IInspection>(Inspector);
-			inspection.InspectionType.Code = type;
-			inspection.AssignedTo.EmployeeID = "INSP01";
-			Assert.True(application.AddInspection(inspection).IsSuccess);
-			if (violationStatus != null)
-			{
-				IInspectionCodeViolation violation = ServerApplication.NewComponent<IInspectionCodeViolation>(Inspector);
-				violation.CodeViolation.Code = "B-101";
-				violation.ViolationStatus.Code = violationStatus;
-				Assert.True(inspection.UpdateInspectionCodeViolation(violation).IsSuccess);
-			}
-			return inspection.InspectionKey;
-		}
-
-		private static IInspection Reloaded(int key)
-		{
-			IInspection inspection = ServerApplication.NewComponent<IInspection>(Inspector);
-			inspection.InspectionKey = key;
-			inspection.LoadByKey();
-			return inspection;
-		}
 
 		private static IInspectionCodeViolation[] Violations(int key)
 		{
-			return Reloaded(key).InspectionCodeViolations.Cast<IInspectionCodeViolation>().ToArray();
+			return Site.Reloaded(key).InspectionCodeViolations.Cast<IInspectionCodeViolation>().ToArray();
 		}
 
 		private static AppletHost OpenGroup(string user, params int[] keys)
 		{
-			AppletHost host = new AppletHost(SiteRoot(), user);
+			AppletHost host = new AppletHost(Site.Root(), user);
 			host.Open(Group, keys);
 			Assert.EndsWith("/PlanInspectionRecordResultGroup.aspx", host.View);
 			return host;
@@ -78,9 +34,9 @@ namespace Welririx.CDR.Planning.Tests
 		[Fact]
 		public void TwoInspectionsTickedInTheSearchGetOneResult()
 		{
-			int first = NewInspection("SITE");
-			int second = NewInspection("SITE");
-			AppletHost host = new AppletHost(SiteRoot(), "inspector");
+			int first = Site.NewAssignedInspection("SITE");
+			int second = Site.NewAssignedInspection("SITE");
+			AppletHost host = new AppletHost(Site.Root(), "inspector");
 			host.Open("Welririx.CDR.Planning.PlanInspectionRecordResultSearchApplet");
 			host.Press("button1");
 			host.Tick("gPlanInspections", first, second);
@@ -98,7 +54,7 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.DoesNotContain(first, Keys(host, "gPlanInspections"));
 			foreach (int key in new[] { first, second })
 			{
-				IInspection recorded = Reloaded(key);
+				IInspection recorded = Site.Reloaded(key);
 				Assert.Equal("PASS", recorded.InspectionResult.Code);
 				Assert.Equal("INSP01", recorded.InspectedBy.EmployeeID);
 				Assert.Equal(2m, recorded.InspectionHours);
@@ -109,43 +65,43 @@ namespace Welririx.CDR.Planning.Tests
 		[Fact]
 		public void ACodeTheTypeDoesNotAllowLeavesThatInspectionAndAnInspectorMustBeOne()
 		{
-			int site = NewInspection("SITE");
-			int final = NewInspection("FINAL");
+			int site = Site.NewAssignedInspection("SITE");
+			int final = Site.NewAssignedInspection("FINAL");
 			AppletHost host = OpenGroup("inspector", site, final);
 			host.SetValue("ebInspResult", "VIOL");
 			host.SetValue("ebInspBy", "CLERK01");
 			host.Press("nbSave");
 			Assert.Equal("The employee is not an inspector.", ((Welririx.UI.Web.Controls.EditBox)host.Find("ebInspBy")).ValidationMessage);
-			Assert.Equal("", Reloaded(site).InspectionResult.Code.Trim());
+			Assert.Equal("", Site.Reloaded(site).InspectionResult.Code.Trim());
 
 			host.SetValue("ebInspBy", "INSP01");
 			host.Press("nbSave");
 			Assert.Contains("The result code VIOL is not allowed for these inspections: " + final + " ", host.Messages);
-			Assert.Equal("VIOL", Reloaded(site).InspectionResult.Code);
-			Assert.Equal("", Reloaded(final).InspectionResult.Code.Trim());
+			Assert.Equal("VIOL", Site.Reloaded(site).InspectionResult.Code);
+			Assert.Equal("", Site.Reloaded(final).InspectionResult.Code.Trim());
 		}
 
 		[Fact]
 		public void TheClerkRecordsOnlyWhereTheRightIsGranted()
 		{
-			int site = NewInspection("SITE");
-			int final = NewInspection("FINAL");
+			int site = Site.NewAssignedInspection("SITE");
+			int final = Site.NewAssignedInspection("FINAL");
 			AppletHost host = OpenGroup("clerk", site, final);
 			host.SetValue("ebInspResult", "PASS");
 			host.Press("nbSave");
 			Assert.Contains("You do not have the right to record results for these inspections: " + final, host.Messages);
-			Assert.Equal("PASS", Reloaded(site).InspectionResult.Code);
-			Assert.Equal("", Reloaded(final).InspectionResult.Code.Trim());
+			Assert.Equal("PASS", Site.Reloaded(site).InspectionResult.Code);
+			Assert.Equal("", Site.Reloaded(final).InspectionResult.Code.Trim());
 
-			host = OpenGroup("clerk", final, NewInspection("FINAL"));
+			host = OpenGroup("clerk", final, Site.NewAssignedInspection("FINAL"));
 			Assert.False(((System.Web.UI.WebControls.WebControl)host.Find("nbSave")).Enabled);
 		}
 
 		[Fact]
 		public void AReInspectionOrAComplianceResultAsksForItsPageFirst()
 		{
-			int first = NewInspection("SITE");
-			int second = NewInspection("SITE");
+			int first = Site.NewAssignedInspection("SITE");
+			int second = Site.NewAssignedInspection("SITE");
 			AppletHost host = OpenGroup("inspector", first, second);
 			host.SetValue("ebInspResult", "REINSP");
 			host.Press("nbSave");
@@ -156,22 +112,22 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.Null(host.Current);
 			foreach (int key in new[] { first, second })
 			{
-				Assert.Equal("REINSP", Reloaded(key).InspectionResult.Code);
+				Assert.Equal("REINSP", Site.Reloaded(key).InspectionResult.Code);
 			}
-			IInspection[] reInspections = Reloaded(first).PlanningApplication.Inspections.Cast<IInspection>().Where(i => i.InspectionKey > second).ToArray();
+			IInspection[] reInspections = Site.Reloaded(first).PlanningApplication.Inspections.Cast<IInspection>().Where(i => i.InspectionKey > second).ToArray();
 			Assert.Equal(2, reInspections.Length);
 			Assert.All(reInspections, r => Assert.Equal(new DateTime(2027, 1, 5, 9, 0, 0), r.ScheduledDateTime));
 			Assert.All(reInspections, r => Assert.Equal("INSP02", r.AssignedTo.EmployeeID));
 
-			int open = NewInspection("SITE", "OPEN");
-			host = OpenGroup("inspector", open, NewInspection("SITE"));
+			int open = Site.NewAssignedInspection("SITE", "OPEN");
+			host = OpenGroup("inspector", open, Site.NewAssignedInspection("SITE"));
 			host.SetValue("ebInspResult", "PASS");
 			host.Press("nbSave");
 			Assert.EndsWith("/PlanComplianceInfo.aspx", host.View);
 			host.SetValue("EBViolationStatus", "COMP");
 			host.SetValue("EBStatusDateTime", "2026-12-20");
 			host.Press("btnOK");
-			Assert.Equal("PASS", Reloaded(open).InspectionResult.Code);
+			Assert.Equal("PASS", Site.Reloaded(open).InspectionResult.Code);
 			Assert.Equal("COMP", Violations(open).Single().ViolationStatus.Code);
 			Assert.Equal(new DateTime(2026, 12, 20), Violations(open).Single().StatusDateTime);
 		}
@@ -179,8 +135,8 @@ namespace Welririx.CDR.Planning.Tests
 		[Fact]
 		public void TheGroupsViolationsAreListedAddedChangedAndGivenAStatus()
 		{
-			int withViolation = NewInspection("SITE", "");
-			int other = NewInspection("SITE");
+			int withViolation = Site.NewAssignedInspection("SITE", "");
+			int other = Site.NewAssignedInspection("SITE");
 			AppletHost host = OpenGroup("inspector", withViolation, other);
 			int violation = Violations(withViolation).Single().InspectionCodeViolationKey;
 			Assert.Equal(new object[] { violation }, Keys(host, "gInspCodeViols"));
@@ -223,7 +179,7 @@ namespace Welririx.CDR.Planning.Tests
 		[Fact]
 		public void TheResultCodePopupListsTheTypesCodesAndFillsTheResult()
 		{
-			AppletHost host = OpenGroup("inspector", NewInspection("SITE"), NewInspection("SITE"));
+			AppletHost host = OpenGroup("inspector", Site.NewAssignedInspection("SITE"), Site.NewAssignedInspection("SITE"));
 			host.Press("ebInspResult");
 			Assert.EndsWith("/PlanInspectionResultCodePopup.aspx", host.View);
 			Assert.Equal(new object[] { "PASS", "REINSP", "VIOL", "NOACC", "CANC" }, Keys(host, "gInspResult"));

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Welririx.Core;
 using Welririx.Core.User;
@@ -12,52 +11,10 @@ namespace Welririx.CDR.Planning.Tests
 	/// <summary>The record-result search (J2) and recording one inspection's result (J5), through the runtime.</summary>
 	public class RecordResultTests
 	{
-		private static readonly User Inspector = User.SignIn("inspector");
-
-		private static string SiteRoot()
-		{
-			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
-			{
-				string web = Path.Combine(dir.FullName, "src", "Web");
-				if (Directory.Exists(Path.Combine(web, "Planning")))
-				{
-					return web;
-				}
-			}
-			throw new DirectoryNotFoundException("src/Web");
-		}
-
-		// A SITE inspection of PA-1001 of its own, assigned to INSP01, with an open violation when asked.
-		private static int NewInspection(bool openViolation)
-		{
-			IPlanningApplication application = ServerApplication.NewComponent<IPlanningApplication>(Inspector);
-			application.ApplicationNumber = "PA-1001";
-			application.LoadByID();
-			IInspection inspection = ServerApplication.NewComponent<IInspection>(Inspector);
-			inspection.InspectionType.Code = "SITE";
-			inspection.AssignedTo.EmployeeID = "INSP01";
-			Assert.True(application.AddInspection(inspection).IsSuccess);
-			if (openViolation)
-			{
-				IInspectionCodeViolation violation = ServerApplication.NewComponent<IInspectionCodeViolation>(Inspector);
-				violation.CodeViolation.Code = "B-101";
-				violation.ViolationStatus.Code = "OPEN";
-				Assert.True(inspection.UpdateInspectionCodeViolation(violation).IsSuccess);
-			}
-			return inspection.InspectionKey;
-		}
-
-		private static IInspection Reloaded(int key)
-		{
-			IInspection inspection = ServerApplication.NewComponent<IInspection>(Inspector);
-			inspection.InspectionKey = key;
-			inspection.LoadByKey();
-			return inspection;
-		}
 
 		private static AppletHost Search()
 		{
-			AppletHost host = new AppletHost(SiteRoot(), "inspector");
+			AppletHost host = new AppletHost(Site.Root(), "inspector");
 			host.Open("Welririx.CDR.Planning.PlanInspectionRecordResultSearchApplet");
 			host.Press("button1");
 			return host;
@@ -77,13 +34,13 @@ namespace Welririx.CDR.Planning.Tests
 		[Fact]
 		public void TheSearchListsTheUsersInspectionsWithoutAResult()
 		{
-			int key = NewInspection(false);
+			int key = Site.NewAssignedInspection("SITE");
 			AppletHost host = Search();
 			object[] keys = host.Grid("gPlanInspections").Rows.Select(r => r.Key).ToArray();
 			Assert.Contains(key, keys);
 			Assert.DoesNotContain(3, keys);
 			Assert.DoesNotContain(4, keys);
-			Assert.All(keys.Cast<int>(), k => Assert.True(Reloaded(k).InspectionResult.Code.Trim() == "" && Reloaded(k).AssignedTo.EmployeeID == "INSP01"));
+			Assert.All(keys.Cast<int>(), k => Assert.True(Site.Reloaded(k).InspectionResult.Code.Trim() == "" && Site.Reloaded(k).AssignedTo.EmployeeID == "INSP01"));
 			host.Press("button2");
 			Assert.Contains("No inspections are selected in the grid.", host.Messages);
 		}
@@ -91,7 +48,7 @@ namespace Welririx.CDR.Planning.Tests
 		[Fact]
 		public void SaveRecordsTheResultAndRefusesACodeOrInspectorNotAllowed()
 		{
-			int key = NewInspection(false);
+			int key = Site.NewAssignedInspection("SITE");
 			AppletHost host = RecordPage(key);
 			host.SetValue("ebInspectionResult", "COMPLY");
 			host.Press("btnAssignInspection");
@@ -100,7 +57,7 @@ namespace Welririx.CDR.Planning.Tests
 			host.SetValue("ebInspBy", "CLERK01");
 			host.Press("btnAssignInspection");
 			Assert.Contains("Invalid Inspector", host.Messages);
-			Assert.Equal("", Reloaded(key).InspectionResult.Code.Trim());
+			Assert.Equal("", Site.Reloaded(key).InspectionResult.Code.Trim());
 
 			host.SetValue("ebInspBy", "INSP01");
 			host.SetValue("ebReviewStartedDate", "2026-12-14 09:00");
@@ -108,7 +65,7 @@ namespace Welririx.CDR.Planning.Tests
 			host.SetValue("ebInspHrs", "1.5");
 			host.Press("btnAssignInspection");
 			Assert.Contains("The inspection result has been recorded.", host.Messages);
-			IInspection recorded = Reloaded(key);
+			IInspection recorded = Site.Reloaded(key);
 			Assert.Equal("PASS", recorded.InspectionResult.Code);
 			Assert.Equal("INSP01", recorded.InspectedBy.EmployeeID);
 			Assert.Equal(1.5m, recorded.InspectionHours);
@@ -122,7 +79,7 @@ namespace Welririx.CDR.Planning.Tests
 		[Fact]
 		public void AResultAskingForAReInspectionAddsItToTheApplication()
 		{
-			int key = NewInspection(false);
+			int key = Site.NewAssignedInspection("SITE");
 			AppletHost host = RecordPage(key);
 			host.SetValue("ebInspectionResult", "NOACC");
 			host.Press("btnAssignInspection");
@@ -136,25 +93,25 @@ namespace Welririx.CDR.Planning.Tests
 			host.Press("btnOK");
 			Assert.EndsWith("/PlanInspectionRecordResult.aspx", host.View);
 
-			Assert.Equal("NOACC", Reloaded(key).InspectionResult.Code);
-			IInspection reInspection = Reloaded(key).PlanningApplication.Inspections.Cast<IInspection>().Single(i => i.InspectionKey > key);
+			Assert.Equal("NOACC", Site.Reloaded(key).InspectionResult.Code);
+			IInspection reInspection = Site.Reloaded(key).PlanningApplication.Inspections.Cast<IInspection>().Single(i => i.InspectionKey > key);
 			Assert.Equal("SITE", reInspection.InspectionType.Code);
 			Assert.Equal(new DateTime(2026, 12, 28, 9, 0, 0), reInspection.ScheduledDateTime);
 			Assert.Equal("INSP02", reInspection.AssignedTo.EmployeeID);
-			Assert.Equal("INSP01", Reloaded(key).AssignedTo.EmployeeID);
+			Assert.Equal("INSP01", Site.Reloaded(key).AssignedTo.EmployeeID);
 		}
 
 		[Fact]
 		public void AViolationResultGivesTheOpenViolationsTheAutomaticOrTheEnteredStatus()
 		{
-			int automatic = NewInspection(true);
+			int automatic = Site.NewAssignedInspection("SITE", "OPEN");
 			AppletHost host = RecordPage(automatic);
 			host.SetValue("ebInspectionResult", "VIOLC");
 			host.Press("btnAssignInspection");
 			Assert.Contains("The inspection result has been recorded.", host.Messages);
-			Assert.Equal("CORR", Reloaded(automatic).InspectionCodeViolations.Cast<IInspectionCodeViolation>().Single().ViolationStatus.Code);
+			Assert.Equal("CORR", Site.Reloaded(automatic).InspectionCodeViolations.Cast<IInspectionCodeViolation>().Single().ViolationStatus.Code);
 
-			int entered = NewInspection(true);
+			int entered = Site.NewAssignedInspection("SITE", "OPEN");
 			host = RecordPage(entered);
 			host.SetValue("ebInspectionResult", "VIOL");
 			host.Press("btnAssignInspection");
@@ -162,10 +119,10 @@ namespace Welririx.CDR.Planning.Tests
 			host.SetValue("EBViolationStatus", "COMP");
 			host.SetValue("EBStatusDateTime", "2026-12-15");
 			host.Press("btnOK");
-			IInspectionCodeViolation violation = Reloaded(entered).InspectionCodeViolations.Cast<IInspectionCodeViolation>().Single();
+			IInspectionCodeViolation violation = Site.Reloaded(entered).InspectionCodeViolations.Cast<IInspectionCodeViolation>().Single();
 			Assert.Equal("COMP", violation.ViolationStatus.Code);
 			Assert.Equal(new DateTime(2026, 12, 15), violation.StatusDateTime);
-			Assert.Equal("VIOL", Reloaded(entered).InspectionResult.Code);
+			Assert.Equal("VIOL", Site.Reloaded(entered).InspectionResult.Code);
 		}
 	}
 }

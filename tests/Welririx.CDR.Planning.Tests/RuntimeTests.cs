@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Welririx.CDR.Planning;
 using Welririx.Core;
@@ -18,22 +17,9 @@ namespace Welririx.CDR.Planning.Tests
 	{
 		private const string Search = "Welririx.CDR.Planning.SearchPlanInspectionsApplet";
 
-		private static string SiteRoot()
-		{
-			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
-			{
-				string web = Path.Combine(dir.FullName, "src", "Web");
-				if (Directory.Exists(Path.Combine(web, "Planning")))
-				{
-					return web;
-				}
-			}
-			throw new DirectoryNotFoundException("src/Web");
-		}
-
 		private static AppletHost OpenSearch()
 		{
-			AppletHost host = new AppletHost(SiteRoot(), "inspector");
+			AppletHost host = new AppletHost(Site.Root(), "inspector");
 			Assert.True(host.Open(Search).IsSuccess);
 			Assert.EndsWith("/SearchPlanInspections.ascx", host.View);
 			return host;
@@ -44,23 +30,11 @@ namespace Welririx.CDR.Planning.Tests
 			return host.Grid("gPlanInspections").Rows.Select(r => (int)r.Key).ToArray();
 		}
 
-		// A SITE inspection of its own, so that deleting it leaves the seed data to the other tests.
-		private static int NewSiteInspection()
-		{
-			User user = User.SignIn("inspector");
-			IPlanningApplication application = ServerApplication.NewComponent<IPlanningApplication>(user);
-			application.ApplicationNumber = "PA-1001";
-			Assert.True(application.LoadByID().IsSuccess);
-			IInspection inspection = ServerApplication.NewComponent<IInspection>(user);
-			inspection.InspectionType.Code = "SITE";
-			Assert.True(application.AddInspection(inspection).IsSuccess);
-			return inspection.InspectionKey;
-		}
-
 		[Fact]
 		public void SearchByTypeThenDeleteOneRowAfterConfirming()
 		{
-			int key = NewSiteInspection();
+			// a SITE inspection of its own, so that deleting it leaves the seed data to the other tests
+			int key = Site.NewInspection("SITE").InspectionKey;
 			AppletHost host = OpenSearch();
 
 			host.Press("btnDelete");

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Welririx.CDR.Planning;
 using Welririx.Core;
@@ -14,22 +13,9 @@ namespace Welririx.CDR.Planning.Tests
 	{
 		private const string ScheduleSearch = "Welririx.CDR.Planning.PlanInspectionScheduleSearchApplet";
 
-		private static string SiteRoot()
-		{
-			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
-			{
-				string web = Path.Combine(dir.FullName, "src", "Web");
-				if (Directory.Exists(Path.Combine(web, "Planning")))
-				{
-					return web;
-				}
-			}
-			throw new DirectoryNotFoundException("src/Web");
-		}
-
 		private static AppletHost Search(string user, bool unscheduledOnly, bool unassignedOnly)
 		{
-			AppletHost host = new AppletHost(SiteRoot(), user);
+			AppletHost host = new AppletHost(Site.Root(), user);
 			Assert.True(host.Open(ScheduleSearch).IsSuccess);
 			Assert.EndsWith("/PlanInspectionScheduleSearch.ascx", host.View);
 			host.SetValue("cbUnscheduledOnly", unscheduledOnly);
@@ -46,27 +32,11 @@ namespace Welririx.CDR.Planning.Tests
 		// Two SITE inspections of their own on PA-1001, neither scheduled nor assigned.
 		private static int[] NewSiteInspections()
 		{
-			User user = User.SignIn("inspector");
-			IPlanningApplication application = ServerApplication.NewComponent<IPlanningApplication>(user);
-			application.ApplicationNumber = "PA-1001";
-			Assert.True(application.LoadByID().IsSuccess);
-			return Enumerable.Range(0, 2).Select(i =>
+			return Enumerable.Range(0, 2).Select(n => Site.NewInspection("SITE", i =>
 			{
-				IInspection inspection = ServerApplication.NewComponent<IInspection>(user);
-				inspection.InspectionType.Code = "SITE";
-				inspection.TimePreference = "Mornings";
-				inspection.Comments = "Gate code 12.";
-				Assert.True(application.AddInspection(inspection).IsSuccess);
-				return inspection.InspectionKey;
-			}).ToArray();
-		}
-
-		private static IInspection Load(int key)
-		{
-			IInspection inspection = ServerApplication.NewComponent<IInspection>(User.SignIn("inspector"));
-			inspection.InspectionKey = key;
-			Assert.True(inspection.LoadByKey().IsSuccess);
-			return inspection;
+				i.TimePreference = "Mornings";
+				i.Comments = "Gate code 12.";
+			}).InspectionKey).ToArray();
 		}
 
 		private static AppletHost OpenSchedule(int[] keys)
@@ -124,7 +94,7 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.Empty(Keys(host).Intersect(keys));
 			foreach (int key in keys)
 			{
-				IInspection inspection = Load(key);
+				IInspection inspection = Site.Reloaded(key);
 				Assert.Equal(new DateTime(2026, 12, 15, 9, 0, 0), inspection.ScheduledDateTime);
 				Assert.Equal("INSP02", inspection.AssignedTo.EmployeeID);
 				Assert.True(inspection.IsAssigned);
@@ -153,7 +123,7 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.EndsWith("/PlanInspectionSchedule.aspx", host.View);
 			foreach (int key in keys)
 			{
-				IInspection inspection = Load(key);
+				IInspection inspection = Site.Reloaded(key);
 				Assert.Equal(NullDefault.DateTimeDefault, inspection.ScheduledDateTime);
 				Assert.False(inspection.IsAssigned);
 				Assert.Equal("", inspection.AssignedTo.EmployeeID.Trim());

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Welririx.Core;
 using Welririx.Core.User;
@@ -13,44 +12,15 @@ namespace Welririx.CDR.Planning.Tests
 	{
 		private const string Viewer = "Welririx.CDR.Planning.PlanInspectionViewerApplet";
 
-		private static string SiteRoot()
-		{
-			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
-			{
-				string web = Path.Combine(dir.FullName, "src", "Web");
-				if (Directory.Exists(Path.Combine(web, "Planning")))
-				{
-					return web;
-				}
-			}
-			throw new DirectoryNotFoundException("src/Web");
-		}
-
 		// A SITE inspection of PA-1001 of its own, scheduled on a Monday.
 		private static IInspection NewSiteInspection()
 		{
-			User user = User.SignIn("inspector");
-			IPlanningApplication application = ServerApplication.NewComponent<IPlanningApplication>(user);
-			application.ApplicationNumber = "PA-1001";
-			application.LoadByID();
-			IInspection inspection = ServerApplication.NewComponent<IInspection>(user);
-			inspection.InspectionType.Code = "SITE";
-			inspection.ScheduledDateTime = new DateTime(2026, 12, 21, 9, 0, 0);
-			Assert.True(application.AddInspection(inspection).IsSuccess);
-			return inspection;
-		}
-
-		private static IInspection Reloaded(int key)
-		{
-			IInspection inspection = ServerApplication.NewComponent<IInspection>(User.SignIn("inspector"));
-			inspection.InspectionKey = key;
-			inspection.LoadByKey();
-			return inspection;
+			return Site.NewInspection("SITE", i => i.ScheduledDateTime = new DateTime(2026, 12, 21, 9, 0, 0));
 		}
 
 		private static AppletHost OpenViewer(string user, int key)
 		{
-			AppletHost host = new AppletHost(SiteRoot(), user);
+			AppletHost host = new AppletHost(Site.Root(), user);
 			Assert.True(host.Open(Viewer, key).IsSuccess);
 			Assert.EndsWith("/PlanInspectionViewer.aspx", host.View);
 			return host;
@@ -68,20 +38,20 @@ namespace Welririx.CDR.Planning.Tests
 			host.SetValue("ebInspSched", "2026-12-22");
 			host.SetValue("htmlcComments", "Gate code 1234.");
 			host.Press("btUpdate");
-			Assert.Equal(new DateTime(2026, 12, 22, 9, 0, 0), Reloaded(key).ScheduledDateTime);
-			Assert.Equal("Gate code 1234.", Reloaded(key).Comments);
+			Assert.Equal(new DateTime(2026, 12, 22, 9, 0, 0), Site.Reloaded(key).ScheduledDateTime);
+			Assert.Equal("Gate code 1234.", Site.Reloaded(key).Comments);
 
 			host.Press("btEdit");
 			host.SetValue("ebInspSched", "2026-12-26");
 			host.Press("btUpdate");
 			Assert.Contains("SITE cannot be scheduled.", host.Messages);
-			Assert.Equal(new DateTime(2026, 12, 22, 9, 0, 0), Reloaded(key).ScheduledDateTime);
+			Assert.Equal(new DateTime(2026, 12, 22, 9, 0, 0), Site.Reloaded(key).ScheduledDateTime);
 		}
 
 		[Fact]
 		public void NextAndPreviousMoveThroughTheGridTheViewerWasOpenedFrom()
 		{
-			AppletHost host = new AppletHost(SiteRoot(), "inspector");
+			AppletHost host = new AppletHost(Site.Root(), "inspector");
 			host.Open("Welririx.CDR.Planning.SearchPlanInspectionsApplet");
 			host.SetValue("ebInspType", "ZONE");
 			host.Press("btnSearch");
@@ -135,7 +105,7 @@ namespace Welririx.CDR.Planning.Tests
 			host.Tick("gridInspectionDetails", host.Grid("gridInspectionDetails").Rows[0].Key);
 			host.GridDelete("gridInspectionDetails");
 			Assert.Contains("User does not have access to delete Drainage inspection details.", host.Messages);
-			Assert.Single(Reloaded(key).InspectionDetails.Cast<IInspectionDetail>());
+			Assert.Single(Site.Reloaded(key).InspectionDetails.Cast<IInspectionDetail>());
 		}
 
 		[Fact]
@@ -155,7 +125,7 @@ namespace Welririx.CDR.Planning.Tests
 			host.Press("btnSelect");
 			Assert.Equal("5", host.Value("ebInspSameTripInsp"));
 			host.Press("btUpdate");
-			Assert.Equal(5, Reloaded(key).SameTripInspection.InspectionKey);
+			Assert.Equal(5, Site.Reloaded(key).SameTripInspection.InspectionKey);
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Welririx.Core;
 using Welririx.Core.User;
@@ -12,31 +11,10 @@ namespace Welririx.CDR.Planning.Tests
 	/// <summary>The start page's widgets: the inspection calendar (J20) and the to-do list (J21), through their applets as the host calls them.</summary>
 	public class WidgetTests
 	{
-		private static string SiteRoot()
-		{
-			for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
-			{
-				string web = Path.Combine(dir.FullName, "src", "Web");
-				if (Directory.Exists(Path.Combine(web, "Planning")))
-				{
-					return web;
-				}
-			}
-			throw new DirectoryNotFoundException("src/Web");
-		}
-
 		private static StartPageApplet StartPage(out AppletHost host)
 		{
-			host = new AppletHost(SiteRoot(), "inspector");
+			host = new AppletHost(Site.Root(), "inspector");
 			return StartPageApplet.Of(host.Session);
-		}
-
-		private static IInspection Inspection(int key)
-		{
-			IInspection inspection = ServerApplication.NewComponent<IInspection>(User.SignIn("inspector"));
-			inspection.InspectionKey = key;
-			Assert.True(inspection.LoadByKey().IsSuccess);
-			return inspection;
 		}
 
 		[Fact]
@@ -68,7 +46,7 @@ namespace Welririx.CDR.Planning.Tests
 			Result result = calendar.Reschedule("2", "INSP02", new DateTime(2026, 12, 19, 9, 0, 0));
 			Assert.True(result.HasFailed);
 			Assert.Equal("SITE cannot be scheduled.", result.Description);
-			IInspection inspection = Inspection(2);
+			IInspection inspection = Site.Reloaded(2);
 			Assert.Equal("INSP01", inspection.AssignedTo.EmployeeID);
 			Assert.Equal(new DateTime(2026, 12, 14, 9, 0, 0), inspection.ScheduledDateTime);
 		}
