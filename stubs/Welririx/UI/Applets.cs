@@ -823,7 +823,7 @@ namespace Welririx.Search
 			return result;
 		}
 
-		// The result grid's id goes into ControlValues[EditBoxGridName].
+		// The result grid's id goes into ControlValues[EditBoxGridName]; a search opened with wheres lists at once.
 		protected override Result InitialLoad()
 		{
 			Result result = base.InitialLoad();
@@ -831,6 +831,10 @@ namespace Welririx.Search
 			if (grid != null)
 			{
 				VContext.ControlValues[EditBoxGridName] = grid.DecoratedId;
+			}
+			if (result.IsSuccess && m_InitialWheres != null && m_InitialWheres.Count > 0)
+			{
+				result += PerformSearch();
 			}
 			return result;
 		}
