@@ -721,7 +721,6 @@ namespace Welririx.UI.Web
 		public Result BindFromComponents(Control scope, string only = null)
 		{
 			Result result = Result.Success;
-			Hashtable values = m_Instance.ControlValues;
 			HashSet<string> inScope = scope != null ? new HashSet<string>(ViewInfo.Walk(scope, IsContainedHost).Where(c => !string.IsNullOrEmpty(c.ID)).Select(ViewControls.DecoratedId)) : null;
 			foreach (ControlInfo info in m_View.Controls.Where(c => !string.IsNullOrEmpty(c.Bind) && (inScope == null || inScope.Contains(c.DecoratedId)) && (only == null || c.DecoratedId == only)))
 			{
