@@ -92,8 +92,9 @@ namespace Welririx.CDR.Planning.Tests
 			host.Press("btnSave");
 			Assert.Equal(new[] { "Gate", "Gate", "Roof" }, Column(host, Grid, "gcCodeViolLocation"));
 
-			host.Tick(Grid, shed);
-			host.GridDelete(Grid);
+			host.Tick(Grid, host.Grid(Grid).Rows[0].Key);
+			host.GridDelete(Grid, shed);
+			Assert.Equal(2, Site.Reloaded((int)host.Current.Arguments[0]).InspectionCodeViolations.Count);
 			host.PickTab("tpApplInfo", "tabPage1");
 			host.PickTab("tpApplInfo", "tabPage5");
 			Assert.Equal(2, host.Grid(Grid).Rows.Count);
@@ -141,8 +142,7 @@ namespace Welririx.CDR.Planning.Tests
 			host.Press("btnSave");
 			Assert.Equal(new[] { "0.75" }, Column(host, "gEventLog", "gdTotalTime"));
 
-			host.Tick("gEventLog", line);
-			host.GridDelete("gEventLog");
+			host.GridDelete("gEventLog", line);
 			Assert.Empty(host.Grid("gEventLog").Rows);
 		}
 	}

@@ -189,12 +189,10 @@ namespace Welririx.CDR.Planning.Tests
 
 			host.SetValue("ebResultCode", "");
 			host.Press("btnSearch");
-			host.Tick("gInspResult", "PASS");
-			host.GridDelete("gInspResult");
+			host.GridDelete("gInspResult", "PASS");
 			Assert.Contains("The result code cannot be deleted because it is currently in use.", host.Messages);
 			Assert.Contains("PASS", Keys(host, "gInspResult"));
-			host.Tick("gInspResult", "CANC");
-			host.GridDelete("gInspResult");
+			host.GridDelete("gInspResult", "CANC");
 			Assert.DoesNotContain("CANC", Keys(host, "gInspResult"));
 
 			host.Tick("gInspResult", "VIOL");

@@ -43,6 +43,12 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.All(keys.Cast<int>(), k => Assert.True(Site.Reloaded(k).InspectionResult.Code.Trim() == "" && Site.Reloaded(k).AssignedTo.EmployeeID == "INSP01"));
 			host.Press("button2");
 			Assert.Contains("No inspections are selected in the grid.", host.Messages);
+
+			// the record page opened for one ticked row moves through the search's rows
+			host.Tick("gPlanInspections", keys[0]);
+			host.Press("button2");
+			host.Press("button2");
+			Assert.Equal(keys[1].ToString(), host.Value("ebInspectionNo"));
 		}
 
 		[Fact]
@@ -106,10 +112,12 @@ namespace Welririx.CDR.Planning.Tests
 		{
 			int automatic = Site.NewAssignedInspection("SITE", "OPEN");
 			AppletHost host = RecordPage(automatic);
+			host.PickTab("tpResultInfo", "tpgCodeViolations");
 			host.SetValue("ebInspectionResult", "VIOLC");
 			host.Press("btnAssignInspection");
 			Assert.Contains("The inspection result has been recorded.", host.Messages);
 			Assert.Equal("CORR", Site.Reloaded(automatic).InspectionCodeViolations.Cast<IInspectionCodeViolation>().Single().ViolationStatus.Code);
+			Assert.Equal("CORR", host.Grid("gInspCodeViols").Rows.Single().Cells["gcCodeViolStatus"].Value);
 
 			int entered = Site.NewAssignedInspection("SITE", "OPEN");
 			host = RecordPage(entered);

@@ -102,10 +102,21 @@ namespace Welririx.CDR.Planning.Tests
 
 			host = OpenViewer("clerk", key);
 			host.PickTab("tpApplInfo", "tpgInspectionDetailsPage");
-			host.Tick("gridInspectionDetails", host.Grid("gridInspectionDetails").Rows[0].Key);
-			host.GridDelete("gridInspectionDetails");
+			host.GridDelete("gridInspectionDetails", host.Grid("gridInspectionDetails").Rows[0].Key);
 			Assert.Contains("User does not have access to delete Drainage inspection details.", host.Messages);
 			Assert.Single(Site.Reloaded(key).InspectionDetails.Cast<IInspectionDetail>());
+
+			// each row's Delete deletes that row alone; one whose delete fails says why and stays
+			host = OpenViewer("inspector", 2);
+			host.PickTab("tpApplInfo", "tpgInspectionDetailsPage");
+			host.Tick("gridInspectionDetails", 21);
+			host.GridDelete("gridInspectionDetails", 20);
+			Assert.Contains("InspectionDetail #20 is still referenced.", host.Messages);
+			Assert.Equal(new object[] { 20, 21 }, host.Grid("gridInspectionDetails").Rows.Select(r => r.Key).ToArray());
+			host = OpenViewer("inspector", key);
+			host.PickTab("tpApplInfo", "tpgInspectionDetailsPage");
+			host.GridDelete("gridInspectionDetails", host.Grid("gridInspectionDetails").Rows[0].Key);
+			Assert.Empty(Site.Reloaded(key).InspectionDetails.Cast<IInspectionDetail>());
 		}
 
 		[Fact]

@@ -87,7 +87,8 @@ namespace Welririx.UI.Web
 		// Calls the method of the applet instance that the context names (another applet of the session).
 		public static Result CallEventProc(VisualContext context, string method, string sourceID, params object[] args)
 		{
-			AppletSession session = context.Session != null ? context.Session[AppletSession.SessionKey] as AppletSession : null;
+			AppletSession session = context.Session != null ? context.Session[AppletSession.SessionKey] as AppletSession
+				: context.Page != null && context.Page.Owner != null ? context.Page.Owner.Session : null;
 			AppletInstance instance = session != null ? session.Find(context.AppletID) : null;
 			if (instance == null || instance.Applet == null)
 			{

@@ -407,7 +407,7 @@ namespace Welririx.UI.Web.Controls
 		public bool UseBindForId { get; set; }
 		public bool MultiSelect { get; set; }
 		// Applet methods of the grid's Add button, of a row's Edit button (given the row's key) and of its Delete
-		// button (none: the runtime marks the ticked rows deleted and calls DeleteGridRows).
+		// button (none: the runtime marks the row deleted and calls DeleteGridRows).
 		public string AddMethod { get; set; }
 		public string EditMethod { get; set; }
 		public string DeleteMethod { get; set; }
@@ -504,17 +504,10 @@ namespace Welririx.UI.Web.Controls
 			bool canAdd = CanAdd && AddAccessID != -1 && !string.IsNullOrEmpty(AddMethod) && has(AddMethod);
 			bool canDelete = CanDelete && DeleteAccessID != -1 && (string.IsNullOrEmpty(DeleteMethod) || has(DeleteMethod));
 			bool canEdit = CanEdit && !string.IsNullOrEmpty(EditMethod) && has(EditMethod);
-			if (canAdd || canDelete)
+			if (canAdd)
 			{
 				writer.Write("<div class=\"wx-gridbar\">");
-				if (canAdd)
-				{
-					Html.EventButton(writer, id + Welririx.UI.Web.ViewRun.AddSuffix, "Add", IsEnabled, null);
-				}
-				if (canDelete)
-				{
-					Html.EventButton(writer, id + Welririx.UI.Web.ViewRun.DeleteSuffix, "Delete", IsEnabled, "Delete the ticked rows");
-				}
+				Html.EventButton(writer, id + Welririx.UI.Web.ViewRun.AddSuffix, "Add", IsEnabled, null);
 				writer.Write("</div>");
 			}
 			writer.Write("<table border=\"1\" cellspacing=\"0\" cellpadding=\"3\"><tr><th>Select</th>");
@@ -533,6 +526,11 @@ namespace Welririx.UI.Web.Controls
 				{
 					writer.Write(" ");
 					Html.EventButton(writer, id + Welririx.UI.Web.ViewRun.EditSuffix + key, "Edit", IsEnabled, null);
+				}
+				if (canDelete)
+				{
+					writer.Write(" ");
+					Html.EventButton(writer, id + Welririx.UI.Web.ViewRun.DeleteSuffix + key, "Delete", IsEnabled, null);
 				}
 				writer.Write("</td>");
 				foreach (GridState.ColumnInfo column in shown)

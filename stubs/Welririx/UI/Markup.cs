@@ -235,15 +235,15 @@ namespace Welririx.UI.Web
 			return Post(DecoratedId(paneId) + ViewRun.TabSuffix + tabId);
 		}
 
-		// The grid's Add and Delete (of the ticked rows) buttons, a row's Edit button and a cell's zoom link.
+		// The grid's Add button, a row's Delete and Edit buttons and a cell's zoom link.
 		public Result GridAdd(string gridId)
 		{
 			return Post(DecoratedId(gridId) + ViewRun.AddSuffix);
 		}
 
-		public Result GridDelete(string gridId)
+		public Result GridDelete(string gridId, object key)
 		{
-			return Post(DecoratedId(gridId) + ViewRun.DeleteSuffix);
+			return Post(DecoratedId(gridId) + ViewRun.DeleteSuffix + Binding.ToText(key));
 		}
 
 		// Ticks these rows of a grid whose ticking posts at once (SelectMethod).
@@ -382,11 +382,6 @@ namespace Welririx.UI.Web
 				return page;
 			}
 			string file = FileOf(view);
-			if (!File.Exists(file))
-			{
-				// a view not in the site yet: the host's plain page
-				return page;
-			}
 			if (view.EndsWith(".aspx", StringComparison.OrdinalIgnoreCase))
 			{
 				Type type = Markup.CodeBehind(file);

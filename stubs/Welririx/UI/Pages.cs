@@ -218,18 +218,12 @@ namespace Welririx.UI.Web
 	{
 		protected override bool ShowsView(AppletInstance instance)
 		{
-			return instance.CurrentView == null || !instance.CurrentView.EndsWith(".aspx", StringComparison.OrdinalIgnoreCase) || !AppletSession.ViewExists(instance.CurrentView);
+			return instance.CurrentView == null || !instance.CurrentView.EndsWith(".aspx", StringComparison.OrdinalIgnoreCase);
 		}
 
 		protected override Control LoadView(AppletInstance instance)
 		{
 			Control form = Form ?? (Control)this;
-			if (instance.Applet != null && instance.CurrentView != null && !AppletSession.ViewExists(instance.CurrentView))
-			{
-				form.Controls.Add(new Literal { Text = "<p>The view " + HttpUtility.HtmlEncode(instance.CurrentView) + " of " + HttpUtility.HtmlEncode(instance.Moniker) + " is not in the site yet.</p>"
-					+ "<button type=\"submit\" name=\"" + ViewRun.EventField + "\" value=\"" + ViewRun.CloseEvent + "\">Close</button>" });
-				return this;
-			}
 			if (instance.Applet != null && instance.CurrentView != null)
 			{
 				form.Controls.Add(LoadViewControl(instance.CurrentView));

@@ -228,18 +228,11 @@ namespace Welririx.UI.Web
 				return StartPageUrl;
 			}
 			string view = instance.CurrentView;
-			if (view != null && view.EndsWith(".aspx", StringComparison.OrdinalIgnoreCase) && ViewExists(view))
+			if (view != null && view.EndsWith(".aspx", StringComparison.OrdinalIgnoreCase))
 			{
 				return view.TrimStart('~') + "?applet=" + instance.Id;
 			}
 			return HostPageUrl + "?applet=" + instance.Id;
-		}
-
-		// False when the site has no such view file (not written yet); the host page then says so.
-		public static bool ViewExists(string view)
-		{
-			string file = System.Web.Hosting.HostingEnvironment.IsHosted ? System.Web.Hosting.HostingEnvironment.MapPath(view) : null;
-			return file == null || System.IO.File.Exists(file);
 		}
 
 		#endregion
@@ -380,8 +373,8 @@ namespace Welririx.UI.Web
 			}
 		}
 
-		// The list an info viewer opened from a grid moves through: the ticked rows holding the key, else the
-		// grid's rows; just the key when the opener has no grid holding it.
+		// The list an info viewer opened from a grid moves through: the ticked rows when several, the key among
+		// them, else the grid's rows; just the key when the opener has no grid holding it.
 		internal List<object> InfoListOfOpener(string gridName, object key)
 		{
 			List<object> keys = new List<object> { key };
@@ -396,7 +389,7 @@ namespace Welririx.UI.Web
 			{
 				return keys;
 			}
-			if (grid.SelectedRows.Any(r => Binding.ToText(r.Key) == text))
+			if (grid.SelectedRows.Count > 1 && grid.SelectedRows.Any(r => Binding.ToText(r.Key) == text))
 			{
 				return grid.SelectedRows.Select(r => r.Key).ToList();
 			}

@@ -490,10 +490,10 @@ namespace Welririx.UI.Web
 		// Suffixes of the form fields that say a check box or a grid was on the page, and a grid's ticked rows.
 		public const string PresentSuffix = "$present";
 		public const string SelectSuffix = "$sel";
-		// Suffixes of the events of a grid (zoom link, Add, Delete, a row's Edit) and of a tab pane's tab button.
+		// Suffixes of the events of a grid (zoom link, Add, a row's Delete and Edit) and of a tab pane's tab button.
 		public const string ZoomSuffix = "$zoom$";
 		public const string AddSuffix = "$add";
-		public const string DeleteSuffix = "$delete";
+		public const string DeleteSuffix = "$delete$";
 		public const string EditSuffix = "$edit$";
 		public const string TabSuffix = "$tab$";
 		public const string RowSelectSuffix = "$select";
@@ -794,7 +794,7 @@ namespace Welririx.UI.Web
 			{
 				run.CopyPosted(form);
 			}
-			if (Applet == null || m_Instance.CurrentView == null || !AppletSession.ViewExists(m_Instance.CurrentView))
+			if (Applet == null || m_Instance.CurrentView == null)
 			{
 				if (form[EventField] == CloseEvent)
 				{
@@ -972,11 +972,14 @@ namespace Welririx.UI.Web
 			{
 				return PickTab(source.Substring(0, at), source.Substring(at + TabSuffix.Length));
 			}
-			if ((at = source.IndexOf(EditSuffix, StringComparison.Ordinal)) > 0)
+			foreach (string suffix in new[] { EditSuffix, DeleteSuffix })
 			{
-				return GridEvent(source.Substring(0, at), EditSuffix, source.Substring(at + EditSuffix.Length));
+				if ((at = source.IndexOf(suffix, StringComparison.Ordinal)) > 0)
+				{
+					return GridEvent(source.Substring(0, at), suffix, source.Substring(at + suffix.Length));
+				}
 			}
-			foreach (string suffix in new[] { AddSuffix, DeleteSuffix, RowSelectSuffix })
+			foreach (string suffix in new[] { AddSuffix, RowSelectSuffix })
 			{
 				if (source.EndsWith(suffix, StringComparison.Ordinal))
 				{
@@ -1013,7 +1016,12 @@ namespace Welririx.UI.Web
 			{
 				args = new object[0];
 			}
-			Result result = Guard(() => instance.Call(method, args));
+			return Shown(Guard(() => instance.Call(method, args)));
+		}
+
+		// A missing method or a failed result shows in the message area.
+		private Result Shown(Result result)
+		{
 			if (result.IsNoDataFound && result.Description != null && result.Description.Contains(" has no method ")
 				|| result.HasFailed && result.Exception == null && !string.IsNullOrEmpty(result.Description))
 			{
@@ -1051,7 +1059,7 @@ namespace Welririx.UI.Web
 			return Session.Open(column.Zoom, m_Instance, args => state.Refresh(true), new[] { key }, out child);
 		}
 
-		// A grid's Add (its AddMethod), a row's Edit (EditMethod with the row's key), Delete: the ticked rows marked
+		// A grid's Add (its AddMethod), a row's Edit (EditMethod with the row's key), a row's Delete: the row marked
 		// deleted, then DeleteMethod or DeleteGridRows.
 		private Result GridEvent(string gridId, string action, string rowKey)
 		{
@@ -1076,16 +1084,23 @@ namespace Welririx.UI.Web
 				GridState.GridRow row = state.Rows.FirstOrDefault(r => Binding.ToText(r.Key) == rowKey);
 				return row != null ? CallMethod(m_Instance, grid.EditMethod, new[] { row.Key }) : Result.NoDataFound;
 			}
-			if (state.SelectedRows.Count == 0)
+			GridState.GridRow deleted = state.Rows.FirstOrDefault(r => Binding.ToText(r.Key) == rowKey);
+			if (deleted == null)
 			{
-				Session.AddMessage("Tick the rows to delete first.");
 				return Result.NoDataFound;
 			}
-			state.DeletedKeys = new ArrayList(state.SelectedRows.Select(r => r.Key).ToList());
-			// the rows leave the grid at once, as in the browser; the applet refreshes it when it keeps them
-			state.Rows.RemoveAll(r => state.SelectedRows.Contains(r));
-			state.ClearSelections();
-			return string.IsNullOrEmpty(grid.DeleteMethod) ? Guard(() => Applet.RunDeleteGridRows(state)) : CallMethod(m_Instance, grid.DeleteMethod, new object[0]);
+			state.DeletedKeys = new ArrayList { deleted.Key };
+			// the row leaves the grid at once, as in the browser; the applet refreshes it when it keeps it, and a failed
+			// delete puts it back
+			int at = state.Rows.IndexOf(deleted);
+			state.Rows.Remove(deleted);
+			state.SelectedRows.Remove(deleted);
+			Result result = Shown(Guard(() => string.IsNullOrEmpty(grid.DeleteMethod) ? Applet.RunDeleteGridRows(state) : m_Instance.Call(grid.DeleteMethod, new object[0])));
+			if (result.HasFailed && !state.Rows.Any(r => Binding.ToText(r.Key) == rowKey))
+			{
+				state.Rows.Insert(Math.Min(at, state.Rows.Count), deleted);
+			}
+			return result;
 		}
 
 		// A tab button: the tab page is shown and its Method called with the tab page's id (SourceID: the pane).
