@@ -373,8 +373,8 @@ namespace Welririx.UI.Web
 			}
 		}
 
-		// The list an info viewer opened from a grid moves through: the ticked rows when several, the key among
-		// them, else the grid's rows; just the key when the opener has no grid holding it.
+		// The list an info viewer opened from a grid moves through: the ticked rows when they hold the key (from a
+		// search, its whole result list), else the grid's rows; just the key when the opener has no grid holding it.
 		internal List<object> InfoListOfOpener(string gridName, object key)
 		{
 			List<object> keys = new List<object> { key };
@@ -389,7 +389,7 @@ namespace Welririx.UI.Web
 			{
 				return keys;
 			}
-			if (grid.SelectedRows.Count > 1 && grid.SelectedRows.Any(r => Binding.ToText(r.Key) == text))
+			if (!(Parent.Applet is Welririx.Search.SearchApplet) && grid.SelectedRows.Any(r => Binding.ToText(r.Key) == text))
 			{
 				return grid.SelectedRows.Select(r => r.Key).ToList();
 			}
