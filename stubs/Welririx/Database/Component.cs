@@ -262,6 +262,7 @@ namespace Welririx.Core.Business
 			m_References = new Dictionary<string, Component>();
 			m_ReferenceKeys = new Dictionary<string, int>();
 			m_Children = new Dictionary<string, Component>();
+			m_Key = 0;
 			IsLoaded = false;
 			return Result.Success;
 		}
@@ -327,7 +328,7 @@ namespace Welririx.Core.Business
 
 		/// <summary>
 		/// A reference stands for the row its key names, else the row its natural id names: a key or an id set
-		/// since it was loaded (a bound EmployeeID, a typed Code) loads that row; an id that names none leaves it blank.
+		/// since it was loaded (a bound EmployeeID, a typed Code) loads that row; an id that names none, or is blanked, leaves it blank.
 		/// </summary>
 		private void Resolve()
 		{
@@ -339,6 +340,10 @@ namespace Welririx.Core.Business
 			}
 			string field = IdField;
 			object id = field != null ? GetValue(field) : null;
+			if (field != null && Query.IsBlank(id) && IsLoaded && !Query.IsBlank(GetOriginalDataValue(field)))
+			{
+				Clear();
+			}
 			if (Query.IsBlank(id) || IsLoaded && Query.Compare(GetOriginalDataValue(field), ComparisonOperator.EqualsTo, id))
 			{
 				return;
