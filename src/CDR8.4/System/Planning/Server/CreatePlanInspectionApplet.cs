@@ -334,7 +334,7 @@ namespace Welririx.CDR.Planning
                     {
                         if (CurrentUser.HasAccess(appletId) && CurrentUser.HasAccess(statusIds))
                         {
-                            if (oPlan.ApplicationNumber.Length == 0 || oPlan.ApplicationNumber.CompareTo(" ")==0)
+                            if (oPlan.ApplicationNumber.CompareTo(objPlanInspection.PlanningApplication.ApplicationNumber) != 0)
                                 oPlan.ApplicationNumber = objPlanInspection.PlanningApplication.ApplicationNumber;
 
                             if (objPlanInspection.AssignedTo != null && objPlanInspection.AssignedTo.EmployeeID.Length > 0 && objPlanInspection.AssignedTo.EmployeeID.CompareTo(" ") != 0 && !objPlanInspection.AssignedTo.IsInspector)
