@@ -19,7 +19,7 @@
 		<wx:EditBox ID="ebAssignedTo" runat="server" Caption="Assigned to" Bind="Inspection.AssignedTo.EmployeeID" /><br />
 		<wx:EditBox ID="ebInspectionResult" runat="server" Caption="Result" Bind="Inspection.InspectionResult.Code" Method="OnResultCodePopup" /><br />
 		<wx:EditBox ID="ebInspHrs" runat="server" Caption="Hours" Bind="Inspection.InspectionHours" /><br />
-		<wx:EditBox ID="ebSameTripInspNo" runat="server" Caption="Same trip inspection #" Method="OnPlanInspectionPopup" />
+		<wx:EditBox ID="ebSameTripInspNo" runat="server" Caption="Same trip inspection #" Bind="Inspection.SameTripInspection" Method="OnPlanInspectionPopup" />
 	</wx:GroupBox>
 	<wx:AttachmentsCtl ID="AttachmentsCtl1" runat="server" Caption="Attachments" />
 	<wx:NavigationBar ID="nbCreatePlanInspType" runat="server">
