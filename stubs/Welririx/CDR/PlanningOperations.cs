@@ -245,18 +245,20 @@ namespace Welririx.CDR.Planning
 		}
 
 		/// <summary>
-		/// Group recording: takes the result of resultSource (code, inspector, dates, hours), then records it; the code
-		/// violations recorded on an unsaved resultSource (the group's) are added to this inspection too.
+		/// Group recording: takes the result of resultSource (code, inspector, dates, hours, odometer, same trip), then
+		/// records it; the code violations recorded on an unsaved resultSource (the group's) are added to this inspection too.
 		/// </summary>
 		public Result RecordInspectionResult(IInspection resultSource, IInspectionCodeViolation complianceInfo, IInspection reInspection, bool partialResults, bool validate)
 		{
 			InspectionResult = resultSource.InspectionResult;
 			InspectedBy = resultSource.InspectedBy;
-			ResultBy = resultSource.ResultBy;
 			StartDateTime = resultSource.StartDateTime;
 			CompletedDateTime = resultSource.CompletedDateTime;
 			ResultDateTime = resultSource.ResultDateTime;
 			InspectionHours = resultSource.InspectionHours;
+			OdometerStart = resultSource.OdometerStart;
+			OdometerStop = resultSource.OdometerStop;
+			SameTripInspection = resultSource.SameTripInspection;
 			if (validate && !CDRUtils.ValidateFilterCode(CDRProductFamily.Planning, CDRFilterCodeGroupType.InspectionResult, InspectionType.InspectionTypeKey, InspectionResult.Code, User))
 			{
 				return new Result(4730004, ResultSeverity.Error, "Invalid Inspection Result");
