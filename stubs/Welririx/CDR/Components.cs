@@ -204,6 +204,7 @@ namespace Welririx.CDR.Planning
 		public int InspectionDetailTypeKey { get; set; }
 		public string Description { get; set; }
 		public string ClassName { get; set; }
+		public int DisplayOrder { get; set; }
 		public IInspectionType InspectionType { get { return Reference<IInspectionType>(); } set { SetReference(value); } }
 		public IAccessItem AccessItem { get { return Reference<IAccessItem>(); } set { SetReference(value); } }
 	}
