@@ -38,6 +38,7 @@ namespace Welririx.CDR.Planning.Tests
 			AppletHost host = OpenCreate("inspector", "PA-1001", "FINAL");
 			host.SetValue("ebScheduledDateTime", "2027-03-02 10:00");
 			host.SetValue("ebAssignedTo", "INSP02");
+			host.SetValue("ebSameTripInspNo", "2");
 			host.Press("btnSave");
 
 			Assert.Null(host.Current.Applet);
@@ -55,6 +56,7 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.Equal(new DateTime(2027, 3, 2, 10, 0, 0), inspection.ScheduledDateTime);
 			Assert.Equal("INSP02", inspection.AssignedTo.EmployeeID);
 			Assert.True(inspection.IsAssigned);
+			Assert.Equal(2, inspection.SameTripInspection.InspectionKey);
 		}
 
 		[Fact]
@@ -85,6 +87,38 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.Contains("The assigned employee is not an inspector.", host.Messages);
 			Assert.Equal("Final inspection", host.Value("ebInspectionDescription"));
 			Assert.Equal(before, InspectionsOf("PA-1001"));
+		}
+
+		[Fact]
+		public void AnAssigneeAndAResultClearedAfterARefusedSaveAreSavedAsNone()
+		{
+			AppletHost host = OpenCreate("inspector", "PA-1001", "SITE");
+			host.SetValue("ebAssignedTo", "CLERK01");
+			host.SetValue("ebInspectionResult", "COMPLY");
+			host.Press("btnSave");
+			Assert.Contains("The assigned employee is not an inspector.", host.Messages);
+			host.SetValue("ebAssignedTo", "");
+			host.SetValue("ebInspectionResult", "");
+			host.SetValue("ebInspectionType", "FINAL");
+			host.Press("btnSave");
+			IInspection inspection = Site.Reloaded((int)host.Current.Arguments[7]);
+			Assert.Equal("", inspection.AssignedTo.EmployeeID.Trim());
+			Assert.False(inspection.IsAssigned);
+			Assert.Equal("", inspection.InspectionResult.Code.Trim());
+		}
+
+		[Fact]
+		public void TheInspectionGoesToTheApplicationTheBoxHoldsAtSave()
+		{
+			AppletHost host = OpenCreate("inspector", "PA-1001", "FINAL");
+			host.SetValue("ebAssignedTo", "CLERK01");
+			host.Press("btnSave");
+			host.SetValue("ebApplicationNumber", "PA-1003");
+			host.SetValue("ebAssignedTo", "");
+			host.Press("btnSave");
+			int key = (int)host.Current.Arguments[7];
+			Assert.Contains(key, InspectionsOf("PA-1003"));
+			Assert.DoesNotContain(key, InspectionsOf("PA-1001"));
 		}
 
 		[Fact]

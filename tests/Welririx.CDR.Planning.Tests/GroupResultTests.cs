@@ -49,6 +49,9 @@ namespace Welririx.CDR.Planning.Tests
 			host.SetValue("ebInspBy", "INSP01");
 			host.SetValue("ebInspComplDate", "2026-12-14 10:30");
 			host.SetValue("ebInspHrs", "2");
+			host.SetValue("ebInspOdometerStart", "100");
+			host.SetValue("ebInspOdometerStop", "120");
+			host.SetValue("ebSameTripInspNo", "2");
 			host.Press("nbSave");
 			Assert.EndsWith("/PlanInspectionRecordResultSearch.ascx", host.View);
 			Assert.DoesNotContain(first, Keys(host, "gPlanInspections"));
@@ -59,6 +62,10 @@ namespace Welririx.CDR.Planning.Tests
 				Assert.Equal("INSP01", recorded.InspectedBy.EmployeeID);
 				Assert.Equal(2m, recorded.InspectionHours);
 				Assert.Equal(new DateTime(2026, 12, 14, 10, 30, 0), recorded.CompletedDateTime);
+				Assert.Equal("INSP01", recorded.ResultBy.EmployeeID);
+				Assert.Equal(100, recorded.OdometerStart);
+				Assert.Equal(120, recorded.OdometerStop);
+				Assert.Equal(2, recorded.SameTripInspection.InspectionKey);
 			}
 		}
 
@@ -130,6 +137,30 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.Equal("PASS", Site.Reloaded(open).InspectionResult.Code);
 			Assert.Equal("COMP", Violations(open).Single().ViolationStatus.Code);
 			Assert.Equal(new DateTime(2026, 12, 20), Violations(open).Single().StatusDateTime);
+		}
+
+		[Fact]
+		public void APartialResultAsksForTheReInspectionAndAnAutomaticComplianceOneSetsTheStatus()
+		{
+			int first = Site.NewAssignedInspection("SITE", "OPEN");
+			int second = Site.NewAssignedInspection("SITE", "OPEN");
+			AppletHost host = OpenGroup("inspector", first, second);
+			host.SetValue("ebInspResult", "PART");
+			host.Press("nbSave");
+			Assert.EndsWith("/PlanReInspection.aspx", host.View);
+			host.SetValue("EBScheduledDateTime", "2027-01-06 09:00");
+			host.Press("btnOK");
+			Assert.All(new[] { first, second }, k => Assert.Equal("PART", Site.Reloaded(k).InspectionResult.Code));
+			Assert.Equal(2, Site.Reloaded(first).PlanningApplication.Inspections.Cast<IInspection>().Count(i => i.InspectionKey > second));
+
+			first = Site.NewAssignedInspection("SITE", "OPEN");
+			second = Site.NewAssignedInspection("SITE", "OPEN");
+			host = OpenGroup("inspector", first, second);
+			host.SetValue("ebInspResult", "VIOLC");
+			host.Press("nbSave");
+			Assert.Null(host.Current);
+			Assert.All(new[] { first, second }, k => Assert.Equal("VIOLC", Site.Reloaded(k).InspectionResult.Code));
+			Assert.All(new[] { first, second }, k => Assert.Equal("CORR", Violations(k).Single().ViolationStatus.Code));
 		}
 
 		[Fact]

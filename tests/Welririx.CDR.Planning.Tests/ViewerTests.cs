@@ -95,6 +95,7 @@ namespace Welririx.CDR.Planning.Tests
 				host.GridAdd("gridInspectionDetails");
 				Assert.EndsWith("/PlanInspectionDetailsPopup.aspx", host.View);
 				Assert.Equal(new object[] { 3, 2 }, host.Grid("InspectionDetailTypeGrid").Rows.Select(r => r.Key).ToArray());
+				Assert.Equal(new object[] { 2, 1 }, host.Grid("InspectionDetailTypeGrid").Rows.Select(r => r.Cells["gridColumn3"].Value).ToArray());
 				host.GridSelect("InspectionDetailTypeGrid", 3);
 				host.Press("NavBarSelectButton");
 			}
