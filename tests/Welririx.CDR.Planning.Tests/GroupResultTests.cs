@@ -153,6 +153,14 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.All(new[] { first, second }, k => Assert.Equal("PART", Site.Reloaded(k).InspectionResult.Code));
 			Assert.Equal(2, Site.Reloaded(first).PlanningApplication.Inspections.Cast<IInspection>().Count(i => i.InspectionKey > second));
 
+			// one without open violations refuses the partial code: the window's failure says so
+			host = OpenGroup("inspector", Site.NewAssignedInspection("SITE"), Site.NewAssignedInspection("SITE", "OPEN"));
+			host.SetValue("ebInspResult", "PART");
+			host.Press("nbSave");
+			host.SetValue("EBScheduledDateTime", "2027-01-06 09:00");
+			host.Press("btnOK");
+			Assert.Contains("The result is for partly passed inspections only.", host.Messages);
+
 			first = Site.NewAssignedInspection("SITE", "OPEN");
 			second = Site.NewAssignedInspection("SITE", "OPEN");
 			host = OpenGroup("inspector", first, second);

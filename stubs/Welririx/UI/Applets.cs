@@ -571,7 +571,7 @@ namespace Welririx.UI.Web
 			{
 				if (instance.IsOpen)
 				{
-					instance.Call(method, args ?? new object[0]);
+					instance.Session.Shown(instance.Call(method, args ?? new object[0]));
 				}
 			});
 			return Result.Success;
@@ -594,7 +594,7 @@ namespace Welririx.UI.Web
 				{
 					if (instance.Parent.IsOpen)
 					{
-						onClose(args ?? new object[0]);
+						instance.Session.Shown(onClose(args ?? new object[0]));
 					}
 				});
 			}

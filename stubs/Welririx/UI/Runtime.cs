@@ -267,6 +267,17 @@ namespace Welririx.UI.Web
 			m_Messages.Add(text ?? "");
 		}
 
+		// A missing method or a failed result shows in the message area (the error box of a method that failed).
+		internal Result Shown(Result result)
+		{
+			if (result.IsNoDataFound && result.Description != null && result.Description.Contains(" has no method ")
+				|| result.HasFailed && result.Exception == null && !string.IsNullOrEmpty(result.Description))
+			{
+				AddMessage(result.Description);
+			}
+			return result;
+		}
+
 		// The lines waiting for the message area; the area shows them once.
 		public IList<string> TakeMessages()
 		{

@@ -1016,19 +1016,7 @@ namespace Welririx.UI.Web
 			{
 				args = new object[0];
 			}
-			return Shown(Guard(() => instance.Call(method, args)));
-		}
-
-		// A missing method or a failed result shows in the message area.
-		private Result Shown(Result result)
-		{
-			if (result.IsNoDataFound && result.Description != null && result.Description.Contains(" has no method ")
-				|| result.HasFailed && result.Exception == null && !string.IsNullOrEmpty(result.Description))
-			{
-				// the error box of a method that failed
-				Session.AddMessage(result.Description);
-			}
-			return result;
+			return Session.Shown(Guard(() => instance.Call(method, args)));
 		}
 
 		// A grid cell link: the column's Zoom applet opened with the row's key (or the ZoomColumn's value); its rows
@@ -1095,7 +1083,7 @@ namespace Welririx.UI.Web
 			int at = state.Rows.IndexOf(deleted);
 			state.Rows.Remove(deleted);
 			state.SelectedRows.Remove(deleted);
-			Result result = Shown(Guard(() => string.IsNullOrEmpty(grid.DeleteMethod) ? Applet.RunDeleteGridRows(state) : m_Instance.Call(grid.DeleteMethod, new object[0])));
+			Result result = Session.Shown(Guard(() => string.IsNullOrEmpty(grid.DeleteMethod) ? Applet.RunDeleteGridRows(state) : m_Instance.Call(grid.DeleteMethod, new object[0])));
 			if (result.HasFailed && !state.Rows.Any(r => Binding.ToText(r.Key) == rowKey))
 			{
 				state.Rows.Insert(Math.Min(at, state.Rows.Count), deleted);
