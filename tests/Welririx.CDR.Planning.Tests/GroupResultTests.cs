@@ -233,6 +233,7 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.Contains("PASS", Keys(host, "gInspResult"));
 			host.GridDelete("gInspResult", "CANC");
 			Assert.DoesNotContain("CANC", Keys(host, "gInspResult"));
+			Assert.True(new InspectionResult { Code = "CANC" }.LoadByKey().IsNoDataFound);
 
 			host.Tick("gInspResult", "VIOL");
 			host.Press("btnSelect");

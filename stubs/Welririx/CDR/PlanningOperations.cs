@@ -115,6 +115,17 @@ namespace Welririx.CDR.Planning
 		{
 			return Key <= 1 && !Query.IsBlank(Code) ? LoadByID() : base.LoadByKey();
 		}
+
+		/// <summary>A code leaves its filter groups as it is deleted; a code used elsewhere stays refused.</summary>
+		public override Result Delete()
+		{
+			string link = typeof(InspectionResultGroupLink).Name;
+			if (!MemoryDatabase.IsReferenced(Key, ComponentRegistry.ReferencesTo(GetType()).Where(tc => tc.Key != link)))
+			{
+				MemoryDatabase.Rows(link).RemoveAll(r => r.ContainsKey("InspectionResult") && System.Convert.ToString(r["InspectionResult"]) == Key.ToString());
+			}
+			return base.Delete();
+		}
 	}
 
 	public partial class InspectionResultGroupLink

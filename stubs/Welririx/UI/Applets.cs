@@ -12,6 +12,7 @@ using System.Web.UI;
 using Welririx.Core;
 using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
+using Welririx.Core.Data;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 
@@ -177,10 +178,12 @@ namespace Welririx.UI.Web
 		{
 			Result result = Result.Success;
 			IEnumerable collection = m_Instance.Run != null ? m_Instance.Run.BoundCollection(gs.ID) : null;
+			// A row's key: its KeyColumn's bound value where the grid has one, else its component's key.
+			GridState.ColumnInfo keyColumn = gs.Columns.FirstOrDefault(c => c.ID == gs.KeyColumn && !string.IsNullOrEmpty(c.Bind));
 			foreach (object key in gs.DeletedKeys.Cast<object>().ToList())
 			{
 				string text = Binding.ToText(key);
-				IComponent item = collection != null ? collection.OfType<IComponent>().FirstOrDefault(i => Binding.ToText(i.PrimaryKey) == text) : null;
+				IComponent item = collection != null ? collection.OfType<IComponent>().FirstOrDefault(i => Binding.ToText(keyColumn != null ? Query.Evaluate(i, keyColumn.Bind) : i.PrimaryKey) == text) : null;
 				Result deleted = item != null ? item.Delete() : Result.Success;
 				result += deleted;
 				if (deleted.IsSuccess && item != null)
