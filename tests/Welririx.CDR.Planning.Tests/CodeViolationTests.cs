@@ -57,6 +57,31 @@ namespace Welririx.CDR.Planning.Tests
 		}
 
 		[Fact]
+		public void TheSearchListsTheCodesOfEveryGroupOfTheTypeAndEffectiveOnlyTheCurrentOnes()
+		{
+			// SITE2 is linked to BLDG (B-101, B-102), and to ZON (Z-201) until 2020
+			foreach (int group in new[] { 2, 3 })
+			{
+				InspectionTypeCodeViolationGroup link = new InspectionTypeCodeViolationGroup();
+				link.InspectionType.PrimaryKey = 5;
+				link.CodeViolationGroup.PrimaryKey = group;
+				if (group == 3)
+				{
+					link.ExpireDate = new DateTime(2020, 1, 1);
+				}
+				Assert.True(link.Add().IsSuccess);
+			}
+			AppletHost host = new AppletHost(Site.Root(), "inspector");
+			host.Open("Welririx.CDR.Planning.PlanInspectionViewerApplet", Site.NewInspection("SITE2").InspectionKey);
+			host.PickTab("tpApplInfo", "tabPage5");
+			host.GridAdd(Grid);
+			Assert.Equal(new object[] { "B-101", "B-102", "Z-201" }, host.Grid("gdSearch").Rows.Select(r => r.Key).ToArray());
+			host.SetValue("ckEffectiveOnly", true);
+			host.Press("btnSearch");
+			Assert.Equal(new object[] { "B-101", "B-102" }, host.Grid("gdSearch").Rows.Select(r => r.Key).ToArray());
+		}
+
+		[Fact]
 		public void RecordingAddsEveryTickedCodeOnceAndRefusesAnotherAtTheSameLocation()
 		{
 			AppletHost host = ViewerOfNewInspection("tabPage5");

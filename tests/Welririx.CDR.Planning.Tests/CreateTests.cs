@@ -74,6 +74,13 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.EndsWith("/CreatePlanInspection.aspx", host.View);
 			Assert.Equal("SITE", host.Value("ebInspectionType"));
 			Assert.Equal("Site inspection", host.Value("ebInspectionDescription"));
+
+			// opened with no application type (as from the start page): the effective types of every application type
+			host = new AppletHost(Site.Root(), "inspector");
+			host.Open("Welririx.CDR.Planning.PlanInspectionTypePopupApplet");
+			host.Press("btnSearch");
+			Assert.Empty(host.Messages);
+			Assert.Equal(new object[] { 2, 3, 4, 5 }, host.Grid("gdSearch").Rows.Select(r => r.Key).ToArray());
 		}
 
 		[Fact]

@@ -140,6 +140,22 @@ namespace Welririx.CDR.Planning.Tests
 		}
 
 		[Fact]
+		public void AReInspectionTheScheduleConditionRefusesRecordsNoResult()
+		{
+			int first = Site.NewAssignedInspection("SITE");
+			int second = Site.NewAssignedInspection("SITE");
+			AppletHost host = OpenGroup("inspector", first, second);
+			host.SetValue("ebInspResult", "REINSP");
+			host.Press("nbSave");
+			host.SetValue("EBAssignedTo", "INSP02");
+			// a Saturday: SITE inspections are scheduled on weekdays only
+			host.SetValue("EBScheduledDateTime", "2027-01-02 09:00");
+			host.Press("btnOK");
+			Assert.Contains("These inspections cannot be scheduled on that date:  " + first + "  " + second + " ", host.Messages);
+			Assert.All(new[] { first, second }, k => Assert.Equal("", Site.Reloaded(k).InspectionResult.Code.Trim()));
+		}
+
+		[Fact]
 		public void APartialResultAsksForTheReInspectionAndAnAutomaticComplianceOneSetsTheStatus()
 		{
 			int first = Site.NewAssignedInspection("SITE", "OPEN");
@@ -239,6 +255,27 @@ namespace Welririx.CDR.Planning.Tests
 			host.Press("btnSelect");
 			Assert.EndsWith("/PlanInspectionRecordResultGroup.aspx", host.View);
 			Assert.Equal("VIOL", host.Value("ebInspResult"));
+		}
+
+		[Fact]
+		public void TheResultCodePopupListsTheCodesOfAllTheTypesGroupsPastALinkWhoseCodeIsGone()
+		{
+			// SITE2 gets two groups of its own; the first links a code that no longer exists before PASS
+			foreach (int[] codes in new[] { new[] { 999, 2 }, new[] { 4 } })
+			{
+				FilterGroup group = new FilterGroup { Name = "Second site codes " + codes[0], GroupType = CDRFilterCodeGroupType.PlanningInspectionCode };
+				group.InspectionType.PrimaryKey = 5;
+				Assert.True(group.Add().IsSuccess);
+				foreach (int code in codes)
+				{
+					InspectionResultGroupLink link = new InspectionResultGroupLink { FilterGroup = group };
+					link.InspectionResult.PrimaryKey = code;
+					Assert.True(link.Add().IsSuccess);
+				}
+			}
+			AppletHost host = OpenGroup("inspector", Site.NewAssignedInspection("SITE2"), Site.NewAssignedInspection("SITE2"));
+			host.Press("ebInspResult");
+			Assert.Equal(new object[] { "PASS", "REINSP" }, Keys(host, "gInspResult"));
 		}
 	}
 }

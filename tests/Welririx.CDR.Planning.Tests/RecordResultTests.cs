@@ -52,6 +52,23 @@ namespace Welririx.CDR.Planning.Tests
 		}
 
 		[Fact]
+		public void NextToAnInspectionTheUserMayNotRecordDisablesTheSaveButtons()
+		{
+			// the clerk may record SITE results of OPEN applications (PA-1001), not of CLOSED ones (PA-1003)
+			int open = Site.NewInspection("SITE", i => i.AssignedTo.EmployeeID = "CLERK01").InspectionKey;
+			int closed = Site.NewInspection("SITE", i => i.AssignedTo.EmployeeID = "CLERK01", "PA-1003").InspectionKey;
+			AppletHost host = new AppletHost(Site.Root(), "clerk");
+			host.Open("Welririx.CDR.Planning.PlanInspectionRecordResultSearchApplet");
+			host.Press("button1");
+			host.Tick("gPlanInspections", open);
+			host.Press("button2");
+			Assert.True(((System.Web.UI.WebControls.WebControl)host.Find("btnAssignInspection")).Enabled);
+			host.Press("button2");
+			Assert.Equal(closed.ToString(), host.Value("ebInspectionNo"));
+			Assert.False(((System.Web.UI.WebControls.WebControl)host.Find("btnAssignInspection")).Enabled);
+		}
+
+		[Fact]
 		public void SaveRecordsTheResultAndRefusesACodeOrInspectorNotAllowed()
 		{
 			int key = Site.NewAssignedInspection("SITE");

@@ -236,7 +236,7 @@ namespace Welririx.CDR.Planning
 		Result ReloadLog()
 		{
 			Result result = Result.Success;
-			result = FillTab("tpResultInfo", "Log", PagePath + "/PlanInspViewerAttachmentsTab.ascx");
+			result = FillTab("tpResultInfo", "Log", PagePath + "/PlanInspRecResultsTabLog.ascx");
 			return result;
 		}
 
@@ -541,7 +541,7 @@ namespace Welririx.CDR.Planning
 				if (oInspection != null)
 				{
 					oInspection.InspectionKey = (int)val;
-					oInspection.LoadByKey();
+					result += oInspection.LoadByKey();
 					InitialResultCode = oInspection.InspectionResult.Code;
 				}
 				result += SetAccessFromInspectionType(true);
@@ -576,7 +576,7 @@ namespace Welririx.CDR.Planning
 				if (oInspection != null)
 				{
 					oInspection.InspectionKey = (int)val;
-					oInspection.LoadByKey();
+					result += oInspection.LoadByKey();
 					InitialResultCode = oInspection.InspectionResult.Code;
 				}
 				result += SetAccessFromInspectionType(true);
@@ -1291,20 +1291,20 @@ namespace Welririx.CDR.Planning
 				string appType = oPlanInspection.PlanningApplication.ApplicationType.ApplicationType; //"Building Permit";
 				string inspType = oPlanInspection.InspectionType.Code;// "FRAMING";
 
+				bool View = CurrentUser.HaveAccRight("CDR/Planning/Application Types/" + appType + "/Inspection/" + inspType + "/Record Inspection Results/Record Inspection Results"
+														, "CDR/Planning/Status Codes/Inspection/Record Inspection Results/View/Status/" + oPlanInspection.PlanningApplication.PlanApplicationStatus.Code);
+
 				if (CurrentInspType == null || CurrentInspType != appType + "/" + inspType)
 				{
 					CurrentInspType = appType + "/" + inspType;
 					result = result + SetAccessOnTabPanes(appType, inspType, oPlanInspection.PlanningApplication.PlanApplicationStatus.Code);
 
-					bool View = CurrentUser.HaveAccRight("CDR/Planning/Application Types/" + appType + "/Inspection/" + inspType + "/Record Inspection Results/Record Inspection Results"
-															, "CDR/Planning/Status Codes/Inspection/Record Inspection Results/View/Status/" + oPlanInspection.PlanningApplication.PlanApplicationStatus.Code);
-
 					DisableSaveButton(!View);
 				}
 				else if (cameFromNextPrevious)
                 {
-					DisableSaveButton(false); //if we went to the next or prev inspection, we have to make sure the
-											  //save button is enabled or we can't do anything.
+					DisableSaveButton(!View); //if we went to the next or prev inspection, the save button follows
+											  //the user's right for that inspection (its application's status may differ).
                 }
 			}
 			return result;
@@ -1410,6 +1410,7 @@ namespace Welririx.CDR.Planning
 
 								if (CurrentUser.HaveAccRight(accPath + "/Delete", "CDR/Planning/Status Codes/Application Detail/Delete/Status/" + oApplicationDetail.PlanningApplication.PlanApplicationStatus.Code))
 								{
+									gs.DeletedKeys = new ArrayList { iKey };
 									result += base.DeleteGridRows(gs);
 								}
 								else
@@ -1452,6 +1453,7 @@ namespace Welririx.CDR.Planning
 
 								if (CurrentUser.HaveAccRight(accPath + "/Delete", "CDR/Planning/Status Codes/Inspection/Inspection Detail/Delete/Status/" + oInspectionDetail.Inspection.PlanningApplication.PlanApplicationStatus.Code))
 								{
+									gs.DeletedKeys = new ArrayList { iKey };
 									result += base.DeleteGridRows(gs);
 								}
 								else

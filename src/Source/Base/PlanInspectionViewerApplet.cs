@@ -139,7 +139,7 @@ namespace Welririx.CDR.Planning {
 					switch (l_Tab.Method) {
 						case "Rule_swpSite": {
 							// Load the content
-							l_oResult = l_Tab.LoadContent(PagePath + "/PlanInspViewerSiteTab.ascx");
+							l_oResult += l_Tab.LoadContent(PagePath + "/PlanInspViewerSiteTab.ascx");
 							if (!HasAsset) {
 								EditBox l_Asset = FindControl<EditBox>(GetDecoratedName("ebAsset"));
 								if(l_Asset != null)
@@ -150,7 +150,7 @@ namespace Welririx.CDR.Planning {
 						}
 						case "Rule_swpCodeViol": {
 							// Load the content
-							l_oResult = l_Tab.LoadContent(PagePath + "/PlanInspRecResultsTabCodeViols.ascx");
+							l_oResult += l_Tab.LoadContent(PagePath + "/PlanInspRecResultsTabCodeViols.ascx");
 							break;
 						}
 						default: {
@@ -411,6 +411,7 @@ namespace Welririx.CDR.Planning {
 								int i = accessPath.LastIndexOf("/");
 								accessPath = accessPath.Remove(i,accessPath.Length-i);
 								if(CurrentUser.HaveAccRight(accessPath+"/Delete", "CDR/Planning/Status Codes/Application Detail/Delete/Status/"+ l_objAppDetail.PlanningApplication.PlanApplicationStatus.Code)) {
+									gs.DeletedKeys = new ArrayList { l_key };
 									l_result += base.DeleteGridRows(gs);
 								} else {
 									this.SetValidationMessage(gs.ID,"User does not have access to delete " + l_objAppDetail.ApplicationDetailType.Description + " application details.");
@@ -439,6 +440,7 @@ namespace Welririx.CDR.Planning {
 								int i = accessPath.LastIndexOf("/");
 								accessPath = accessPath.Remove(i,accessPath.Length-i);
 								if(CurrentUser.HaveAccRight(accessPath+"/Delete", "CDR/Planning/Status Codes/Inspection/Inspection Detail/Delete/Status/"+ l_objInspDetail.Inspection.PlanningApplication.PlanApplicationStatus.Code)) {
+									gs.DeletedKeys = new ArrayList { l_key };
 									l_result += base.DeleteGridRows(gs);
 								} else {
 									this.SetValidationMessage(gs.ID,"User does not have access to delete " + l_objInspDetail.InspectionDetailType.Description + " inspection details.");

@@ -100,13 +100,13 @@ namespace Welririx.CDR.Planning
         public Result UpdateToDoListGrid ( string gridId, GridState gstate, IAccessUser user, StringDictionary parameters )
         {
             DataTablePager table;
-			ReturnDataTable(user.Employee.EmployeeID, out table);
+			Result result = ReturnDataTable(user.Employee.EmployeeID, out table);
 
-            if ( gstate != null)
+            if ( gstate != null && result.IsSuccess)
             {
                 gstate.AddData ( table, false );
             }
-            return Result.Success;
+            return result;
         }
         #endregion // UpdateToDoListGrid
 

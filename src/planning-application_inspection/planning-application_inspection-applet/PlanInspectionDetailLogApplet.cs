@@ -1,5 +1,6 @@
 using System;
 using Welririx.Core;
+using Welririx.Core.ExceptionManager;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
 using Welririx.UI.Web;
@@ -77,13 +78,15 @@ namespace Welririx.CDR.Planning
                     }
                     
 
-					OpenWindow(PagePath + "/PlanInspectionDetailLog.aspx", 673, 536);
+					if (result.IsSuccess)
+						OpenWindow(PagePath + "/PlanInspectionDetailLog.aspx", 673, 536);
 
 				}
 			}
 			catch( Exception e )
 			{
 				OpenErrorBox ( e );
+				result = new Result((long)UserExceptions.UnKnownError, ResultSeverity.Error, e.Message, e);
 			}
 			return result;	
 		}

@@ -199,7 +199,7 @@ namespace Welririx.CDR.Planning
 						{
 							filterNameIDBOpColl.Add(new IDOperativeByCommonID("CDR.Planning", dataAlias + ".FilterGroup.Name", ComparisonOperator.Equals, oFilterGroup.Name));
 						}
-						dbOperatives.Add(new IDOpNestCollection(filterNameIDBOpColl, Concatinator.And, Concatinator.Or));
+						dbOperatives.Add(new IDOpNestCollection(filterNameIDBOpColl, Concatinator.Or, Concatinator.Or));
 						if (objInsResult != null && (objInsResult.Code.Length > 0 && !objInsResult.Code.Equals(" ")))
 							dbOperatives.Add(new IDOperativeByCommonID("CDR.Planning", dataAlias + "." + collName + ".Code", ComparisonOperator.Like, objInsResult.Code));
 						if ((objInsResult.Description != null && objInsResult.Description.Length > 0) && !objInsResult.Description.Equals(" "))
@@ -224,8 +224,9 @@ namespace Welririx.CDR.Planning
 						{
 							IInspectionResult tempInspRes		= (IInspectionResult)NewComponent("Welririx.CDR.Planning.InspectionResult", CurrentUser);
 							tempInspRes.Code					= oInspResGroupLink.InspectionResult.Code;
-							result								+= tempInspRes.LoadByKey();
-							if (result.IsSuccess && !result.IsNoDataFound)
+							Result loaded						= tempInspRes.LoadByKey();
+							result								+= loaded;
+							if (loaded.IsSuccess && !loaded.IsNoDataFound)
 							{
 								oInspResults.FindByKey(tempInspRes.Code, ref currentInspectionResult);
 								if (currentInspectionResult == null)
@@ -270,7 +271,7 @@ namespace Welririx.CDR.Planning
 		public Result OnInspectionResultSelect()
 		{
 			Result result																					= Result.Success;
-			string decoratedName																			= "gInspResult";
+			string decoratedName																			= GetDecoratedName("gInspResult");
 			if (decoratedName != null)
 			{
 				GridState gs																				= GetControlValue(decoratedName) as GridState;
@@ -290,21 +291,26 @@ namespace Welririx.CDR.Planning
 			if (gs == null || gs.DeletedKeys.Count == 0)
 				return new Result(100, ResultSeverity.Severe, "Could not find grid or grids deleted keys in control list");
 
-			string inspResult																				= (string)gs.DeletedKeys[0];
-			if (inspResult != null && inspResult.Length > 0 && inspResult.CompareTo(" ") != 0)
+			// every code marked for deletion is checked; the first one in use stops the delete
+			foreach (string inspResult in gs.DeletedKeys)
 			{
-				IInspectionCollection inspectionList														= (IInspectionCollection)NewComponent("Welririx.CDR.Planning.InspectionCollection");
-				if (inspectionList != null)
+				if (inspResult != null && inspResult.Length > 0 && inspResult.CompareTo(" ") != 0)
 				{
-					IDBOperativeCollection dbJoins															= new DBOperativeCollection();
-					IDBOperativeCollection dbWheres															= new DBOperativeCollection();
-					if (dbJoins != null && dbWheres != null)
-					{  
-						dbJoins.Add(new IDOperative("CDR.Planning", "PLANINSP"));
-						dbWheres.Add(new IDOpFreeForm(" PLANINSP.RESULT = '" + inspResult.Replace("'", "''") + "'"));
-						result																				= inspectionList.Load(dbJoins, dbWheres);
+					IInspectionCollection inspectionList														= (IInspectionCollection)NewComponent("Welririx.CDR.Planning.InspectionCollection");
+					if (inspectionList != null)
+					{
+						IDBOperativeCollection dbJoins															= new DBOperativeCollection();
+						IDBOperativeCollection dbWheres															= new DBOperativeCollection();
+						if (dbJoins != null && dbWheres != null)
+						{  
+							dbJoins.Add(new IDOperative("CDR.Planning", "PLANINSP"));
+							dbWheres.Add(new IDOpFreeForm(" PLANINSP.RESULT = '" + inspResult.Replace("'", "''") + "'"));
+							result																				= inspectionList.Load(dbJoins, dbWheres);
+						}
 					}
 				}
+				if (!result.IsNoDataFound)
+					break;
 			}
 			return result;
 		}

@@ -5,6 +5,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Web.UI;
 using Welririx.Core;
+using Welririx.Core.ExceptionManager;
 using Welririx.UI;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
@@ -85,6 +86,7 @@ namespace Welririx.CDR.Planning
 			catch (Exception ex)
 				{
 				OpenErrorBox(ex);
+				res = new Result((long)UserExceptions.UnKnownError, ResultSeverity.Error, ex.Message, ex);
 				}
 			return res;
 			}

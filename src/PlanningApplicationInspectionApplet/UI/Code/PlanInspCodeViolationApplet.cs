@@ -593,23 +593,23 @@ namespace Welririx.CDR.Planning
           {
             DBOperativeCollection oWhere = new DBOperativeCollection();
             oWhere.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".EffectiveDate", ComparisonOperator.Is, "null"));
-            oWhere.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".EffectiveDate", ComparisonOperator.GreaterThanEqual, ServerApplication.GetDateToday()));
-            coll.Add(new IDOpNestCollection(oWhere, Concatinator.And, Concatinator.End));
+            oWhere.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".EffectiveDate", ComparisonOperator.LessThanOrEqualTo, ServerApplication.GetDateToday()));
+            coll.Add(new IDOpNestCollection(oWhere, Concatinator.Or, Concatinator.End));
 
             DBOperativeCollection oWhere1 = new DBOperativeCollection();
             oWhere1.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".ExpireDate", ComparisonOperator.Is, "null"));
-            oWhere1.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".ExpireDate", ComparisonOperator.LessThan, ServerApplication.GetDateToday()));
-            coll.Add(new IDOpNestCollection(oWhere1, Concatinator.And, Concatinator.End));
+            oWhere1.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".ExpireDate", ComparisonOperator.GreaterThan, ServerApplication.GetDateToday()));
+            coll.Add(new IDOpNestCollection(oWhere1, Concatinator.Or, Concatinator.End));
 
             DBOperativeCollection oWhere2 = new DBOperativeCollection();
             oWhere2.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".CodeViolationGroup.EffectiveDate", ComparisonOperator.Is, "null"));
-            oWhere2.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".CodeViolationGroup.EffectiveDate", ComparisonOperator.GreaterThanEqual, ServerApplication.GetDateToday()));
-            coll.Add(new IDOpNestCollection(oWhere2, Concatinator.And, Concatinator.End));
+            oWhere2.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".CodeViolationGroup.EffectiveDate", ComparisonOperator.LessThanOrEqualTo, ServerApplication.GetDateToday()));
+            coll.Add(new IDOpNestCollection(oWhere2, Concatinator.Or, Concatinator.End));
 
             DBOperativeCollection oWhere3 = new DBOperativeCollection();
             oWhere3.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".CodeViolationGroup.ExpireDate", ComparisonOperator.Is, "null"));
-            oWhere3.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".CodeViolationGroup.ExpireDate", ComparisonOperator.LessThan, ServerApplication.GetDateToday()));
-            coll.Add(new IDOpNestCollection(oWhere3, Concatinator.And, Concatinator.End));
+            oWhere3.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".CodeViolationGroup.ExpireDate", ComparisonOperator.GreaterThan, ServerApplication.GetDateToday()));
+            coll.Add(new IDOpNestCollection(oWhere3, Concatinator.Or, Concatinator.End));
           }
 
           IInspection appSession = (IInspection)CompList.GetByID(m_APPL);
@@ -630,13 +630,13 @@ namespace Welririx.CDR.Planning
             {
               DBOperativeCollection oWhere = new DBOperativeCollection();
               oWhere.Add(new IDOperativeByCommonID(strNest, applName + "TypeCodeViolationGroup.EffectiveDate", ComparisonOperator.Is, "null"));
-              oWhere.Add(new IDOperativeByCommonID(strNest, applName + "TypeCodeViolationGroup.EffectiveDate", ComparisonOperator.GreaterThanEqual, ServerApplication.GetDateToday()));
-              where.Add(new IDOpNestCollection(oWhere, Concatinator.And, Concatinator.End));
+              oWhere.Add(new IDOperativeByCommonID(strNest, applName + "TypeCodeViolationGroup.EffectiveDate", ComparisonOperator.LessThanOrEqualTo, ServerApplication.GetDateToday()));
+              where.Add(new IDOpNestCollection(oWhere, Concatinator.Or, Concatinator.End));
 
               DBOperativeCollection oWhere1 = new DBOperativeCollection();
               oWhere1.Add(new IDOperativeByCommonID(strNest, applName + "TypeCodeViolationGroup.ExpireDate", ComparisonOperator.Is, "null"));
-              oWhere1.Add(new IDOperativeByCommonID(strNest, applName + "TypeCodeViolationGroup.ExpireDate", ComparisonOperator.LessThan, ServerApplication.GetDateToday()));
-              where.Add(new IDOpNestCollection(oWhere1, Concatinator.And, Concatinator.End));
+              oWhere1.Add(new IDOperativeByCommonID(strNest, applName + "TypeCodeViolationGroup.ExpireDate", ComparisonOperator.GreaterThan, ServerApplication.GetDateToday()));
+              where.Add(new IDOpNestCollection(oWhere1, Concatinator.Or, Concatinator.End));
             }
 
 
@@ -656,7 +656,7 @@ namespace Welririx.CDR.Planning
                     OpenMessageBox("Unable to Generate Schema.");
 
                 warningResult = oCodeVioGrouDataSource.Init(oSchema, CurrentUser.GetProvider());
-                if (result.IsSuccess)
+                if (warningResult.IsSuccess)
                 {
                     DataSetPager dsp = null;
                     warningResult = oCodeVioGrouDataSource.Select_AsSingleTable(columns, where, null, ref dsp);
@@ -670,7 +670,7 @@ namespace Welririx.CDR.Planning
                             
                             where.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".CodeViolationGroup.Code", ComparisonOperator.Equal, sCode));
                         }
-                        coll.Add(new IDOpNestCollection(where, Concatinator.And, Concatinator.End));
+                        coll.Add(new IDOpNestCollection(where, Concatinator.Or, Concatinator.End));
                     }
                     else //Error accessing data, set the where clause false so the code violations list is empty
                     {

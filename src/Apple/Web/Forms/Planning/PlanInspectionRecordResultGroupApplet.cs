@@ -1007,6 +1007,7 @@ namespace Welririx.CDR.Planning
                                             !(bool)output)
                                         {
                                             stListFormat += " " + insp.InspectionKey + " ";
+                                            continue;
                                         }
                                     }
                                 }

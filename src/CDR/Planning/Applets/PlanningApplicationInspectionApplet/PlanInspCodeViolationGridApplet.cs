@@ -99,7 +99,7 @@ namespace Welririx.CDR.Planning
                     // not reload into the collection if loaded again
                     IInspection Insp = (IInspection)CompList.GetByID(m_PlanInsp);
                     ((IReadOnlyComponent)Insp).Clear();
-                    ((IInspectionCodeViolationCollectionBase)Insp.InspectionCodeViolations).Inspection = ((Int32)key);
+                    Insp.InspectionKey = (Int32)key;
                     result = ((IComponent)Insp).LoadByKey();
                 }
             }

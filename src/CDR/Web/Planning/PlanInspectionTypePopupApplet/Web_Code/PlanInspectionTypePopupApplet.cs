@@ -48,7 +48,7 @@ namespace Welririx.CDR.Planning {
         }
 
         protected override Result InitialLoad() {
-            int appTypeKey = (int)VContext.Session[SessionApplTypeKey];
+            int appTypeKey = (int)(VContext.Session[SessionApplTypeKey] ?? 1);
             if (appTypeKey == 1) {
                 GridColumn gcAppType = (GridColumn)FindControl("gcApplicationType");
                 if (gcAppType != null)
@@ -120,7 +120,7 @@ namespace Welririx.CDR.Planning {
         protected override Result PerformSearch(DBOperativeCollection wheres, bool substitute) {
             Result result = Result.Success;
             int processStateKey = 1;
-            int appTypeKey = (int)VContext.Session[SessionApplTypeKey];
+            int appTypeKey = (int)(VContext.Session[SessionApplTypeKey] ?? 1);
 
             if (GetStateValue("ProcessStateKey") != null)
                 processStateKey = (int)GetStateValue("ProcessStateKey");
@@ -180,7 +180,7 @@ namespace Welririx.CDR.Planning {
                 oResult += RemoveTypesWithoutAccess(ref table);
 
             if (MustHaveApplicationType) {
-                int appTypeKey = (int)VContext.Session[SessionApplTypeKey];
+                int appTypeKey = (int)(VContext.Session[SessionApplTypeKey] ?? 1);
 
                 if (appTypeKey <= 1)
                     table.Rows.Clear();

@@ -321,7 +321,7 @@ namespace Welririx.CDR.Planning
 					IInspection ap =(IInspection) CompList.GetByID(m_PlanInsp);
 					if (ap != null && ap.InspectionKey > 1)
 						{
-						ap.LoadByKey();
+						res += ap.LoadByKey();
 						GridState gs1 = (GridState)this.GetControlValue(strGridInsp);
 						if (gs1 != null)
 							gs1.Refresh(true);
@@ -383,9 +383,9 @@ namespace Welririx.CDR.Planning
 				{
 				sGridName = (string)g;
 				if (sGridName.EndsWith(sGridID))
-					break;
+					return sGridName;
 				}
-			return sGridName;
+			return null;
 			}
 		private Result SetAccessIdsFromInspType()
 			{
