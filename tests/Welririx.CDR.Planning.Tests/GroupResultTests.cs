@@ -26,6 +26,19 @@ namespace Welririx.CDR.Planning.Tests
 			return host;
 		}
 
+		// REINSP for the two inspections, the re-inspection assigned to INSP02 on the date, OK.
+		private static AppletHost ReInspect(int first, int second, string date)
+		{
+			AppletHost host = OpenGroup("inspector", first, second);
+			host.SetValue("ebInspResult", "REINSP");
+			host.Press("nbSave");
+			Assert.EndsWith("/PlanReInspection.aspx", host.View);
+			host.SetValue("EBAssignedTo", "INSP02");
+			host.SetValue("EBScheduledDateTime", date);
+			host.Press("btnOK");
+			return host;
+		}
+
 		private static object[] Keys(AppletHost host, string grid)
 		{
 			return host.Grid(grid).Rows.Select(r => r.Key).ToArray();
@@ -109,13 +122,7 @@ namespace Welririx.CDR.Planning.Tests
 		{
 			int first = Site.NewAssignedInspection("SITE");
 			int second = Site.NewAssignedInspection("SITE");
-			AppletHost host = OpenGroup("inspector", first, second);
-			host.SetValue("ebInspResult", "REINSP");
-			host.Press("nbSave");
-			Assert.EndsWith("/PlanReInspection.aspx", host.View);
-			host.SetValue("EBAssignedTo", "INSP02");
-			host.SetValue("EBScheduledDateTime", "2027-01-05 09:00");
-			host.Press("btnOK");
+			AppletHost host = ReInspect(first, second, "2027-01-05 09:00");
 			Assert.Null(host.Current);
 			foreach (int key in new[] { first, second })
 			{
@@ -144,13 +151,8 @@ namespace Welririx.CDR.Planning.Tests
 		{
 			int first = Site.NewAssignedInspection("SITE");
 			int second = Site.NewAssignedInspection("SITE");
-			AppletHost host = OpenGroup("inspector", first, second);
-			host.SetValue("ebInspResult", "REINSP");
-			host.Press("nbSave");
-			host.SetValue("EBAssignedTo", "INSP02");
 			// a Saturday: SITE inspections are scheduled on weekdays only
-			host.SetValue("EBScheduledDateTime", "2027-01-02 09:00");
-			host.Press("btnOK");
+			AppletHost host = ReInspect(first, second, "2027-01-02 09:00");
 			Assert.Contains("These inspections cannot be scheduled on that date:  " + first + "  " + second + " ", host.Messages);
 			Assert.All(new[] { first, second }, k => Assert.Equal("", Site.Reloaded(k).InspectionResult.Code.Trim()));
 		}
