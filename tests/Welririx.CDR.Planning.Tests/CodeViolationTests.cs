@@ -8,8 +8,8 @@ using Xunit;
 
 namespace Welririx.CDR.Planning.Tests
 {
-	/// <summary>The code-violation grid (J9), recording and editing violations (J10), their status (J12) and the event
-	/// log (J13), contained in the viewer's tabs, through the runtime.</summary>
+	/// <summary>The code-violation grid, recording and editing violations, their status and the event
+	/// log, contained in the viewer's tabs, through the runtime.</summary>
 	public class CodeViolationTests
 	{
 		private const string Grid = "gInspCodeViols";

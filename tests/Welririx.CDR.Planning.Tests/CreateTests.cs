@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Welririx.CDR.Planning.Tests
 {
-	/// <summary>Creating an inspection (J7) and picking its type (J18) through the runtime.</summary>
+	/// <summary>Creating an inspection and picking its type through the runtime.</summary>
 	public class CreateTests
 	{
 		private const string Create = "Welririx.CDR.Planning.CreatePlanInspectionApplet";

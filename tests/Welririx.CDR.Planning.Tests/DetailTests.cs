@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Welririx.CDR.Planning.Tests
 {
-	/// <summary>The inspection detail viewer (J15) and the detail log (J14), through the runtime.</summary>
+	/// <summary>The inspection detail viewer and the detail log, through the runtime.</summary>
 	public class DetailTests
 	{
 		private const string DetailViewer = "Welririx.CDR.Planning.PlanInspectionViewerDetailApplet";

@@ -7,8 +7,8 @@ using Xunit;
 
 namespace Welririx.CDR.Planning.Tests
 {
-	/// <summary>Recording one result for several inspections (J6), the group's code violations (J11) and the result-code
-	/// popup (J19), through the runtime.</summary>
+	/// <summary>Recording one result for several inspections, the group's code violations and the result-code
+	/// popup, through the runtime.</summary>
 	public class GroupResultTests
 	{
 		private const string Group = "Welririx.CDR.Planning.PlanInspectionRecordResultGroupApplet";
@@ -208,7 +208,7 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.Empty(Keys(host, "gInspCodeViols"));
 			Assert.Equal("CORR", Violations(withViolation).Single().ViolationStatus.Code);
 
-			// the violations found at this group's inspections (J11)
+			// the violations found at this group's inspections
 			host.Press("nbNewViolations");
 			host.GridAdd("gInspCodeViols");
 			Assert.EndsWith("/PlanInspCodeViolation.aspx", host.View);

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Welririx.CDR.Planning.Tests
 {
-	/// <summary>The record-result search (J2) and recording one inspection's result (J5), through the runtime.</summary>
+	/// <summary>The record-result search and recording one inspection's result, through the runtime.</summary>
 	public class RecordResultTests
 	{
 

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Welririx.CDR.Planning.Tests
 {
-	/// <summary>Searching for inspections to schedule (J3) and scheduling several at once (J4), through the runtime.</summary>
+	/// <summary>Searching for inspections to schedule and scheduling several at once, through the runtime.</summary>
 	public class ScheduleTests
 	{
 		private const string ScheduleSearch = "Welririx.CDR.Planning.PlanInspectionScheduleSearchApplet";

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Welririx.CDR.Planning.Tests
 {
-	/// <summary>The inspection viewer (J8) and the popups it opens (J16, J17), through the runtime.</summary>
+	/// <summary>The inspection viewer and the popups it opens, through the runtime.</summary>
 	public class ViewerTests
 	{
 		private const string Viewer = "Welririx.CDR.Planning.PlanInspectionViewerApplet";

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Welririx.CDR.Planning.Tests
 {
-	/// <summary>The start page's widgets: the inspection calendar (J20) and the to-do list (J21), through their applets as the host calls them.</summary>
+	/// <summary>The start page's widgets: the inspection calendar and the to-do list, through their applets as the host calls them.</summary>
 	public class WidgetTests
 	{
 		private static StartPageApplet StartPage(out AppletHost host)
