@@ -182,8 +182,7 @@ namespace Welririx.Core.Business
 		public virtual Result Add()
 		{
 			Dictionary<string, object> row = ToRow();
-			int key = MemoryDatabase.Insert(Table, KeyField, row);
-			PrimaryKey = key;
+			PrimaryKey = MemoryDatabase.Insert(Table, KeyField, row);
 			m_Original = row;
 			IsLoaded = true;
 			LastModifiedDateTime = DateTime.Now;
@@ -367,8 +366,7 @@ namespace Welririx.Core.Business
 			if (!m_Children.TryGetValue(name, out children))
 			{
 				children = ComponentRegistry.Create(typeof(T), User);
-				PropertyInfo parent = children.GetType().GetProperty("ParentField");
-				parent.SetValue(children, parentField);
+				children.GetType().GetProperty("ParentField").SetValue(children, parentField);
 				children.PrimaryKey = Key;
 				if (Key > 1)
 				{
@@ -406,16 +404,16 @@ namespace Welririx.Core.Business
 		/// <summary>The column properties: the entity's own writable values, not the framework's.</summary>
 		internal IEnumerable<PropertyInfo> Scalars()
 		{
-			return Entity().Where(p => IsScalar(p.PropertyType));
+			return EntityProperties().Where(p => IsScalar(p.PropertyType));
 		}
 
 		internal IEnumerable<PropertyInfo> References()
 		{
-			return Entity().Where(p => typeof(Component).IsAssignableFrom(ComponentRegistry.ClassOf(p.PropertyType) ?? typeof(object))
+			return EntityProperties().Where(p => typeof(Component).IsAssignableFrom(ComponentRegistry.ClassOf(p.PropertyType) ?? typeof(object))
 				&& !typeof(IEnumerable).IsAssignableFrom(p.PropertyType));
 		}
 
-		private IEnumerable<PropertyInfo> Entity()
+		private IEnumerable<PropertyInfo> EntityProperties()
 		{
 			return GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
 				.Where(p => p.CanWrite && p.CanRead && p.GetIndexParameters().Length == 0 && p.DeclaringType != typeof(Component)

@@ -996,7 +996,6 @@ namespace Welririx.Search
 		// The grid's collection (by its moniker) loaded with the wheres, as a table of the grid's columns.
 		private Result Search(ControlInfo grid, DBOperativeCollection wheres, out DataTablePager table)
 		{
-			Result result = Result.Success;
 			table = null;
 			if (string.IsNullOrEmpty(grid.Moniker))
 			{
@@ -1013,7 +1012,7 @@ namespace Welririx.Search
 				return loaded;
 			}
 			table = Binding.Table((IEnumerable)collection, grid.Columns);
-			return result;
+			return Result.Success;
 		}
 
 		#endregion

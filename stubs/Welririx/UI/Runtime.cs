@@ -610,7 +610,7 @@ namespace Welririx.UI.Web
 			return best;
 		}
 
-		// 3: same type, 2: assignable, 1: converted from text or a number; -1: does not fit.
+		// 3: same type, 2: assignable (or null), 1: taken as object or an enum parsed from text, 0: converted from text or a number; -1: does not fit.
 		private static int Fit(Type type, object arg, out object value)
 		{
 			value = arg;

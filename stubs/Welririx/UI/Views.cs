@@ -958,10 +958,9 @@ namespace Welririx.UI.Web
 		// grid's zoom link, Add, Delete or row Edit, a tab pane's tab.
 		private Result Event(string source)
 		{
-			Result result = Result.Success;
 			if (string.IsNullOrEmpty(source))
 			{
-				return result;
+				return Result.Success;
 			}
 			int at;
 			if ((at = source.IndexOf(ZoomSuffix, StringComparison.Ordinal)) > 0)
@@ -1317,10 +1316,9 @@ namespace Welririx.UI.Web
 			{
 				if (run.Applet != null && run.m_Instance.IsOpen)
 				{
-					ViewRun current = run;
 					Guard(() =>
 					{
-						current.Applet.RunSaveStateSettings(true);
+						run.Applet.RunSaveStateSettings(true);
 						return Result.Success;
 					});
 				}
