@@ -89,9 +89,9 @@ namespace Welririx.CDR.Planning
 		
 		#region Web Form Designer generated code
 		
-		/// summary
+		/// <summary>
 		///         Raises OnInit event.
-		///     /summary
+		///     </summary>
 		protected override void OnInit(System.EventArgs e)
 		{
 			//
@@ -101,10 +101,10 @@ namespace Welririx.CDR.Planning
 			base.OnInit(e);
 		}
 		
-		/// summary
+		/// <summary>
 		///         Required method for Designer support - do not modify
 		///         the contents of this method with the code editor.
-		///     /summary
+		///     </summary>
 		private void InitializeComponent()
 		{
 			this.Load += new System.EventHandler(this.Page_Load);

@@ -42,7 +42,6 @@ namespace Welririx.CDR.Planning {
 		protected bool HasAsset {
 			get {
 				if (GetStateValue("HasAsset") == null) {
-					Result l_oResult = Result.Success;
 					ITemplateSetup l_TemplateSetup = NewComponent<ITemplateSetup>();
 					l_TemplateSetup.CDRProductFamily = Welririx.CDR.CDRProductFamily.Planning;
 					l_TemplateSetup.LoadByKey();
@@ -114,8 +113,7 @@ namespace Welririx.CDR.Planning {
 			if(HasEditAccess) {
 				l_result = base.InfoEditButtonClicked(editID);
 			} else {
-				string errorString = "NoEditAccess";
-				string noEditAccessMsg = this.LoadLocalString(errorString);
+				string noEditAccessMsg = this.LoadLocalString("NoEditAccess");
 				l_result = base.OpenMessageBox(noEditAccessMsg);
 			}
 			return l_result;				
@@ -223,7 +221,7 @@ namespace Welririx.CDR.Planning {
 			l_oResult = InitView();
 
 			// CSBR 125080 (Determine if the first item is what the user wants to see, if the initView was called from the StatusCheckGrid)
-			if (this.VContext.SourceID != null && this.VContext.SourceID != null && this.VContext.SourceID.Contains("gInspStatus")) {
+			if (this.VContext.SourceID != null && this.VContext.SourceID.Contains("gInspStatus")) {
 				this.SaveStateValue("IsCheckStatusGrid", true);
 			}
 
@@ -273,9 +271,9 @@ namespace Welririx.CDR.Planning {
 
 				ITemplateSetup l_tmpl = (ITemplateSetup)NewComponent("Welririx.CDR.TemplateSetup",Context.CurrentUser);
 				if (l_tmpl != null) {
-					((IComponent)l_tmpl).PrimaryKey = CDRProductFamily.Planning;
-					((IComponent)l_tmpl).LoadByKey();
-					CompList.Add((IComponent)l_tmpl, m_TMPL);
+					l_tmpl.PrimaryKey = CDRProductFamily.Planning;
+					l_tmpl.LoadByKey();
+					CompList.Add(l_tmpl, m_TMPL);
 				}
 			}
 			return l_oResult;
@@ -379,7 +377,7 @@ namespace Welririx.CDR.Planning {
 			IInspection l_Inspection = (IInspection)CompList.GetByID("Inspection");
 
 			if(l_Inspection != null) {
-				if(l_Inspection.ScheduledDateTime != (DateTime)((IComponent)l_Inspection).GetOriginalDataValue("ScheduledDateTime")) {
+				if(l_Inspection.ScheduledDateTime != (DateTime)l_Inspection.GetOriginalDataValue("ScheduledDateTime")) {
 					l_oResult = l_Inspection.CheckScheduleCondition();
 				}
 				
@@ -504,7 +502,7 @@ namespace Welririx.CDR.Planning {
 
 			// Need to load the inspection and parcel if neccessary.
 			if(!l_Inspection.IsLoaded)
-				((IComponent)l_Inspection).LoadByKey();
+				l_Inspection.LoadByKey();
 
 			l_nParcelKey = l_Inspection.PlanningApplication.Parcel.ParcelKey;
 
@@ -533,7 +531,7 @@ namespace Welririx.CDR.Planning {
 
 			// Need to load the inspection and parcel if neccessary.
 			if(!l_Inspection.IsLoaded)
-				((IComponent)l_Inspection).LoadByKey();
+				l_Inspection.LoadByKey();
 
 			l_nPropertyKey = l_Inspection.PlanningApplication.Property.PropertyKey;
 
@@ -585,11 +583,11 @@ namespace Welririx.CDR.Planning {
 
 				if(IsZoomView) {
 					// Call the child applet.
-					CallChildApplet("Welririx.CDR.Planning.PlanInspectionRecordResultApplet", new EventDelegate(ReloadInfoViewer), (int)l_Inspection.InspectionKey, true);
+					CallChildApplet("Welririx.CDR.Planning.PlanInspectionRecordResultApplet", new EventDelegate(ReloadInfoViewer), l_Inspection.InspectionKey, true);
 				}
 				else {
 					// Call the child applet.
-					CallChildApplet("Welririx.CDR.Planning.PlanInspectionRecordResultApplet", new EventDelegate(ReloadInfoViewer), (int)l_Inspection.InspectionKey);
+					CallChildApplet("Welririx.CDR.Planning.PlanInspectionRecordResultApplet", new EventDelegate(ReloadInfoViewer), l_Inspection.InspectionKey);
 				}
 			}
 
@@ -640,7 +638,7 @@ namespace Welririx.CDR.Planning {
 					l_Inspection.ScheduledBy = l_DBInspection.ScheduledBy;
 					l_Inspection.ScheduledDateTime = l_DBInspection.ScheduledDateTime;
 					l_Inspection.TimePreference = l_DBInspection.TimePreference;
-					((IComponent)l_Inspection).LastModifiedDateTime = ((IComponent)l_DBInspection).LastModifiedDateTime;
+					l_Inspection.LastModifiedDateTime = l_DBInspection.LastModifiedDateTime;
 				}	
 			}
 			
@@ -674,7 +672,7 @@ namespace Welririx.CDR.Planning {
 			if(l_Inspection != null && l_Inspection.PlanningApplication.PlanningApplicationKey > 1) {
 
 				// Call the child applet.
-				CallChildApplet("Welririx.CDR.Planning.PlanApplicationViewerApplet", null, (int)l_Inspection.PlanningApplication.PlanningApplicationKey);
+				CallChildApplet("Welririx.CDR.Planning.PlanApplicationViewerApplet", null, l_Inspection.PlanningApplication.PlanningApplicationKey);
 			}
 
 			return l_oResult;
@@ -801,10 +799,10 @@ namespace Welririx.CDR.Planning {
 
 		public Result OnAddInspectionDetail() {
 			Result l_Result = Result.Success;
-			IInspectionType l_ApType = ((IInspection)CompList.GetByID("Inspection")).InspectionType;
-			if(l_ApType != null) {
+			IInspectionType l_InspType = ((IInspection)CompList.GetByID("Inspection")).InspectionType;
+			if(l_InspType != null) {
 				VContext.Session[this.SessionPopupSource] = VContext.SourceID;			
-				l_Result = CallChildApplet(PlanInspectionViewerApplet.InspectionDetailsPopupAppletMoniker, new EventDelegate(this.OnInspectionDetailPopupClosed), l_ApType.InspectionTypeKey, true);
+				l_Result = CallChildApplet(PlanInspectionViewerApplet.InspectionDetailsPopupAppletMoniker, new EventDelegate(this.OnInspectionDetailPopupClosed), l_InspType.InspectionTypeKey, true);
 			}
 			return l_Result;
 		}
@@ -814,15 +812,15 @@ namespace Welririx.CDR.Planning {
 			
 			GridState l_gsDetails= FindGridState("gridInspectionDetails");
 			if(l_gsDetails != null) {
-				if((int)val.Length>2 && val[2].ToString().Length>0) {
+				if(val.Length>2 && val[2].ToString().Length>0) {
 
 					bool Found = false;
 					int DetailTypeKey = int.Parse(val[2].ToString());
 
 					IInspection l_objInspection = (IInspection)CompList.GetByID("Inspection");
 
-					foreach(IInspectionDetail l_oInsp in l_objInspection.InspectionDetails) {
-						if(l_oInsp.InspectionDetailType.InspectionDetailTypeKey == DetailTypeKey) {
+					foreach(IInspectionDetail l_oDetail in l_objInspection.InspectionDetails) {
+						if(l_oDetail.InspectionDetailType.InspectionDetailTypeKey == DetailTypeKey) {
 							Found = true;
 							break;
 						}
@@ -861,7 +859,7 @@ namespace Welririx.CDR.Planning {
 			GridState l_gsDetails= FindGridState("gridApplicationDetails");
 			if(l_gsDetails != null) {
 				
-				if((int)val.Length>2 && val[2].ToString().Length>0) {
+				if(val.Length>2 && val[2].ToString().Length>0) {
 
 					bool Found = false;
 					int DetailTypeKey = int.Parse(val[2].ToString());
@@ -905,8 +903,8 @@ namespace Welririx.CDR.Planning {
 			//We need to clear out the SameTripInspection value so that the user doesn't get asked to synch up records
 			object[] l_OpenWindow = new object[]{true};
 			try {
-				object oRentedHomePopupValue = this.GetControlValueContaining("ebInspSameTripInsp");
-				if (oRentedHomePopupValue != null && Converter.CastToString(oRentedHomePopupValue).Length > 0 && int.Parse(Converter.CastToString(oRentedHomePopupValue)) == 1) {
+				object oSameTripInspValue = this.GetControlValueContaining("ebInspSameTripInsp");
+				if (oSameTripInspValue != null && Converter.CastToString(oSameTripInspValue).Length > 0 && int.Parse(Converter.CastToString(oSameTripInspValue)) == 1) {
 					this.SetControlValueContaining("ebInspSameTripInsp", "");
 				}
 			}
@@ -925,11 +923,11 @@ namespace Welririx.CDR.Planning {
 			if (info != null && info.Length > 0 && info[0] is GridState) {
 				if (VContext.Session[this.SessionPopupSource] != null) {
 					this.PerformToWindow = false;
-					string l_sCalendarParameterID = (string)VContext.Session[SessionPopupSource];
+					string l_sSourceName = (string)VContext.Session[SessionPopupSource];
 					VContext.Session.Remove(this.SessionPopupSource);
 					GridState gridState = info[0] as GridState;
 					if (gridState.SelectedKey != null) {
-						return SetControlValue(l_sCalendarParameterID, Converter.CastToString(gridState.SelectedKey));
+						return SetControlValue(l_sSourceName, Converter.CastToString(gridState.SelectedKey));
 					}
 				}
 			} else if (info != null && info.Length > 0 && VContext.Session[this.SessionPopupSource] != null) {
@@ -1417,17 +1415,17 @@ namespace Welririx.CDR.Planning {
 			IInspection l_objInspection = (IInspection)CompList.GetByID(m_Inspection);
 			if(l_objInspection != null && l_objInspection.PlanningApplication.ProcessState.ProcessStateKey > 1) {
 				
-				IConstraint l_ConstraintShowCalcValuationControl = (IConstraint)ServerApplication.NewComponent("Welririx.CDR.Planning.Constraint",null,this.CurrentUser);
-				if (l_ConstraintShowCalcValuationControl != null) {
-					Welririx.Core.Data.DBOperativeCollection l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
+				IConstraint l_Constraint = (IConstraint)ServerApplication.NewComponent("Welririx.CDR.Planning.Constraint",null,this.CurrentUser);
+				if (l_Constraint != null) {
+					Welririx.Core.Data.DBOperativeCollection l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
 					if (loadingPage == "PlanInspViewerInfoTab") {
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.CalculatedValuation));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
-						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_ConstraintShowCalcValuationControl.Setting != CDRConstraintsEnum.DoNotShow) {
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.CalculatedValuation));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
+						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_Constraint.Setting != CDRConstraintsEnum.DoNotShow) {
 							EditBox l_ebCalcValuation = (EditBox)FindControl(GetDecoratedName("ebCalculatedValuation"));
 							if (l_ebCalcValuation != null) {
-								switch (l_ConstraintShowCalcValuationControl.Setting) {
+								switch (l_Constraint.Setting) {
 									case CDRConstraintsEnum.Hide:
 										l_ebCalcValuation.Visible = false;
 										break;
@@ -1438,15 +1436,15 @@ namespace Welririx.CDR.Planning {
 							}
 						}
 						//READ ONLY DECLARED VALUATION
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.DeclaredValuation));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
-						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_ConstraintShowCalcValuationControl.Setting != CDRConstraintsEnum.DoNotShow) {
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.DeclaredValuation));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
+						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_Constraint.Setting != CDRConstraintsEnum.DoNotShow) {
 							EditBox l_ebDeclaredValuation = (EditBox)FindControl(GetDecoratedName("ebDeclaredValuation"));
 							if (l_ebDeclaredValuation != null) {
-								switch (l_ConstraintShowCalcValuationControl.Setting) {
+								switch (l_Constraint.Setting) {
 									case CDRConstraintsEnum.Hide:
 										l_ebDeclaredValuation.Visible = false;
 										break;
@@ -1457,26 +1455,26 @@ namespace Welririx.CDR.Planning {
 							}
 						}
 						//READ ONLY SIZEAREA AND UOM
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.AreaMeasure));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
-						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_ConstraintShowCalcValuationControl.Setting != CDRConstraintsEnum.DoNotShow) {
-							EditBox l_ebDeclaredValuation = (EditBox)FindControl(GetDecoratedName("ebSizeArea"));
-							if (l_ebDeclaredValuation != null) {
-								switch (l_ConstraintShowCalcValuationControl.Setting) {
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.AreaMeasure));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
+						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_Constraint.Setting != CDRConstraintsEnum.DoNotShow) {
+							EditBox l_ebSizeArea = (EditBox)FindControl(GetDecoratedName("ebSizeArea"));
+							if (l_ebSizeArea != null) {
+								switch (l_Constraint.Setting) {
 									case CDRConstraintsEnum.Hide:
-										l_ebDeclaredValuation.Visible = false;
+										l_ebSizeArea.Visible = false;
 										break;
 									case CDRConstraintsEnum.ReadOnly:
-										l_ebDeclaredValuation.Enabled = false;
+										l_ebSizeArea.Enabled = false;
 										break;
 								}
 							}
 							EditBox l_UOM = (EditBox)FindControl(GetDecoratedName("ebUOM"));
 							if (l_UOM != null) {
-								switch (l_ConstraintShowCalcValuationControl.Setting) {
+								switch (l_Constraint.Setting) {
 									case CDRConstraintsEnum.Hide:
 										l_UOM.Visible = false;
 										break;
@@ -1487,34 +1485,34 @@ namespace Welririx.CDR.Planning {
 							}
 						}
 						//READ ONLY SIZE DESCRIPTION
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.AreaMeasureDescription));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
-						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_ConstraintShowCalcValuationControl.Setting != CDRConstraintsEnum.DoNotShow) {
-							EditBox l_ebDeclaredValuation = (EditBox)FindControl(GetDecoratedName("ebSizeDescription"));
-							if (l_ebDeclaredValuation != null) {
-								switch (l_ConstraintShowCalcValuationControl.Setting) {
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.AreaMeasureDescription));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
+						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_Constraint.Setting != CDRConstraintsEnum.DoNotShow) {
+							EditBox l_ebSizeDescription = (EditBox)FindControl(GetDecoratedName("ebSizeDescription"));
+							if (l_ebSizeDescription != null) {
+								switch (l_Constraint.Setting) {
 									case CDRConstraintsEnum.Hide:
-										l_ebDeclaredValuation.Visible = false;
+										l_ebSizeDescription.Visible = false;
 										break;
 									case CDRConstraintsEnum.ReadOnly:
-										l_ebDeclaredValuation.Enabled = false;
+										l_ebSizeDescription.Enabled = false;
 										break;
 								}
 							}
 						}
 						//READ ONLY PlanApplicationWorksheet
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.PlanApplicationWorksheetName));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
-						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_ConstraintShowCalcValuationControl.Setting != CDRConstraintsEnum.DoNotShow) {
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.PlanApplicationWorksheetName));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
+						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_Constraint.Setting != CDRConstraintsEnum.DoNotShow) {
 							EditBox l_oEdit = (EditBox)FindControl(GetDecoratedName("ebPhaseName"));
 							if (l_oEdit != null) {
-								switch (l_ConstraintShowCalcValuationControl.Setting) {
+								switch (l_Constraint.Setting) {
 									case CDRConstraintsEnum.Hide:
 										l_oEdit.Visible = false;
 										break;
@@ -1525,15 +1523,15 @@ namespace Welririx.CDR.Planning {
 							}
 						}
 						//READ ONLY PlanApplicationWorksheetNumber
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.PlanApplicationWorksheetNumber));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
-						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_ConstraintShowCalcValuationControl.Setting != CDRConstraintsEnum.DoNotShow) {
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.PlanApplicationWorksheetNumber));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
+						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_Constraint.Setting != CDRConstraintsEnum.DoNotShow) {
 							EditBox l_oEdit = (EditBox)FindControl(GetDecoratedName("ebPhaseNumber"));
 							if (l_oEdit != null) {
-								switch (l_ConstraintShowCalcValuationControl.Setting) {
+								switch (l_Constraint.Setting) {
 									case CDRConstraintsEnum.Hide:
 										l_oEdit.Visible = false;
 										break;
@@ -1544,15 +1542,15 @@ namespace Welririx.CDR.Planning {
 							}
 						}
 						//READ ONLY PlanAppSubdivision
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.PlanApplicationSubdivision));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
-						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_ConstraintShowCalcValuationControl.Setting != CDRConstraintsEnum.DoNotShow) {
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.PlanApplicationSubdivision));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
+						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_Constraint.Setting != CDRConstraintsEnum.DoNotShow) {
 							EditBox l_oEdit = (EditBox)FindControl(GetDecoratedName("ebSubdivision"));
 							if (l_oEdit != null) {
-								switch (l_ConstraintShowCalcValuationControl.Setting) {
+								switch (l_Constraint.Setting) {
 									case CDRConstraintsEnum.Hide:
 										l_oEdit.Visible = false;
 										break;
@@ -1563,15 +1561,15 @@ namespace Welririx.CDR.Planning {
 							}
 						}
 						//READ ONLY WorkType
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.WorkType));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
-						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_ConstraintShowCalcValuationControl.Setting != CDRConstraintsEnum.DoNotShow) {
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.WorkType));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
+						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_Constraint.Setting != CDRConstraintsEnum.DoNotShow) {
 							EditBox l_oWorkType = (EditBox)FindControl(GetDecoratedName("ebWorkType"));
 							if (l_oWorkType != null) {
-								switch (l_ConstraintShowCalcValuationControl.Setting) {
+								switch (l_Constraint.Setting) {
 									case CDRConstraintsEnum.Hide:
 										l_oWorkType.Visible = false;
 										break;
@@ -1581,18 +1579,18 @@ namespace Welririx.CDR.Planning {
 								}
 							}
 							EditBox l_oWorkType_Desc = (EditBox)FindControl(GetDecoratedName("ebWorkTypeDesc"));
-							if (l_oWorkType_Desc != null && l_ConstraintShowCalcValuationControl.Setting == CDRConstraintsEnum.Hide) l_oWorkType_Desc.Visible = false;
+							if (l_oWorkType_Desc != null && l_Constraint.Setting == CDRConstraintsEnum.Hide) l_oWorkType_Desc.Visible = false;
 						}
 						//READ ONLY NumberOfPlanSets
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.NumberOfPlanSets));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
-						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_ConstraintShowCalcValuationControl.Setting != CDRConstraintsEnum.DoNotShow) {
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.NumberOfPlanSets));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
+						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_Constraint.Setting != CDRConstraintsEnum.DoNotShow) {
 							EditBox l_oEdit = (EditBox)FindControl(GetDecoratedName("ebNoOfPlans"));
 							if (l_oEdit != null) {
-								switch (l_ConstraintShowCalcValuationControl.Setting) {
+								switch (l_Constraint.Setting) {
 									case CDRConstraintsEnum.Hide:
 										l_oEdit.Visible = false;
 										break;
@@ -1603,15 +1601,15 @@ namespace Welririx.CDR.Planning {
 							}
 						}
 						//READ ONLY NumberOfPages
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.NumberOfPages));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
-						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_ConstraintShowCalcValuationControl.Setting != CDRConstraintsEnum.DoNotShow) {
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.NumberOfPages));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
+						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_Constraint.Setting != CDRConstraintsEnum.DoNotShow) {
 							EditBox l_oEdit = (EditBox)FindControl(GetDecoratedName("ebNoOfPages"));
 							if (l_oEdit != null) {
-								switch (l_ConstraintShowCalcValuationControl.Setting) {
+								switch (l_Constraint.Setting) {
 									case CDRConstraintsEnum.Hide:
 										l_oEdit.Visible = false;
 										break;
@@ -1622,15 +1620,15 @@ namespace Welririx.CDR.Planning {
 							}
 						}
 						//READ ONLY PlanningPriority
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.PlanningPriority));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
-						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_ConstraintShowCalcValuationControl.Setting != CDRConstraintsEnum.DoNotShow) {
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.PlanningPriority));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
+						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_Constraint.Setting != CDRConstraintsEnum.DoNotShow) {
 							EditBox l_oPriority = (EditBox)FindControl(GetDecoratedName("ebPriority"));
 							if (l_oPriority != null) {
-								switch (l_ConstraintShowCalcValuationControl.Setting) {
+								switch (l_Constraint.Setting) {
 									case CDRConstraintsEnum.Hide:
 										l_oPriority.Visible = false;
 										break;
@@ -1640,18 +1638,18 @@ namespace Welririx.CDR.Planning {
 								}
 							}
 							EditBox l_oPriorityDesc = (EditBox)FindControl(GetDecoratedName("ebPriorityDesc"));
-							if (l_oPriorityDesc != null && l_ConstraintShowCalcValuationControl.Setting == CDRConstraintsEnum.Hide) l_oPriorityDesc.Visible = false;
+							if (l_oPriorityDesc != null && l_Constraint.Setting == CDRConstraintsEnum.Hide) l_oPriorityDesc.Visible = false;
 						}
 						//READ ONLY OccupancyType
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.OccupancyType));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
-						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_ConstraintShowCalcValuationControl.Setting != CDRConstraintsEnum.DoNotShow) {
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.OccupancyType));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
+						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_Constraint.Setting != CDRConstraintsEnum.DoNotShow) {
 							EditBox l_oOccType = (EditBox)FindControl(GetDecoratedName("ebOccupancyType"));
 							if (l_oOccType != null) {
-								switch (l_ConstraintShowCalcValuationControl.Setting) {
+								switch (l_Constraint.Setting) {
 									case CDRConstraintsEnum.Hide:
 										l_oOccType.Visible = false;
 										break;
@@ -1661,17 +1659,17 @@ namespace Welririx.CDR.Planning {
 								}
 							}
 							EditBox l_oOccType_Desc = (EditBox)FindControl(GetDecoratedName("ebOccupancyTypeDesc"));
-							if (l_oOccType_Desc != null && l_ConstraintShowCalcValuationControl.Setting == CDRConstraintsEnum.Hide) l_oOccType_Desc.Visible = false;
+							if (l_oOccType_Desc != null && l_Constraint.Setting == CDRConstraintsEnum.Hide) l_oOccType_Desc.Visible = false;
 						}
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.WorkComments));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
-						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_ConstraintShowCalcValuationControl.Setting != CDRConstraintsEnum.DoNotShow) {
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.WorkComments));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
+						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_Constraint.Setting != CDRConstraintsEnum.DoNotShow) {
 							HTMLComments l_ebComments = (HTMLComments)FindControl(GetDecoratedName("ebComments"));
 							if (l_ebComments != null) {
-								switch (l_ConstraintShowCalcValuationControl.Setting) {
+								switch (l_Constraint.Setting) {
 									case CDRConstraintsEnum.Hide:
 										l_ebComments.Visible = false;
 										break;
@@ -1683,19 +1681,19 @@ namespace Welririx.CDR.Planning {
 						}
 					}
 					if (loadingPage == "PlanInspViewerSiteTab") {
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.ViewSiteProperty));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
-						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_ConstraintShowCalcValuationControl.Setting != CDRConstraintsEnum.DoNotShow) {
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.ViewSiteProperty));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_objInspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
+						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound && l_Constraint.Setting != CDRConstraintsEnum.DoNotShow) {
 							EditBox l_oParcelAddress = (EditBox)FindControl(GetDecoratedName("ebAddress"));
 							EditBox l_oParcel = (EditBox)FindControl(GetDecoratedName("ebParcel"));
 							EditBox l_oProperty = (EditBox)FindControl(GetDecoratedName("ebPropertyID"));
 							EditBox l_oSiteLocation = (EditBox)FindControl(GetDecoratedName("ebApplLocation"));
 							if (l_oParcelAddress != null && l_oParcel != null && l_oProperty != null && l_oSiteLocation != null) {
 								EditBox l_oAsset = (EditBox)FindControl(GetDecoratedName("ebAsset"));
-								switch (l_ConstraintShowCalcValuationControl.Setting) {
+								switch (l_Constraint.Setting) {
 									case CDRConstraintsEnum.Hide:
 
 										l_oParcelAddress.Visible = false;
@@ -1726,15 +1724,15 @@ namespace Welririx.CDR.Planning {
 			IInspection l_Inspection = (IInspection)CompList.GetByID(m_Inspection);
 			if(l_Inspection != null) {
 				if(l_Inspection.PlanningApplication.ProcessState.ProcessStateKey > 1) {
-					IConstraint l_ConstraintShowCalcValuationControl = (IConstraint)ServerApplication.NewComponent("Welririx.CDR.Planning.Constraint",null,this.CurrentUser);
-					if (l_ConstraintShowCalcValuationControl != null) {
-						Welririx.Core.Data.DBOperativeCollection l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.CalculatedValuation));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
+					IConstraint l_Constraint = (IConstraint)ServerApplication.NewComponent("Welririx.CDR.Planning.Constraint",null,this.CurrentUser);
+					if (l_Constraint != null) {
+						Welririx.Core.Data.DBOperativeCollection l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.CalculatedValuation));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
 						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound) {
 							// CSBR-106864
-							if (l_ConstraintShowCalcValuationControl.Setting == CDRConstraintsEnum.Hide) {
+							if (l_Constraint.Setting == CDRConstraintsEnum.Hide) {
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebCalculatedValuation"), "Required", false));
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebCalculatedValuation"), "Visible", false));
 							} else {
@@ -1743,13 +1741,13 @@ namespace Welririx.CDR.Planning {
 							}
 						}
 						//READ ONLY DECLARED VALUATION
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.DeclaredValuation));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.DeclaredValuation));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
 						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound) {
-							if (l_ConstraintShowCalcValuationControl.Setting == CDRConstraintsEnum.Hide) {
+							if (l_Constraint.Setting == CDRConstraintsEnum.Hide) {
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebDeclaredValuation"), "Required", false));
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebDeclaredValuation"), "Visible", false));
 							} else {
@@ -1758,13 +1756,13 @@ namespace Welririx.CDR.Planning {
 							}
 						}
 						//READ ONLY SIZEAREA AND UOM
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.AreaMeasure));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.AreaMeasure));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
 						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound) {
-							if (l_ConstraintShowCalcValuationControl.Setting == CDRConstraintsEnum.Hide) {
+							if (l_Constraint.Setting == CDRConstraintsEnum.Hide) {
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebSizeArea"), "Required", false));
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebSizeArea"), "Visible", false));
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebUOM"), "Required", false));
@@ -1777,13 +1775,13 @@ namespace Welririx.CDR.Planning {
 							}
 						}
 						//READ ONLY SIZE DESCRIPTION
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.AreaMeasureDescription));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.AreaMeasureDescription));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
 						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound) {
-							if (l_ConstraintShowCalcValuationControl.Setting == CDRConstraintsEnum.Hide) {
+							if (l_Constraint.Setting == CDRConstraintsEnum.Hide) {
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebSizeDescription"), "Required", false));
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebSizeDescription"), "Visible", false));
 							} else {
@@ -1792,13 +1790,13 @@ namespace Welririx.CDR.Planning {
 							}
 						}
 						//READ ONLY PlanApplicationWorksheet
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.PlanApplicationWorksheetName));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.PlanApplicationWorksheetName));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
 						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound) {
-							if (l_ConstraintShowCalcValuationControl.Setting == CDRConstraintsEnum.Hide) {
+							if (l_Constraint.Setting == CDRConstraintsEnum.Hide) {
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebPhaseName"), "Required", false));
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebPhaseName"), "Visible", false));
 							} else {
@@ -1807,13 +1805,13 @@ namespace Welririx.CDR.Planning {
 							}
 						}
 						//READ ONLY PlanApplicationWorksheetNumber
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.PlanApplicationWorksheetNumber));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.PlanApplicationWorksheetNumber));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
 						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound) {
-							if (l_ConstraintShowCalcValuationControl.Setting == CDRConstraintsEnum.Hide) {
+							if (l_Constraint.Setting == CDRConstraintsEnum.Hide) {
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebPhaseNumber"), "Required", false));
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebPhaseNumber"), "Visible", false));
 							} else {
@@ -1822,13 +1820,13 @@ namespace Welririx.CDR.Planning {
 							}
 						}
 						//READ ONLY PlanAppSubdivision
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.PlanApplicationSubdivision));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.PlanApplicationSubdivision));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
 						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound) {
-							if (l_ConstraintShowCalcValuationControl.Setting == CDRConstraintsEnum.Hide) {
+							if (l_Constraint.Setting == CDRConstraintsEnum.Hide) {
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebSubdivision"), "Required", false));
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebSubdivision"), "Visible", false));
 							} else {
@@ -1837,13 +1835,13 @@ namespace Welririx.CDR.Planning {
 							}
 						}
 						//READ ONLY WorkType
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.WorkType));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.WorkType));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
 						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound) {
-							if (l_ConstraintShowCalcValuationControl.Setting == CDRConstraintsEnum.Hide) {
+							if (l_Constraint.Setting == CDRConstraintsEnum.Hide) {
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebWorkType"), "Required", false));
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebWorkType"), "Visible", false));
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebWorkTypeDesc"), "Required", false));
@@ -1856,13 +1854,13 @@ namespace Welririx.CDR.Planning {
 							}
 						}
 						//READ ONLY NumberOfPlanSets
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.NumberOfPlanSets));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.NumberOfPlanSets));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
 						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound) {
-							if (l_ConstraintShowCalcValuationControl.Setting == CDRConstraintsEnum.Hide) {
+							if (l_Constraint.Setting == CDRConstraintsEnum.Hide) {
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebNoOfPlans"), "Required", false));
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebNoOfPlans"), "Visible", false));
 							} else {
@@ -1871,13 +1869,13 @@ namespace Welririx.CDR.Planning {
 							}
 						}
 						//READ ONLY NumberOfPages
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.NumberOfPages));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.NumberOfPages));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
 						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound) {
-							if (l_ConstraintShowCalcValuationControl.Setting == CDRConstraintsEnum.Hide) {
+							if (l_Constraint.Setting == CDRConstraintsEnum.Hide) {
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebNoOfPages"), "Required", false));
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebNoOfPages"), "Visible", false));
 							} else {
@@ -1886,13 +1884,13 @@ namespace Welririx.CDR.Planning {
 							}
 						}
 						//READ ONLY PlanningPriority
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.PlanningPriority));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.PlanningPriority));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
 						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound) {
-							if (l_ConstraintShowCalcValuationControl.Setting == CDRConstraintsEnum.Hide) {
+							if (l_Constraint.Setting == CDRConstraintsEnum.Hide) {
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebPriority"), "Required", false));
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebPriority"), "Visible", false));
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebPriorityDesc"), "Required", false));
@@ -1905,13 +1903,13 @@ namespace Welririx.CDR.Planning {
 							}
 						}
 						//READ ONLY OccupancyType
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.OccupancyType));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.OccupancyType));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
 						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound) {
-							if (l_ConstraintShowCalcValuationControl.Setting == CDRConstraintsEnum.Hide) {
+							if (l_Constraint.Setting == CDRConstraintsEnum.Hide) {
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebOccupancyType"), "Required", false));
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebOccupancyType"), "Visible", false));
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebOccupancyTypeDesc"), "Required", false));
@@ -1923,13 +1921,13 @@ namespace Welririx.CDR.Planning {
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebOccupancyTypeDesc"), "Visible", true));
 							}
 						}
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.InspApplWorkComments));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.InspApplWorkComments));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
 						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound) {
-							if (l_ConstraintShowCalcValuationControl.Setting == CDRConstraintsEnum.Hide) {
+							if (l_Constraint.Setting == CDRConstraintsEnum.Hide) {
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebComments"), "Required", false));
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebComments"), "Visible", false));
 							} else {
@@ -1937,13 +1935,13 @@ namespace Welririx.CDR.Planning {
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebComments"), "Visible", true));
 							}
 						}
-						l_col_ConstraintCalcValDB = new Welririx.Core.Data.DBOperativeCollection();
-						l_ConstraintShowCalcValuationControl.Clear();
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.ViewSiteProperty));
-						l_col_ConstraintCalcValDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
-						l_oResult = l_ConstraintShowCalcValuationControl.Load(l_col_ConstraintCalcValDB);
+						l_col_ConstraintDB = new Welririx.Core.Data.DBOperativeCollection();
+						l_Constraint.Clear();
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.ConstraintControlType", Welririx.Core.Data.ComparisonOperator.EqualsTo, CDRConstraintControlEnum.ViewSiteProperty));
+						l_col_ConstraintDB.Add(new IDOperativeByCommonID("CDR.Planning", "Constraint.Milestone.ProcessStateKey", Welririx.Core.Data.ComparisonOperator.EqualsTo, l_Inspection.PlanningApplication.ProcessState.ProcessStateKey));
+						l_oResult = l_Constraint.Load(l_col_ConstraintDB);
 						if (l_oResult.IsSuccess && !l_oResult.IsNoDataFound) {
-							if (l_ConstraintShowCalcValuationControl.Setting == CDRConstraintsEnum.Hide) {
+							if (l_Constraint.Setting == CDRConstraintsEnum.Hide) {
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebAddress"), "Required", false));
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebAddress"), "Visible", false));
 								l_oResult += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("ebParcel"), "Required", false));
@@ -2062,12 +2060,12 @@ namespace Welririx.CDR.Planning {
 
 			GridState l_gsInspectionHistory = this.GetControlValContaining<GridState>(HistoryGridKey);
 			l_gsInspectionHistory.Refresh(true);
-			if ((object[])l_gsInspectionHistory.SelectedKeys != null && ((object[])l_gsInspectionHistory.SelectedKeys).Length > 0) {
+			if (l_gsInspectionHistory.SelectedKeys != null && l_gsInspectionHistory.SelectedKeys.Length > 0) {
 				// Call the child applet, passing the selected keys
-				if (((object[])l_gsInspectionHistory.SelectedKeys).Length == 1) {
-					this.CallChildApplet("Welririx.CDR.Planning.PlanInspectionRecordResultApplet", new EventDelegate(this.ReloadInfoViewer), (object[])l_gsInspectionHistory.SelectedKeys);
+				if (l_gsInspectionHistory.SelectedKeys.Length == 1) {
+					this.CallChildApplet("Welririx.CDR.Planning.PlanInspectionRecordResultApplet", new EventDelegate(this.ReloadInfoViewer), l_gsInspectionHistory.SelectedKeys);
 				} else {
-					this.CallChildApplet("Welririx.CDR.Planning.PlanInspectionRecordResultGroupApplet", new EventDelegate(this.ReloadInfoViewer), (object[])l_gsInspectionHistory.SelectedKeys);
+					this.CallChildApplet("Welririx.CDR.Planning.PlanInspectionRecordResultGroupApplet", new EventDelegate(this.ReloadInfoViewer), l_gsInspectionHistory.SelectedKeys);
 				}
 			} else {
 				OpenMessageBox(LoadLocalString(PlanInspectionViewerApplet.NoSelectedInspectionsLocalizedKey));

@@ -22,8 +22,8 @@ namespace Welririx.CDR.Planning
 		///////////////////////////////////////////////////////////
 		private const string m_DETAIL_ID = "InspectionDetail";
 		private const string NavigationBarIdentifier = "nbDetail";
-		private const string SaveButtonSessionIdentifier = "btnSave";
-		private const string SaveCloseButtonSessionIdentifier = "btnSaveClose";
+		private const string SaveButtonId = "btnSave";
+		private const string SaveCloseButtonId = "btnSaveClose";
 		#endregion
 
 		///////////////////////////////////////////////////////////
@@ -36,8 +36,7 @@ namespace Welririx.CDR.Planning
 
 		protected override Welririx.Core.Result RetrieveStateSettings()
 			{
-			Result res = base.RetrieveStateSettings();
-			return res;
+			return base.RetrieveStateSettings();
 			}
 		protected override void SaveStateSettings(bool final)
 			{
@@ -56,8 +55,8 @@ namespace Welririx.CDR.Planning
 			{
 			Result res = Result.Success;
 
-			res += Page.AddCommand(new CmdSetInternalButtonDisabled(SaveButtonSessionIdentifier, disable));
-			res += Page.AddCommand(new CmdSetInternalButtonDisabled(SaveCloseButtonSessionIdentifier, disable));
+			res += Page.AddCommand(new CmdSetInternalButtonDisabled(SaveButtonId, disable));
+			res += Page.AddCommand(new CmdSetInternalButtonDisabled(SaveCloseButtonId, disable));
 
 			return res;
 			}
@@ -168,49 +167,48 @@ namespace Welririx.CDR.Planning
 			return res;
 			}
 
-		public bool HasAccess(string UpdateView, IInspectionDetail dtl)
+		public bool HasAccess(string accessRight, IInspectionDetail dtl)
 			{
-			bool z = false;
+			bool hasAccess = false;
 			IList<string> accessPath;
 
-			IList<string> accessPath2 = new List<string>();
-			accessPath2.Add("CDR");
-			accessPath2.Add("Planning");
-			accessPath2.Add("Status Codes");
-			accessPath2.Add("Inspection");
-			accessPath2.Add("Inspection Detail");
-			accessPath2.Add(UpdateView);
-			accessPath2.Add("Status");
-			accessPath2.Add(dtl.Inspection.PlanningApplication.PlanApplicationStatus.Code);
+			IList<string> statusAccessPath = new List<string>();
+			statusAccessPath.Add("CDR");
+			statusAccessPath.Add("Planning");
+			statusAccessPath.Add("Status Codes");
+			statusAccessPath.Add("Inspection");
+			statusAccessPath.Add("Inspection Detail");
+			statusAccessPath.Add(accessRight);
+			statusAccessPath.Add("Status");
+			statusAccessPath.Add(dtl.Inspection.PlanningApplication.PlanApplicationStatus.Code);
 
 
 			Result resPath = this.CurrentUser.GetAccessPath(dtl.InspectionDetailType.AccessItem.AccessId, out accessPath);
 			if (resPath.IsSuccess)
 				{
 
-				int numRemove = accessPath.Count - 1;
-				accessPath.RemoveAt(numRemove);
-				accessPath.Add(UpdateView);
+				accessPath.RemoveAt(accessPath.Count - 1);
+				accessPath.Add(accessRight);
 
-				if (this.CurrentUser.HasAccess(accessPath) && this.CurrentUser.HasAccess(accessPath2))
+				if (this.CurrentUser.HasAccess(accessPath) && this.CurrentUser.HasAccess(statusAccessPath))
 					{
-					z = true;
+					hasAccess = true;
 					}
 				}
 			else
 				{
 				OpenMessageBox("There was a problem getting the access id from the inspection detail type. "+resPath.Description);
 				}
-			return z;
+			return hasAccess;
 			}
 		public Result Rule_swpDetails()
 			{
 			Result res = Result.Success;
 
 			// Fill Registered tab with info
-			string sDecoratedName = "tbDetail";
+			string sTabPage = "tbDetail";
 
-			res += FillTab(GetDecoratedName("tpViewerDetail"), sDecoratedName, this.PagePath + "/PlanInspectionViewerDetailsTab.ascx");
+			res += FillTab(GetDecoratedName("tpViewerDetail"), sTabPage, this.PagePath + "/PlanInspectionViewerDetailsTab.ascx");
 
             
 			if (res.IsSuccess)
@@ -231,14 +229,14 @@ namespace Welririx.CDR.Planning
 						if (pageColl != null)
 							{
 						    
-							Object resultTab = FindControl("UserControlUcc");
-							if (resultTab != null)
+							Object userControlContainer = FindControl("UserControlUcc");
+							if (userControlContainer != null)
 								{
                     
-								UserControlContainer tbDetail_ucc = resultTab as UserControlContainer;
+								UserControlContainer tbDetail_ucc = userControlContainer as UserControlContainer;
 								tbDetail_ucc.AppletId = this.VContext.InstanceId;
 								tbDetail_ucc.AppletMoniker = "Welririx.CDR.Planning.PlanInspectionViewerDetailApplet";
-								res += ServerControlUtils.AddPageExtensionCollection(pageColl, "PlanInspectionViewerDetail.aspx", (Control)resultTab);
+								res += ServerControlUtils.AddPageExtensionCollection(pageColl, "PlanInspectionViewerDetail.aspx", (Control)userControlContainer);
 								}
 							}
                         
@@ -252,9 +250,9 @@ namespace Welririx.CDR.Planning
 			{
 			Result res = Result.Success;
 			// Fill Registered tab with info
-			string sDecoratedName = "tbComment";
+			string sTabPage = "tbComment";
 			
-			res += FillTab(GetDecoratedName("tpViewerDetail"), sDecoratedName, this.PagePath + "/PlanInspectionViewerDetailCommentsTab.ascx");
+			res += FillTab(GetDecoratedName("tpViewerDetail"), sTabPage, this.PagePath + "/PlanInspectionViewerDetailCommentsTab.ascx");
 			return res;
 			}
 
@@ -262,8 +260,7 @@ namespace Welririx.CDR.Planning
 			{
 			Result res = Result.Success;
 			IInspectionDetail pDetail = (IInspectionDetail)this.CompList.GetByID(m_DETAIL_ID);
-			object nnn = FindControl("hcComments");
-			HTMLComments htmlEntityComment = nnn as HTMLComments;
+			HTMLComments htmlEntityComment = FindControl("hcComments") as HTMLComments;
 
 			if (htmlEntityComment != null)
 				{
