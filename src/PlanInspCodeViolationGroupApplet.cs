@@ -15,7 +15,7 @@ namespace Welririx.CDR.Planning
 	{
 		#region Private Variables
 		private const string m_CodeV = "InspectionCodeViolation";
-        private const string m_APPL = "Inspection";
+        private const string m_Inspection = "Inspection";
         private const string DUMMYKEY = "DummyKey";
 		#endregion
 
@@ -29,7 +29,7 @@ namespace Welririx.CDR.Planning
 		#region protected string SessionPopupSource
 		protected string SessionPopupSource
 		{
-			get { return ((Context)VContext).InstanceId + "_SOURCE"; }
+			get { return VContext.InstanceId + "_SOURCE"; }
 		}
 		#endregion // protected string SessionPopupSource
 
@@ -70,7 +70,7 @@ namespace Welririx.CDR.Planning
 				//Added For Shifting Properties to Javascript 
 				SaveStateValue("CurrentMode","Add");
 				SaveStateValue(DUMMYKEY, dViolationKey);
-				CompList.Add(oInspection, m_APPL);
+				CompList.Add(oInspection, m_Inspection);
 				IInspectionCodeViolation oViolation = (IInspectionCodeViolation) ServerApplication.NewComponent("Welririx.CDR.Planning.InspectionCodeViolation", null, CurrentUser);
 				if (oViolation != null)
 				{
@@ -96,7 +96,7 @@ namespace Welririx.CDR.Planning
 				//Added For Shifting Properties to Javascript 
 				SaveStateValue("CurrentMode","Update");
 				SaveStateValue(DUMMYKEY, oViolationCopy.InspectionCodeViolationKey);
-				CompList.Add(oInspection, m_APPL);
+				CompList.Add(oInspection, m_Inspection);
 				if (oViolationCopy != null)
 				{
                     CompList.Add(oViolationCopy, m_CodeV);					
@@ -149,7 +149,7 @@ namespace Welririx.CDR.Planning
 		{
 			Result result = Result.Success;
 			
-			IInspection oInspection = ( IInspection )CompList.GetByID(m_APPL);
+			IInspection oInspection = ( IInspection )CompList.GetByID(m_Inspection);
 			IInspectionCodeViolation oViolation = (IInspectionCodeViolation)CompList.GetByID(m_CodeV);
 
             if (oInspection != null && ValidatePageControls())
@@ -186,7 +186,7 @@ namespace Welririx.CDR.Planning
 			{
 				if (VContext.Session[SessionPopupSource] != null) 
 				{
-					string sController = (string)VContext.Session[SessionPopupSource];
+					string sPopupSource = (string)VContext.Session[SessionPopupSource];
 					VContext.Session.Remove(SessionPopupSource);
 
         
@@ -196,7 +196,7 @@ namespace Welririx.CDR.Planning
                     if(selectedKey != null)
                     {
                     
-						return this.SetControlValue(sController, Converter.CastToString(selectedKey));					
+						return this.SetControlValue(sPopupSource, Converter.CastToString(selectedKey));					
 					
 					}
 

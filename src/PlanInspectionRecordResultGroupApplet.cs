@@ -73,8 +73,7 @@ namespace Welririx.CDR.Planning
         /// <returns>Success/Failure</returns>
         protected override Result RetrieveStateSettings()
         {
-            Result result = base.RetrieveStateSettings();
-            return result;
+            return base.RetrieveStateSettings();
         }
 
         /// <summary>
@@ -99,7 +98,6 @@ namespace Welririx.CDR.Planning
         private Result DisableSaveButton(bool Disable)
         {
             Result result = Result.Success;
-            string stCtrlResult = (string)GetControlValueContaining("ebInspResult");
 
             result += Page.AddCommand(new CmdSetInternalButtonDisabled("nbInspectionResults", "nbSave", Disable));
             return result;
@@ -176,9 +174,9 @@ namespace Welririx.CDR.Planning
             try
             {
                 // Create an inspection for general info title
-                IInspection generalInfo = (IInspection)ServerApplication.NewComponent(INSPECTIONMONIKER, null, CurrentUser);
-                if (generalInfo != null)
-                    CompList.Add(generalInfo, m_PlanReInspection);
+                IInspection reInspection = (IInspection)ServerApplication.NewComponent(INSPECTIONMONIKER, null, CurrentUser);
+                if (reInspection != null)
+                    CompList.Add(reInspection, m_PlanReInspection);
 
                 // Create an inspection for the re-inspection title
                 IInspectionCodeViolation complianceInfo = (IInspectionCodeViolation)
@@ -201,20 +199,20 @@ namespace Welririx.CDR.Planning
                     INSPECTIONCOLLECTIONMONIKER);
 
                 // Create a test inspection
-                IInspection testInspection = (IInspection)NewComponent(INSPECTIONMONIKER);
+                IInspection groupInspection = (IInspection)NewComponent(INSPECTIONMONIKER);
 
-                if (inspections != null && testInspection != null)
+                if (inspections != null && groupInspection != null)
                 {
                     // Loop through the keys of the inspections and
                     // load each of them
                     for (int i = 0; i < InspectionKeys.Length; i++)
                     {
-                        IInspection test = (IInspection)NewComponent(INSPECTIONMONIKER);
+                        IInspection insp = (IInspection)NewComponent(INSPECTIONMONIKER);
 
-                        if (test != null)
+                        if (insp != null)
                         {
-                            test.InspectionKey = InspectionKeys[i];
-                            result = test.LoadByKey();
+                            insp.InspectionKey = InspectionKeys[i];
+                            result = insp.LoadByKey();
 
                             if (!result.IsSuccess || result.IsNoDataFound)
                             {
@@ -225,19 +223,14 @@ namespace Welririx.CDR.Planning
                             // Check the current inspection with the test inspection
                             if (i == 0)
                             {
-                                testInspection.InspectionType = test.InspectionType;
-                                testInspection.PlanningApplication = test.PlanningApplication;
-                            }
-                            else
-                            {
-                                int stest = ((IInspectionType)test.InspectionType).InspectionTypeKey;
-                                int sCompare = ((IInspectionType)testInspection.InspectionType).InspectionTypeKey;
+                                groupInspection.InspectionType = insp.InspectionType;
+                                groupInspection.PlanningApplication = insp.PlanningApplication;
                             }
 
                             // If we get to this point, everything must be okay: so add the
                             // inspection to the exclusive collection
 
-                            inspections.Add(test);
+                            inspections.Add(insp);
                         }
                     }
 
@@ -246,7 +239,7 @@ namespace Welririx.CDR.Planning
                     {
                         if (result.IsSuccess)
                         {
-                            CompList.Add(testInspection, INSPECTION);
+                            CompList.Add(groupInspection, INSPECTION);
                             CompList.Add(inspections, INSPECTIONS);
 
                             // Set the current page to the ReInspection page
@@ -444,8 +437,8 @@ namespace Welririx.CDR.Planning
             if (ValidatePageControls())
             {
                 HashSet<string> _failedActions = new HashSet<string>();
-                bool _failed = false;
-                bool _schedError = false;
+                bool _hasOpenViolations = false;
+                bool _recordResults = false;
                 bool _denyRights = false;
                 bool bIsPartial = false;
                 
@@ -473,7 +466,7 @@ namespace Welririx.CDR.Planning
                         foreach (IInspection insp in inspections)
                         {
                             insp.ResultBy.EmployeeID =
-                                ((IAccessUser)CurrentUser).Employee.EmployeeID;
+                                CurrentUser.Employee.EmployeeID;
                         }
 
                         // Make sure that the result value has been updated
@@ -513,7 +506,7 @@ namespace Welririx.CDR.Planning
                                 {
                                     if (insp.GetOpenCodeViolationCount() > 0)
                                     {
-                                        _failed = true;
+                                        _hasOpenViolations = true;
                                         break;
                                     }
                                 }
@@ -525,7 +518,7 @@ namespace Welririx.CDR.Planning
                                 {
                                     // We need to perform the checks for the compliance page.
 
-                                    if (string.IsNullOrEmpty(inspection.InspectionResult.AutoComplianceCodeViolationStatus.Code.Trim()) && _failed != false)
+                                    if (string.IsNullOrEmpty(inspection.InspectionResult.AutoComplianceCodeViolationStatus.Code.Trim()) && _hasOpenViolations != false)
                                     {
                                         result = OpenModalWindow(PagePath + "/PlanComplianceInfoReInspection.aspx",
                                                 700, 636, "Reschedule Inspection");
@@ -564,14 +557,14 @@ namespace Welririx.CDR.Planning
                                 {
                                     if (insp.GetOpenCodeViolationCount() > 0)
                                     {
-                                        _failed = true;
+                                        _hasOpenViolations = true;
                                         break;
                                     }
                                 }
 
                                 // If we found any open violations, check that we have set a 
                                 // code violation on the ComplianceInfo window
-                                if (_failed)
+                                if (_hasOpenViolations)
                                 {
 
                                     // Check to see if the violation status code has been set
@@ -593,19 +586,19 @@ namespace Welririx.CDR.Planning
                                     // - because RecordInspectionResult() will do this for us)
                                 }
                                 // Continue onto the modification of the Inspection
-                                _schedError = true;
+                                _recordResults = true;
                             }
                             else
                             {
-                                _schedError = true;
+                                _recordResults = true;
                             }
 
-                            if (_schedError)
+                            if (_recordResults)
                             {
                                 // Strings to be concantenating in one single message: if any errors occur
                                 // from trying to schedule the inspection group
-                                string slGroupList = "";
-                                string slGroupFormatList = "";
+                                string slNotRecordedList = "";
+                                string slNotScheduledList = "";
 
                                 foreach (IInspection insp in inspections)
                                 {
@@ -615,12 +608,12 @@ namespace Welririx.CDR.Planning
                                     // Check that the result code is allowed for this inspection type
                                     if (!CDRUtils.ValidateFilterCode(CDRProductFamily.Planning,
                                          CDRFilterCodeGroupType.EventOfficial, 
-                                         insp.InspectionType.InspectionTypeKey, (string)inspection.InspectionResult.Code, 
+                                         insp.InspectionType.InspectionTypeKey, inspection.InspectionResult.Code, 
                                          CurrentUser))
                                     {
                                         // Add the inspection to the list of inspections whose
                                         // result could not be recorded
-                                        slGroupList += " " + insp.InspectionKey + " ";
+                                        slNotRecordedList += " " + insp.InspectionKey + " ";
                                         
                                         continue;
                                     }
@@ -693,8 +686,8 @@ namespace Welririx.CDR.Planning
                                     // Check to see if there are any strings
                                     // denoting inspections that did not occur
                                     // successfully
-                                    if (slGroupFormatList != "" ||
-                                        slGroupList != "")
+                                    if (slNotScheduledList != "" ||
+                                        slNotRecordedList != "")
                                     {
                                         // Variable containing the message to be
                                         // read from the resources file
@@ -712,17 +705,17 @@ namespace Welririx.CDR.Planning
                                         string slCombineMessage = "";
 
                                         // Check the schedule group list
-                                        if (slGroupFormatList != "")
+                                        if (slNotScheduledList != "")
                                         {
                                             // Concantenate the schedule message with the 
                                             // schedule group list - to whole message including
                                             // the group list
                                             slCombineMessage +=
                                                 String.Format(
-                                                    sMessageSchedule, slGroupFormatList);
+                                                    sMessageSchedule, slNotScheduledList);
                                         }
                                         // Check the record result group list
-                                        if (slGroupList != "")
+                                        if (slNotRecordedList != "")
                                         {
                                             // Concantenate the record message with the 
                                             // schedule message with the error string is it pans
@@ -731,7 +724,7 @@ namespace Welririx.CDR.Planning
                                                 String.Format(
                                                     sMessageRecord,
                                                     inspection.InspectionResult.Code,
-                                                        slGroupList);
+                                                        slNotRecordedList);
                                         }
 
                                         if (slCombineMessage != "")
@@ -797,7 +790,7 @@ namespace Welririx.CDR.Planning
                         // Create the PlanInspCodeViolationGroup applet
                         result = CallChildApplet("Welririx.CDR.Planning.PlanInspCodeViolationGroupApplet",
                             new EventDelegate(this.UpdateCode),
-                            (object)inspection as object, (object)copyOfCodeViolation as object);
+                            inspection, copyOfCodeViolation);
 
                     }
                     else
@@ -830,7 +823,7 @@ namespace Welririx.CDR.Planning
                     // Create the PlanInspCodeViolationGroup applet
                     result = CallChildApplet("Welririx.CDR.Planning.PlanInspCodeViolationGroupApplet",
                         new EventDelegate(this.LoadCode),
-                        inspection as object, NextGridVal as object);
+                        inspection, NextGridVal);
                 }
             }
             catch (Exception e)
@@ -861,18 +854,18 @@ namespace Welririx.CDR.Planning
 
             if (ValidatePageControls())
             {
-                IInspection testInsp =
+                IInspection reInspection =
                     (IInspection)CompList.GetByID(m_PlanReInspection);
 
-                if (testInsp != null)
+                if (reInspection != null)
                 {
-                    if (testInsp.AssignedTo != null &&
-                        testInsp.AssignedTo.EmployeeID.Length > 0 &&
-                        testInsp.AssignedTo.EmployeeID.CompareTo(" ") != 0)
+                    if (reInspection.AssignedTo != null &&
+                        reInspection.AssignedTo.EmployeeID.Length > 0 &&
+                        reInspection.AssignedTo.EmployeeID.CompareTo(" ") != 0)
                     {
-                        if (testInsp.AssignedTo.IsInspector)
+                        if (reInspection.AssignedTo.IsInspector)
                         {
-                            testInsp.IsAssigned = true;
+                            reInspection.IsAssigned = true;
                         }
                         else
                         {
@@ -883,7 +876,7 @@ namespace Welririx.CDR.Planning
                     }
                     else
                     {
-                        testInsp.IsAssigned = false;
+                        reInspection.IsAssigned = false;
                     }
 
                     if (bValid)
@@ -929,18 +922,18 @@ namespace Welririx.CDR.Planning
                 HashSet<string> _failedActions = new HashSet<string>();
                 bool _denyRights = false;
 
-                IInspection testInsp =
+                IInspection reInspection =
                     (IInspection)CompList.GetByID(m_PlanReInspection);
 
-                if (testInsp != null)
+                if (reInspection != null)
                 {
-                    if (testInsp.AssignedTo != null &&
-                        testInsp.AssignedTo.EmployeeID.Length > 0 &&
-                        testInsp.AssignedTo.EmployeeID.CompareTo(" ") != 0)
+                    if (reInspection.AssignedTo != null &&
+                        reInspection.AssignedTo.EmployeeID.Length > 0 &&
+                        reInspection.AssignedTo.EmployeeID.CompareTo(" ") != 0)
                     {
-                        if (testInsp.AssignedTo.IsInspector)
+                        if (reInspection.AssignedTo.IsInspector)
                         {
-                            testInsp.IsAssigned = true;
+                            reInspection.IsAssigned = true;
                         }
                         else
                         {
@@ -951,7 +944,7 @@ namespace Welririx.CDR.Planning
                     }
                     else
                     {
-                        testInsp.IsAssigned = false;
+                        reInspection.IsAssigned = false;
                     }
 
                     if (bValid)
@@ -966,12 +959,12 @@ namespace Welririx.CDR.Planning
                             (IInspectionCodeViolation)CompList.GetByID(m_PlanComplianceInfo);
 
                         if (inspection != null &&
-                            testInsp != null &&
+                            reInspection != null &&
                             inspections != null &&
                             mComplianceInfo != null)
                         {
-                            string stList = "";
-                            string stListFormat = "";
+                            string stNotRecordedList = "";
+                            string stNotScheduledList = "";
 
                             foreach (IInspection insp in inspections)
                             {
@@ -981,17 +974,17 @@ namespace Welririx.CDR.Planning
                                 // this inspection type
                                 if (!CDRUtils.ValidateFilterCode(CDRProductFamily.Planning,
                                      CDRFilterCodeGroupType.EventOfficial, 
-                                    insp.InspectionType.InspectionTypeKey, (string)inspection.InspectionResult.Code, 
+                                    insp.InspectionType.InspectionTypeKey, inspection.InspectionResult.Code, 
                                      CurrentUser))
                                 {
                                     // Add to the string of message that is going to be passed back
-                                    stList += " "+insp.InspectionKey+" ";
+                                    stNotRecordedList += " "+insp.InspectionKey+" ";
                                     continue;
                                 }
 
                                 // Check to see if the schedule condition has been met - only if
                                 // the scheduled datetime has been set.
-                                if (testInsp.ScheduledDateTime != NullDefault.DateTimeDefault)
+                                if (reInspection.ScheduledDateTime != NullDefault.DateTimeDefault)
                                 {
                                     // Saving of re-inspection has occurred - check condition formula
                                     if (insp.InspectionType.ScheduleConditionFormula.HandlerKey > 1) // Not default formula value (BR#1)
@@ -999,14 +992,14 @@ namespace Welririx.CDR.Planning
                                         object output = null;
                                         result = ServerApplication.InvokeSpecificEvent(
                                             insp.InspectionType.ScheduleConditionFormula.HandlerKey,
-                                            CurrentUser.UserInfo, out output, new object[] { insp.PlanningApplication, testInsp });
+                                            CurrentUser.UserInfo, out output, new object[] { insp.PlanningApplication, reInspection });
 
                                         if (result.IsSuccess &&
                                             output != null &&
                                             output.GetType() == typeof(bool) &&
                                             !(bool)output)
                                         {
-                                            stListFormat += " " + insp.InspectionKey + " ";
+                                            stNotScheduledList += " " + insp.InspectionKey + " ";
                                             continue;
                                         }
                                     }
@@ -1044,7 +1037,7 @@ namespace Welririx.CDR.Planning
                                 result =
                                     insp.RecordInspectionResult(inspection,
                                         mComplianceInfo, //useCimap,
-                                        testInsp, //useReinspection, 
+                                        reInspection, //useReinspection, 
                                         true, // partialResults include values derived from re-inspection page.
                                         true); // validation of the result for each inspection
 
@@ -1070,8 +1063,8 @@ namespace Welririx.CDR.Planning
                                 // Check to see if there are any strings
                                 // denoting inspections that did not occur
                                 // successfully
-                                if (stList != "" ||
-                                    stListFormat != "")
+                                if (stNotRecordedList != "" ||
+                                    stNotScheduledList != "")
                                 {
                                     // Variable containing the message to be
                                     // read from the resources file
@@ -1089,17 +1082,17 @@ namespace Welririx.CDR.Planning
                                     string slCombineMessage = "";
 
                                     // Check the schedule group list
-                                    if (stListFormat != "")
+                                    if (stNotScheduledList != "")
                                     {
                                         // Concantenate the schedule message with the 
                                         // schedule group list - to whole message including
                                         // the group list
                                         slCombineMessage +=
                                             String.Format(
-                                                sMessageSchedule, stListFormat);
+                                                sMessageSchedule, stNotScheduledList);
                                     }
                                     // Check the record result group list
-                                    if (stList != "")
+                                    if (stNotRecordedList != "")
                                     {
                                         // Concantenate the record message with the 
                                         // schedule message with the error string is it pans
@@ -1108,7 +1101,7 @@ namespace Welririx.CDR.Planning
                                             String.Format(
                                                 sMessageRecord, 
                                                 inspection.InspectionResult.Code,
-                                                    stList);
+                                                    stNotRecordedList);
                                     }
 
                                     if (slCombineMessage != "")
@@ -1143,7 +1136,7 @@ namespace Welririx.CDR.Planning
             Result result = Result.Success;
 
             object[] oArray = new object[1];
-            oArray[0] = (bool)true;
+            oArray[0] = true;
 
             // Save the page that called the popup
             VContext.Session[SessionPopupSource] = VContext.SourceID;
@@ -1204,8 +1197,7 @@ namespace Welririx.CDR.Planning
         /// <returns>Success/Failure</returns>
         public Result OnCancelClick()
         {
-            bool bUpd = (bool)GetStateValue(UPDATED);
-            return CloseModalView(bUpd);
+            return CloseModalView((bool)GetStateValue(UPDATED));
         }
 
         /// <summary>
@@ -1513,8 +1505,6 @@ namespace Welririx.CDR.Planning
 
                 if (sSuccess)
                 {
-                    IInspection inspection =
-                        (IInspection)CompList.GetByID(INSPECTION);
 
                     // Refresh the grid to show updated values
                     Welririx.UI.Web.Controls.GridState refreshGrid = (Welririx.UI.Web.Controls.GridState)
@@ -1534,35 +1524,35 @@ namespace Welririx.CDR.Planning
         /// <returns></returns>
         private IInspectionCodeViolation CreateCodeViolationCopy(IInspectionCodeViolation CodeV)
         {
-            IInspectionCodeViolation op = null;
+            IInspectionCodeViolation copy = null;
 
             try
             {
                 // Make a new instance of the component we are going to
                 // create
-                op = (IInspectionCodeViolation)NewComponent("Welririx.CDR.Planning.InspectionCodeViolation");
+                copy = (IInspectionCodeViolation)NewComponent("Welririx.CDR.Planning.InspectionCodeViolation");
 
                 // Check for null values
-                if (CodeV != null && op != null)
+                if (CodeV != null && copy != null)
                 {
-                    op.InspectionCodeViolationKey = CodeV.InspectionCodeViolationKey;
-                    op.CodeViolation.Code = CodeV.CodeViolation.Code;
-                    op.CodeViolation.Description = CodeV.CodeViolation.Description;
-                    op.ViolationDateTime = CodeV.ViolationDateTime;
-                    op.ViolationStatus.Code = CodeV.ViolationStatus.Code;
-                    op.StatusDateTime = CodeV.StatusDateTime;
-                    op.Location = CodeV.Location;
-                    op.Comments = CodeV.Comments;
+                    copy.InspectionCodeViolationKey = CodeV.InspectionCodeViolationKey;
+                    copy.CodeViolation.Code = CodeV.CodeViolation.Code;
+                    copy.CodeViolation.Description = CodeV.CodeViolation.Description;
+                    copy.ViolationDateTime = CodeV.ViolationDateTime;
+                    copy.ViolationStatus.Code = CodeV.ViolationStatus.Code;
+                    copy.StatusDateTime = CodeV.StatusDateTime;
+                    copy.Location = CodeV.Location;
+                    copy.Comments = CodeV.Comments;
 
                     // Override the inspection code violation text because it is
                     // not loaded on the get by key in the sproc 
                     // there already - so we don't need to lookup from the database
-                    op.CodeViolation.CodeText = CodeV.CodeViolation.CodeText;
+                    copy.CodeViolation.CodeText = CodeV.CodeViolation.CodeText;
 
                 }
                 else
                 {
-                    op = null;
+                    copy = null;
                 }
 
             }
@@ -1570,7 +1560,7 @@ namespace Welririx.CDR.Planning
             {
                 OpenErrorBox(e);
             }
-            return op;
+            return copy;
         }
 
         /// <summary>

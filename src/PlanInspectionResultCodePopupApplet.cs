@@ -12,7 +12,7 @@ namespace Welririx.CDR.Planning
 	{
 		protected override string PageUrl																	{ get { return base.PagePath + "/PlanInspectionResultCodePopup.aspx"; } }
 
-		protected string SessionPopupSource																	{ get { return ((Welririx.Core.Context)VContext).InstanceId + "_SOURCE"; } }
+		protected string SessionPopupSource																	{ get { return VContext.InstanceId + "_SOURCE"; } }
 		private const string CODEINUSE																		= "The result code cannot be deleted because it is currently in use.";
 		private const string filterGroup																	= "FilterGroupCollection";
 		public PlanInspectionResultCodePopupApplet()
@@ -205,8 +205,8 @@ namespace Welririx.CDR.Planning
 						if ((objInsResult.Description != null && objInsResult.Description.Length > 0) && !objInsResult.Description.Equals(" "))
 							dbOperatives.Add(new IDOperativeByCommonID("CDR.Planning", dataAlias + "." + collName + ".Description", ComparisonOperator.Like, objInsResult.Description));
 						
-						string effectiveDateInspPage												= GetDecoratedName("cbEffectiveOnly");
-						if (effectiveDateInspPage == null || (bool)GetControlValue(effectiveDateInspPage))
+						string effectiveOnlyId												= GetDecoratedName("cbEffectiveOnly");
+						if (effectiveOnlyId == null || (bool)GetControlValue(effectiveOnlyId))
 						{
 							IDBOperativeCollectionNest EffectiveDateNest1							= new DBOperativeCollection();
 							EffectiveDateNest1.Add(new IDOperativeByCommonID("CDR.Planning", dataAlias + "." + collName + ".EffectiveDate", ComparisonOperator.IsNotNull, "null"));
@@ -245,8 +245,8 @@ namespace Welririx.CDR.Planning
 					if ((objInsResult.Description != null && objInsResult.Description.Length > 0) && !objInsResult.Description.Equals(" "))
 						dbOperatives.Add(new IDOperativeByCommonID("CDR.Planning", "InspectionResult.Description", ComparisonOperator.Like, objInsResult.Description));
 					
-					string effectiveDate																= GetDecoratedName("ckEffectiveOnly");
-					if (effectiveDate == null || (bool)GetControlValue(effectiveDate))
+					string effectiveOnlyId																= GetDecoratedName("ckEffectiveOnly");
+					if (effectiveOnlyId == null || (bool)GetControlValue(effectiveOnlyId))
 					{
 						IDBOperativeCollectionNest EffectiveDateNest1									= new DBOperativeCollection();
 						EffectiveDateNest1.Add(new IDOperativeByCommonID("CDR.Planning", "InspectionResult.EffectiveDate", ComparisonOperator.IsNotNull, "null"));
