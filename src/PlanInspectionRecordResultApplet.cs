@@ -128,8 +128,7 @@ namespace Welririx.CDR.Planning
 
 		protected override Result RetrieveStateSettings()
 		{
-			Result result = base.RetrieveStateSettings();
-			return result;
+			return base.RetrieveStateSettings();
 		}
 
 		protected override void SaveStateSettings(bool final)
@@ -250,30 +249,30 @@ namespace Welririx.CDR.Planning
 			{
 				// Results portion of PlanInspectionRecordResult page
 
-				PlanInspectionRecordResult h = (PlanInspectionRecordResult)VContext.Page;
+				PlanInspectionRecordResult recordResultPage = (PlanInspectionRecordResult)VContext.Page;
 
 				// Re-enable the save buttons in case they were disabled.
 				DisableSaveButton(false);
 
-				TabPane tTab1 = (TabPane)h.FindControl("tpResultInfo");
-				foreach (Control c in tTab1.Controls)
+				TabPane tabPane = (TabPane)recordResultPage.FindControl("tpResultInfo");
+				foreach (Control c in tabPane.Controls)
 				{
-					TabPage dp1 = c as TabPage;
+					TabPage tabPage = c as TabPage;
 
-					if (dp1.Moniker == "Welririx.CDR.Planning.PlanInspectionRecordResultApplet")
+					if (tabPage.Moniker == "Welririx.CDR.Planning.PlanInspectionRecordResultApplet")
 					{
-						dp1.AppletId = VContext.InstanceId;
+						tabPage.AppletId = VContext.InstanceId;
 
-						switch (dp1.Method)
+						switch (tabPage.Method)
 						{
 							case "Rule_swpResults":
-								result = dp1.LoadContent(PagePath + "/PlanInspRecResultsTabResults.ascx");
+								result = tabPage.LoadContent(PagePath + "/PlanInspRecResultsTabResults.ascx");
 								break;
 							case "Rule_swpCodeViolations":
-								result = dp1.LoadContent(PagePath + "/PlanInspRecResultsTabCodeViols.ascx");
+								result = tabPage.LoadContent(PagePath + "/PlanInspRecResultsTabCodeViols.ascx");
 								break;
 							case "Rule_swpConditions":
-								result = dp1.LoadContent(PagePath + "/PlanInspRecResultsTabConditions.ascx");
+								result = tabPage.LoadContent(PagePath + "/PlanInspRecResultsTabConditions.ascx");
 								break;
 							default:
 								break;
@@ -284,10 +283,10 @@ namespace Welririx.CDR.Planning
 				result += base.InitialLoad();
 				if (result.IsSuccess)
 				{
-					IInspection oPlanInspection1 = (IInspection)CompList.GetByID("Inspection");
-					if (oPlanInspection1 != null)
+					IInspection oPlanInspection = (IInspection)CompList.GetByID("Inspection");
+					if (oPlanInspection != null)
 					{
-						InitialResultCode = oPlanInspection1.InspectionResult.Code;
+						InitialResultCode = oPlanInspection.InspectionResult.Code;
 					}
 				}
 
@@ -356,7 +355,7 @@ namespace Welririx.CDR.Planning
 					// Load the application for information
 					if (oPlanInspection.PlanningApplication.PlanningApplicationKey > 1)
 					{
-						((IPlanningApplication)oPlanInspection.PlanningApplication).LoadByKey();
+						oPlanInspection.PlanningApplication.LoadByKey();
 					}
 
 					result = OpenWindow(PagePath + "/PlanInspectionRecordResult.aspx", 800, 636);
@@ -383,7 +382,7 @@ namespace Welririx.CDR.Planning
 				{
 					SaveStateValue("IsZoomView", (bool)oParam[1]);
 				}
-				result = InitView((object)(int)oParam[0]);
+				result = InitView((int)oParam[0]);
 			}
 			else
 			{
@@ -720,9 +719,7 @@ namespace Welririx.CDR.Planning
 							//to null.
 
 							oReInspection.ScheduledDateTime = NullDefault.DateTimeDefault;
-							string res = "sNotSchedule";
-							string str = LoadLocalString(res);
-							result = OpenMessageBox(str);
+							result = OpenMessageBox(LoadLocalString("sNotSchedule"));
 						}
 					}
 				}

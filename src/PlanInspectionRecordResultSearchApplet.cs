@@ -114,9 +114,9 @@ namespace Welririx.CDR.Planning
                             {
                                 if (cell.Column.Bind.CompareTo("ApplicationGroup.ApplicationGroupKey") == 0)
                                 {
-                                    int myKey = int.Parse(cell.Value.ToString());
-                                    if(myKey > 1)
-                                        SaveStateValue("ApGroupKey", myKey);
+                                    int applicationGroupKey = int.Parse(cell.Value.ToString());
+                                    if(applicationGroupKey > 1)
+                                        SaveStateValue("ApGroupKey", applicationGroupKey);
                                 }
 
                                 else if (cell.Column.Bind.CompareTo("ApplicationGroup.ApplicationGroupName") == 0)
@@ -194,8 +194,7 @@ namespace Welririx.CDR.Planning
             if(cl.Count > 0)
             {
 
-                List<int> downloadList = ((IEnumerable<IComponent>)cl).Select(x => ((IInspection)x).InspectionKey).ToList();
-                int[] keyList = downloadList.ToArray();
+                int[] keyList = cl.Select(x => ((IInspection)x).InspectionKey).ToArray();
                 if(keyList.Length > 1)
                 {
                     res = CallChildApplet("Welririx.CDR.Planning.PlanInspectionRecordResultGroupApplet", null, keyList);
