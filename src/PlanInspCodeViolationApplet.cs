@@ -17,7 +17,7 @@ namespace Welririx.CDR.Planning
     // Strings denoting the names of Components and Columns;
     private const string m_CODEVIOLATIONS = "CodeViolations";
     private const string m_CodeV = "InspectionCodeViolation";
-    private const string m_APPL = "Inspection";
+    private const string m_Inspection = "Inspection";
     private string m_SVCURRENTPAGE = NullDefault.StringDefault;
     private string m_SVLATESTSAVEDCODEVIOLATIONS = "CodeViolationDataTable";
     #endregion
@@ -69,7 +69,6 @@ namespace Welririx.CDR.Planning
       // Action to perform after a pop up closes
       if (VContext.Session[SessionPopupSource] != null)
       {
-        string source = (string)VContext.Session[SessionPopupSource];
         VContext.Session.Remove(SessionPopupSource);
       }
       result = CloseModalView(true, true);
@@ -97,19 +96,19 @@ namespace Welririx.CDR.Planning
       return result;
     }
 
-    public Result InitView(object objKey, object objPlanKey, object objMode)
+    public Result InitView(object objKey, object objInspKey, object objMode)
     {
       Result result = Result.Success;
       try
       {
         SaveStateValue("CurrentMode", objMode);
-        SaveStateValue("ApplicationKey", objPlanKey);
+        SaveStateValue("ApplicationKey", objInspKey);
         int intKey = (int)objKey;
         string strMode = "";
         strMode = objMode.ToString();
-        IInspection oSession = (IInspection)CompList.GetByID(m_APPL);
-        oSession.InspectionKey=(int)objPlanKey;
-        result = oSession.LoadByKey();
+        IInspection oInsp = (IInspection)CompList.GetByID(m_Inspection);
+        oInsp.InspectionKey=(int)objInspKey;
+        result = oInsp.LoadByKey();
         if (result.IsSuccess)
         {
 
@@ -179,7 +178,7 @@ namespace Welririx.CDR.Planning
         ICodeViolationCollection objCodeViolations = (ICodeViolationCollection)ServerApplication.NewComponent("Welririx.CDR.Planning.CodeViolationCollection", null, CurrentUser);
         if (insp != null)
         {
-          CompList.Add(insp, m_APPL);
+          CompList.Add(insp, m_Inspection);
         }
         if (codev != null)
         {
@@ -245,8 +244,8 @@ namespace Welririx.CDR.Planning
                 {
                   if (result.IsSuccess == false)
                     break;
-                  string sKey = gridCell.Column.Bind;
-                  if (sKey.Equals("Code"))
+                  string sBind = gridCell.Column.Bind;
+                  if (sBind.Equals("Code"))
                   {
                     result += insvioCode.CopyFrom(objBindedInspViolatedCode);
                     insvioCode.Inspection = objBindedInspViolatedCode.Inspection;
@@ -445,11 +444,11 @@ namespace Welririx.CDR.Planning
     {
       Result result = Result.Success;
 
-      IInspection objPlanInsp = (IInspection)CompList.GetByID(m_APPL);
+      IInspection objPlanInsp = (IInspection)CompList.GetByID(m_Inspection);
       IInspectionCodeViolation objBindedViolatedCode = (IInspectionCodeViolation)CompList.GetByID(m_CodeV);
       if (objPlanInsp != null && ValidatePageControls())
       {
-        string strAdding = (string)GetStateValue("CurrentMode");
+        string strCurrentMode = (string)GetStateValue("CurrentMode");
         string strCurrentAction = NullDefault.StringDefault;
 
         if (obj != null && obj.Length > 0)
@@ -457,8 +456,7 @@ namespace Welririx.CDR.Planning
           strCurrentAction = Converter.CastToString(obj[0]);
         }
         
-        int intAppKey = (int)GetStateValue("ApplicationKey");
-        if (strAdding == "Add")
+        if (strCurrentMode == "Add")
         {
             result += RecordViolationCode(objPlanInsp, objBindedViolatedCode,strCurrentAction);
         }
@@ -524,7 +522,7 @@ namespace Welririx.CDR.Planning
     {
       Result result = Result.Success;
       Result warningResult = Result.Success;
-      string strNest = "CDR.Planning";
+      string strAppId = "CDR.Planning";
       string strColumnbase = "CodeViolation";
       ICodeViolationCollection oCodeVol = (ICodeViolationCollection)CompList.GetByID(m_CODEVIOLATIONS);
       if (oCodeVol != null)
@@ -532,7 +530,7 @@ namespace Welririx.CDR.Planning
         DBOperativeCollection coll = new DBOperativeCollection();
         if(coll !=null)
         {
-          coll.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".Code", ComparisonOperator.IsNot, "null"));
+          coll.Add(new IDOperativeByCommonID(strAppId, strColumnbase + ".Code", ComparisonOperator.IsNot, "null"));
 
           
           string strCode = Converter.CastToString(GetControlValue("ebCodeViol"));
@@ -552,7 +550,7 @@ namespace Welririx.CDR.Planning
               _operator = ComparisonOperator.Equal;
             }
 
-            coll.Add(new IDOperativeByCommonID(strNest, strColumnbase +".Code",_operator, strCode));
+            coll.Add(new IDOperativeByCommonID(strAppId, strColumnbase +".Code",_operator, strCode));
           }
 
           if (!strDescription.Equals(NullDefault.StringDefault) && strDescription.CompareTo("") != 0)
@@ -568,7 +566,7 @@ namespace Welririx.CDR.Planning
               _operator = ComparisonOperator.Equal;
             }
 
-            coll.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".Description", _operator, strDescription));
+            coll.Add(new IDOperativeByCommonID(strAppId, strColumnbase + ".Description", _operator, strDescription));
           }
 
 
@@ -585,57 +583,57 @@ namespace Welririx.CDR.Planning
               _operator = ComparisonOperator.Equal;
             }
 
-            coll.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".CodeViolationGroup.Code", _operator, strCVGrp));
+            coll.Add(new IDOperativeByCommonID(strAppId, strColumnbase + ".CodeViolationGroup.Code", _operator, strCVGrp));
           }
 
-          string test = GetDecoratedName("ckEffectiveOnly");
-          if (test == null || (bool)GetControlValue(test) == true)
+          string strEffectiveOnlyID = GetDecoratedName("ckEffectiveOnly");
+          if (strEffectiveOnlyID == null || (bool)GetControlValue(strEffectiveOnlyID) == true)
           {
             DBOperativeCollection oWhere = new DBOperativeCollection();
-            oWhere.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".EffectiveDate", ComparisonOperator.Is, "null"));
-            oWhere.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".EffectiveDate", ComparisonOperator.LessThanOrEqualTo, ServerApplication.GetDateToday()));
+            oWhere.Add(new IDOperativeByCommonID(strAppId, strColumnbase + ".EffectiveDate", ComparisonOperator.Is, "null"));
+            oWhere.Add(new IDOperativeByCommonID(strAppId, strColumnbase + ".EffectiveDate", ComparisonOperator.LessThanOrEqualTo, ServerApplication.GetDateToday()));
             coll.Add(new IDOpNestCollection(oWhere, Concatinator.Or, Concatinator.End));
 
             DBOperativeCollection oWhere1 = new DBOperativeCollection();
-            oWhere1.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".ExpireDate", ComparisonOperator.Is, "null"));
-            oWhere1.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".ExpireDate", ComparisonOperator.GreaterThan, ServerApplication.GetDateToday()));
+            oWhere1.Add(new IDOperativeByCommonID(strAppId, strColumnbase + ".ExpireDate", ComparisonOperator.Is, "null"));
+            oWhere1.Add(new IDOperativeByCommonID(strAppId, strColumnbase + ".ExpireDate", ComparisonOperator.GreaterThan, ServerApplication.GetDateToday()));
             coll.Add(new IDOpNestCollection(oWhere1, Concatinator.Or, Concatinator.End));
 
             DBOperativeCollection oWhere2 = new DBOperativeCollection();
-            oWhere2.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".CodeViolationGroup.EffectiveDate", ComparisonOperator.Is, "null"));
-            oWhere2.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".CodeViolationGroup.EffectiveDate", ComparisonOperator.LessThanOrEqualTo, ServerApplication.GetDateToday()));
+            oWhere2.Add(new IDOperativeByCommonID(strAppId, strColumnbase + ".CodeViolationGroup.EffectiveDate", ComparisonOperator.Is, "null"));
+            oWhere2.Add(new IDOperativeByCommonID(strAppId, strColumnbase + ".CodeViolationGroup.EffectiveDate", ComparisonOperator.LessThanOrEqualTo, ServerApplication.GetDateToday()));
             coll.Add(new IDOpNestCollection(oWhere2, Concatinator.Or, Concatinator.End));
 
             DBOperativeCollection oWhere3 = new DBOperativeCollection();
-            oWhere3.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".CodeViolationGroup.ExpireDate", ComparisonOperator.Is, "null"));
-            oWhere3.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".CodeViolationGroup.ExpireDate", ComparisonOperator.GreaterThan, ServerApplication.GetDateToday()));
+            oWhere3.Add(new IDOperativeByCommonID(strAppId, strColumnbase + ".CodeViolationGroup.ExpireDate", ComparisonOperator.Is, "null"));
+            oWhere3.Add(new IDOperativeByCommonID(strAppId, strColumnbase + ".CodeViolationGroup.ExpireDate", ComparisonOperator.GreaterThan, ServerApplication.GetDateToday()));
             coll.Add(new IDOpNestCollection(oWhere3, Concatinator.Or, Concatinator.End));
           }
 
-          IInspection appSession = (IInspection)CompList.GetByID(m_APPL);
-          if (appSession != null)
+          IInspection oInsp = (IInspection)CompList.GetByID(m_Inspection);
+          if (oInsp != null)
           {
-            string applName = m_APPL;
-            int applInspTypeKey = appSession.InspectionType.InspectionTypeKey;
+            string inspName = m_Inspection;
+            int inspTypeKey = oInsp.InspectionType.InspectionTypeKey;
 
             DBOperativeCollection where = new DBOperativeCollection();
             DBOperativeCollection columns = new DBOperativeCollection();
 
             //Filter Code Violations that belongs Account Holder's Inspection Type via Code Violation Groups
-            where.Add(new IDOperativeByCommonID(strNest, applName + "TypeCodeViolationGroup." + applName + "Type." + applName + "TypeKey", ComparisonOperator.Equal, applInspTypeKey));
-            columns.Add(new IDOperativeByCommonID(strNest, applName + "TypeCodeViolationGroup.CodeViolationGroup.Code")); //Just retrieving one column
+            where.Add(new IDOperativeByCommonID(strAppId, inspName + "TypeCodeViolationGroup." + inspName + "Type." + inspName + "TypeKey", ComparisonOperator.Equal, inspTypeKey));
+            columns.Add(new IDOperativeByCommonID(strAppId, inspName + "TypeCodeViolationGroup.CodeViolationGroup.Code")); //Just retrieving one column
 
             //Effective and Expire Dates of Code Violation Groups
-            if (test == null || (bool)GetControlValue(test) == true)
+            if (strEffectiveOnlyID == null || (bool)GetControlValue(strEffectiveOnlyID) == true)
             {
               DBOperativeCollection oWhere = new DBOperativeCollection();
-              oWhere.Add(new IDOperativeByCommonID(strNest, applName + "TypeCodeViolationGroup.EffectiveDate", ComparisonOperator.Is, "null"));
-              oWhere.Add(new IDOperativeByCommonID(strNest, applName + "TypeCodeViolationGroup.EffectiveDate", ComparisonOperator.LessThanOrEqualTo, ServerApplication.GetDateToday()));
+              oWhere.Add(new IDOperativeByCommonID(strAppId, inspName + "TypeCodeViolationGroup.EffectiveDate", ComparisonOperator.Is, "null"));
+              oWhere.Add(new IDOperativeByCommonID(strAppId, inspName + "TypeCodeViolationGroup.EffectiveDate", ComparisonOperator.LessThanOrEqualTo, ServerApplication.GetDateToday()));
               where.Add(new IDOpNestCollection(oWhere, Concatinator.Or, Concatinator.End));
 
               DBOperativeCollection oWhere1 = new DBOperativeCollection();
-              oWhere1.Add(new IDOperativeByCommonID(strNest, applName + "TypeCodeViolationGroup.ExpireDate", ComparisonOperator.Is, "null"));
-              oWhere1.Add(new IDOperativeByCommonID(strNest, applName + "TypeCodeViolationGroup.ExpireDate", ComparisonOperator.GreaterThan, ServerApplication.GetDateToday()));
+              oWhere1.Add(new IDOperativeByCommonID(strAppId, inspName + "TypeCodeViolationGroup.ExpireDate", ComparisonOperator.Is, "null"));
+              oWhere1.Add(new IDOperativeByCommonID(strAppId, inspName + "TypeCodeViolationGroup.ExpireDate", ComparisonOperator.GreaterThan, ServerApplication.GetDateToday()));
               where.Add(new IDOpNestCollection(oWhere1, Concatinator.Or, Concatinator.End));
             }
 
@@ -648,10 +646,10 @@ namespace Welririx.CDR.Planning
             {
                 SchemaLoader sl = ServerApplication.GetSchemaLoader(CurrentUser.GetProvider());
                 CDBSchema oSchema = null;
-                warningResult = sl.GenerateSchemaByCommonID(strNest, applName + "TypeCodeViolationGroup." + applName +"Type", ref oSchema);
+                warningResult = sl.GenerateSchemaByCommonID(strAppId, inspName + "TypeCodeViolationGroup." + inspName +"Type", ref oSchema);
                 if (!warningResult.IsSuccess)
                     OpenMessageBox("Unable to Generate Schema.");
-                warningResult = sl.AddToSchemaByCommonID(strNest, applName + "TypeCodeViolationGroup.CodeViolationGroup", ref oSchema);
+                warningResult = sl.AddToSchemaByCommonID(strAppId, inspName + "TypeCodeViolationGroup.CodeViolationGroup", ref oSchema);
                 if (!warningResult.IsSuccess)
                     OpenMessageBox("Unable to Generate Schema.");
 
@@ -668,13 +666,13 @@ namespace Welririx.CDR.Planning
                         {
                             string sCode = (string)row[0];
                             
-                            where.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".CodeViolationGroup.Code", ComparisonOperator.Equal, sCode));
+                            where.Add(new IDOperativeByCommonID(strAppId, strColumnbase + ".CodeViolationGroup.Code", ComparisonOperator.Equal, sCode));
                         }
                         coll.Add(new IDOpNestCollection(where, Concatinator.Or, Concatinator.End));
                     }
                     else //Error accessing data, set the where clause false so the code violations list is empty
                     {
-                        coll.Add(new IDOperativeByCommonID(strNest, strColumnbase + ".CodeViolationGroup.Code", ComparisonOperator.Equal, ""));
+                        coll.Add(new IDOperativeByCommonID(strAppId, strColumnbase + ".CodeViolationGroup.Code", ComparisonOperator.Equal, ""));
                     }
 
 

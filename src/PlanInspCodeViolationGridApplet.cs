@@ -48,7 +48,7 @@ namespace Welririx.CDR.Planning
         {
             get
             {
-                return ((Context)VContext).InstanceId + "_SOURCE";
+                return VContext.InstanceId + "_SOURCE";
             }
         }
 
@@ -98,9 +98,9 @@ namespace Welririx.CDR.Planning
                     // cleanup the complist first or else the cache of the apcomponent will 
                     // not reload into the collection if loaded again
                     IInspection Insp = (IInspection)CompList.GetByID(m_PlanInsp);
-                    ((IReadOnlyComponent)Insp).Clear();
+                    Insp.Clear();
                     Insp.InspectionKey = (Int32)key;
-                    result = ((IComponent)Insp).LoadByKey();
+                    result = Insp.LoadByKey();
                 }
             }
             return result;
@@ -138,9 +138,9 @@ namespace Welririx.CDR.Planning
                     // cleanup the complist first or else the cache of the apcomponent will 
                     // not reload into the collection if loaded again
                     IInspection Insp = (IInspection)CompList.GetByID(m_PlanInsp);
-                    ((IReadOnlyComponent)Insp).Clear();
+                    Insp.Clear();
                     Insp.InspectionKey = (Int32)key;
-                    result = ((IComponent)Insp).LoadByKey();
+                    result = Insp.LoadByKey();
                 }
             }
 
@@ -155,7 +155,7 @@ namespace Welririx.CDR.Planning
         {
             Result result = base.InitialLoad();
 
-            Int32 nApplicationID = ParentDelegate.AppletID;
+            Int32 nParentAppletID = ParentDelegate.AppletID;
 
             // get the gridname
             Grid gGrid = (Grid)FindControl("gInspCodeViols");
@@ -210,14 +210,14 @@ namespace Welririx.CDR.Planning
             {
                 if (info[0] is GridState && VContext.Session[SessionPopupSource] != null)
                 {
-                    String strSourceHCP = (String)VContext.Session[SessionPopupSource];
+                    String strSourceID = (String)VContext.Session[SessionPopupSource];
                     VContext.Session.Remove(SessionPopupSource);
 
 
-                    GridState Grid = info[0] as GridState;
-                    if (Grid.SelectedKey != null)
+                    GridState gridState = info[0] as GridState;
+                    if (gridState.SelectedKey != null)
                     {
-                        return SetControlValue(strSourceHCP, Converter.CastToString(Grid.SelectedKey));
+                        return SetControlValue(strSourceID, Converter.CastToString(gridState.SelectedKey));
                     }
                 }
             }
@@ -244,13 +244,13 @@ namespace Welririx.CDR.Planning
 
                     System.ComponentModel.TypeConverter converterInspCVKey = System.ComponentModel.TypeDescriptor.GetConverter(typeof(System.Int32));
                     CVNew.InspectionCodeViolationKey = (Int32)converterInspCVKey.ConvertFromString(strInspCodeViolationKey);
-                    ((IComponent)CVNew).LoadByKey();
+                    CVNew.LoadByKey();
                     
                 }
                 else
                 {
-                    CVNew.Inspection = (IInspection)Insp;
-                    ((IComponent)CVNew.Inspection).LoadByKey(); // attach to a new session
+                    CVNew.Inspection = Insp;
+                    CVNew.Inspection.LoadByKey(); // attach to a new session
                 }
 
                 // Get the Violation Code
@@ -309,7 +309,7 @@ namespace Welririx.CDR.Planning
                 }
                 if (Insp.InspectionKey > 1)
                 {
-                    ((IComponent)Insp).LoadByKey();
+                    Insp.LoadByKey();
                 }
             }
             return result;
@@ -420,7 +420,7 @@ namespace Welririx.CDR.Planning
                         if (result.IsSuccess && CVNew.InspectionCodeViolationKey > 1)
                         {
                             // Delete
-                            result = ((IComponent)CVNew).LoadByKey();
+                            result = CVNew.LoadByKey();
                             if (result.IsSuccess)
                             {
                                 result = CVNew.Delete();
@@ -431,7 +431,7 @@ namespace Welririx.CDR.Planning
                     IInspection Insp = (IInspection)CompList.GetByID(m_PlanInsp);
                     if (Insp != null && Insp.InspectionKey > 1)
                     {
-                        ((IComponent)Insp).LoadByKey();
+                        Insp.LoadByKey();
                     }
 
 
@@ -484,7 +484,6 @@ namespace Welririx.CDR.Planning
                 if (GridStateUpdate != null && GridStateUpdate.SelectedRows.Count > 0 )
                 {
                     GridState.GridRowCollection gridRows = GridStateUpdate.SelectedRows;
-                    String sPreCV = NullDefault.StringDefault;
 
                     IInspectionCodeViolationCollection InspCVs =
                         (IInspectionCodeViolationCollection)NewComponent("Welririx.CDR.Planning.InspectionCodeViolationCollection", ((User)CurrentUser));
@@ -506,7 +505,7 @@ namespace Welririx.CDR.Planning
                             if (InspCV != null)
                             {
                                 InspCV.InspectionCodeViolationKey = Converter.CastToInt(SelectedCell.Value);
-                                result += ((IComponent)InspCV).LoadByKey();
+                                result += InspCV.LoadByKey();
 
                                 if (result.IsSuccess)
                                 {
@@ -562,10 +561,10 @@ namespace Welririx.CDR.Planning
         public Result ReloadInspectionsGrid(params object[] keys)
         {
             Result result = Result.Success;
-            GridState grdInspState = GetControlValue(GetDecoratedName("gInspCodeViols")) as GridState;
-            if (grdInspState != null)
+            GridState grdCodeViolationState = GetControlValue(GetDecoratedName("gInspCodeViols")) as GridState;
+            if (grdCodeViolationState != null)
             {
-                result = RefreshGrids(grdInspState);
+                result = RefreshGrids(grdCodeViolationState);
             }
             return result;
         }
@@ -599,18 +598,18 @@ namespace Welririx.CDR.Planning
                      
                     // cleanup the complist first or else the cache of the apcomponent will 
                     // not reload into the collection if loaded again
-                    result += ((IReadOnlyComponent)Insp).Clear();
+                    result += Insp.Clear();
 
                     if (result.IsSuccess)
                     {
                         Insp.InspectionKey = oldKey;
-                        result += ((IComponent)Insp).LoadByKey();
+                        result += Insp.LoadByKey();
                     }
                 }
             }
             else
             {
-                result += new Result((Int64)ResultCodesApplet.NULLComplist,
+                result += new Result(ResultCodesApplet.NULLComplist,
                     ResultSeverity.Error, "Unable to retrive Inspection object from the complist in RefreshComplist()");
             }
 
@@ -633,7 +632,7 @@ namespace Welririx.CDR.Planning
 
             string strMsg = NullDefault.StringDefault;
             result += Strings.LoadLocalString(
-               ref strMsg, (Object)this, p_strMsgID);
+               ref strMsg, this, p_strMsgID);
 
             if (result.IsSuccess)
             {
@@ -650,7 +649,7 @@ namespace Welririx.CDR.Planning
                 if (!result.IsSuccess)
                 {
                     result += new Result(this,
-                        (Int64)(ResultCodesApplet.FAILEDOperation),
+                        ResultCodesApplet.FAILEDOperation,
                         ResultSeverity.Error,
                         "DisplayMessage() failed.");
                 }
@@ -658,7 +657,7 @@ namespace Welririx.CDR.Planning
             else
             {
                 result += new Result(this,
-                       (Int64)(ResultCodesApplet.UNABLEToReadResource),
+                       ResultCodesApplet.UNABLEToReadResource,
                        ResultSeverity.Error,
                        "Unable to read resource file in DisplayMessage().");
             }
@@ -739,17 +738,17 @@ namespace Welririx.CDR.Planning
             {
                 // get the access base path
                 string strBasePath = (string)GetDelegateProperty(ParentDelegate, "BaseAccessPath");
-                string strBasePath2 = "";
+                string strStatusBasePath = "";
                 String strAccessType = (String)GetDelegateProperty(ParentDelegate, "AccessType");
                 if (strBasePath != null && strAccessType != null)
                 {
                     switch (strAccessType)
                     {
                         case "InspRecordResult":
-                            strBasePath2 = "CDR/Planning/Status Codes/Inspection/Record Inspection Results/View Code Violations/View Code Violations/";
+                            strStatusBasePath = "CDR/Planning/Status Codes/Inspection/Record Inspection Results/View Code Violations/View Code Violations/";
                             break;
                         case "InspectionViewer":
-                            strBasePath2 = "CDR/Planning/Status Codes/Inspection/View Inspection/View Code Violations/View Code Violations/";
+                            strStatusBasePath = "CDR/Planning/Status Codes/Inspection/View Inspection/View Code Violations/View Code Violations/";
                             break;
                     }
 
@@ -765,21 +764,21 @@ namespace Welririx.CDR.Planning
                             // Add allow
                             gInspCodeViolations.CanAdd = ((User)CurrentUser).HaveAccRight(
                                     strBasePath + "View Code Violations/View Code Violations/Add",
-                                    strBasePath2 + "Add/Status/" + Insp.PlanningApplication.PlanApplicationStatus.Code);
+                                    strStatusBasePath + "Add/Status/" + Insp.PlanningApplication.PlanApplicationStatus.Code);
                             // update
                             gInspCodeViolations.CanEdit = ((User)CurrentUser).HaveAccRight(
                                     strBasePath + "View Code Violations/View Code Violations/Update",
-                                    strBasePath2 + "Update/Status/" + Insp.PlanningApplication.PlanApplicationStatus.Code);
+                                    strStatusBasePath + "Update/Status/" + Insp.PlanningApplication.PlanApplicationStatus.Code);
                             // delete
                             gInspCodeViolations.CanDelete = ((User)CurrentUser).HaveAccRight(
                                     strBasePath + "View Code Violations/View Code Violations/Delete",
-                                    strBasePath2 + "Delete/Status/" + Insp.PlanningApplication.PlanApplicationStatus.Code);
+                                    strStatusBasePath + "Delete/Status/" + Insp.PlanningApplication.PlanApplicationStatus.Code);
 
                             // invisible / visible
                             result += ShowControl(GetDecoratedName("gInspCodeViols"),
                                 ((User)CurrentUser).HaveAccRight(
                                 strBasePath + "View Code Violations/View Code Violations/View Code Violations",
-                                strBasePath2 + "View/Status/" + Insp.PlanningApplication.PlanApplicationStatus.Code));
+                                strStatusBasePath + "View/Status/" + Insp.PlanningApplication.PlanApplicationStatus.Code));
 
                             if (!gInspCodeViolations.CanEdit)
                             {
@@ -803,17 +802,17 @@ namespace Welririx.CDR.Planning
             {
                 // get the access base path
                 string strBasePath = (string)GetDelegateProperty(ParentDelegate, "BaseAccessPath");
-                string strBasePath2 = "";
+                string strStatusBasePath = "";
                 String strAccessType = (String)GetDelegateProperty(ParentDelegate, "AccessType");
                 if (strBasePath != null && strAccessType != null)
                 {
                     switch (strAccessType)
                     {
                         case "InspRecordResult":
-                            strBasePath2 = "CDR/Planning/Status Codes/Inspection/Record Inspection Results/View Code Violations/View Code Violations/";
+                            strStatusBasePath = "CDR/Planning/Status Codes/Inspection/Record Inspection Results/View Code Violations/View Code Violations/";
                             break;
                         case "InspectionViewer":
-                            strBasePath2 = "CDR/Planning/Status Codes/Inspection/View Inspection/View Code Violations/View Code Violations/";
+                            strStatusBasePath = "CDR/Planning/Status Codes/Inspection/View Inspection/View Code Violations/View Code Violations/";
                             break;
                     }
 
@@ -829,21 +828,21 @@ namespace Welririx.CDR.Planning
                             // Add allow
                             gState.CanAdd = ((User)CurrentUser).HaveAccRight(
                                     strBasePath + "View Code Violations/View Code Violations/Add",
-                                    strBasePath2 + "Add/Status/" + Insp.PlanningApplication.PlanApplicationStatus.Code);
+                                    strStatusBasePath + "Add/Status/" + Insp.PlanningApplication.PlanApplicationStatus.Code);
                             // update
                             gState.CanEdit = ((User)CurrentUser).HaveAccRight(
                                     strBasePath + "View Code Violations/View Code Violations/Update",
-                                    strBasePath2 + "Update/Status/" + Insp.PlanningApplication.PlanApplicationStatus.Code);
+                                    strStatusBasePath + "Update/Status/" + Insp.PlanningApplication.PlanApplicationStatus.Code);
                             // delete
                             gState.CanDelete = ((User)CurrentUser).HaveAccRight(
                                     strBasePath + "View Code Violations/View Code Violations/Delete",
-                                    strBasePath2 + "Delete/Status/" + Insp.PlanningApplication.PlanApplicationStatus.Code);
+                                    strStatusBasePath + "Delete/Status/" + Insp.PlanningApplication.PlanApplicationStatus.Code);
 
                             // invisible / visible
                             result += ShowControl(GetDecoratedName("gInspCodeViols"),
                                 ((User)CurrentUser).HaveAccRight(
                                 strBasePath + "View Code Violations/View Code Violations/View Code Violations",
-                                strBasePath2 + "View/Status/" + Insp.PlanningApplication.PlanApplicationStatus.Code));
+                                strStatusBasePath + "View/Status/" + Insp.PlanningApplication.PlanApplicationStatus.Code));
 
                             String sLabelName = GetControlName("lblUpdateStatus");
                             if (!sLabelName.Equals(NullDefault.StringDefault))

@@ -89,10 +89,10 @@ namespace Welririx.CDR.Planning
 			res = base.InitView(key);
 			if (res.IsSuccess && key != null && (key is int) && (int)key>1)
 				{
-				IInspection ose = (IInspection)CompList.GetByID(m_PlanInsp);
-				ose.Clear();
-				ose.Log.Inspection = (int)key;
-				res = ose.LoadByKey();
+				IInspection insp = (IInspection)CompList.GetByID(m_PlanInsp);
+				insp.Clear();
+				insp.Log.Inspection = (int)key;
+				res = insp.LoadByKey();
 				}
 			return res;
 			}
@@ -110,9 +110,8 @@ namespace Welririx.CDR.Planning
 						{
 						if (c != null)
 							{
-							System.Web.UI.Control ctl = c;
 									
-							foreach(System.Web.UI.Control ctlc in ctl.Controls)
+							foreach(System.Web.UI.Control ctlc in c.Controls)
 								{
 								if (ctlc != null)
 									{
@@ -137,11 +136,11 @@ namespace Welririx.CDR.Planning
 							
 				if (key != null && (key is int) && (int)key > 1)
 					{
-					IInspection ose = (IInspection)CompList.GetByID(m_PlanInsp);
-					ose.Clear();
-					ose.Log.Inspection = (int)key;
-					ose.InspectionKey = (int)key;
-					res = ose.LoadByKey();
+					IInspection insp = (IInspection)CompList.GetByID(m_PlanInsp);
+					insp.Clear();
+					insp.Log.Inspection = (int)key;
+					insp.InspectionKey = (int)key;
+					res = insp.LoadByKey();
 					}
 				}
 			return res;
@@ -185,19 +184,19 @@ namespace Welririx.CDR.Planning
 				ILog plog= (ILog) CompList.GetByID(m_Log);
 				if (plog != null)
 					{
-					IInspection plannApp = (IInspection) CompList.GetByID(m_PlanInsp);
-					if (plannApp != null)
+					IInspection insp = (IInspection) CompList.GetByID(m_PlanInsp);
+					if (insp != null)
 						{
 						if (this.GetStateValue(m_STATE_IsAddNotUpdate) != null)
 							{
 							bool bIsAddNotUpdate = (bool) this.GetStateValue(m_STATE_IsAddNotUpdate);
 							if (!bIsAddNotUpdate)
 								{
-								res += UpdateEventLog(plog, plannApp); 
+								res += UpdateEventLog(plog, insp); 
 								}
 							else
 								{
-								res += AddEventLog(plog, plannApp);
+								res += AddEventLog(plog, insp);
 								}
 							}
 						}
@@ -215,10 +214,10 @@ namespace Welririx.CDR.Planning
 			{
 			Result res = Result.Success;
 			
-			IInspection paPlanningApp = (IInspection)this.CompList.GetByID(m_PlanInsp);
-			if (paPlanningApp != null)
+			IInspection insp = (IInspection)this.CompList.GetByID(m_PlanInsp);
+			if (insp != null)
 				{
-				res += paPlanningApp.LoadByKey();
+				res += insp.LoadByKey();
 				if (res.IsSuccess)
 					{
 					GridState gs1 = (GridState)this.GetControlValueContaining("gEventLog");
@@ -228,15 +227,15 @@ namespace Welririx.CDR.Planning
 				}
 			return res;
 			}
-		public Result AddEventLog(ILog eventlog, IInspection app)
+		public Result AddEventLog(ILog eventlog, IInspection insp)
 			{
 			Result res = Result.Success;
-			eventlog.Inspection.InspectionKey = app.InspectionKey;
-			eventlog.PlanningApplication.PlanningApplicationKey = app.PlanningApplication.PlanningApplicationKey;
+			eventlog.Inspection.InspectionKey = insp.InspectionKey;
+			eventlog.PlanningApplication.PlanningApplicationKey = insp.PlanningApplication.PlanningApplicationKey;
 			res += eventlog.AddLog();
 			return res;
 			}
-		public Result UpdateEventLog(ILog eventlog, IInspection app)
+		public Result UpdateEventLog(ILog eventlog, IInspection insp)
 			{
 			Result res = Result.Success;
 			res += eventlog.UpdateLog();
@@ -252,10 +251,10 @@ namespace Welririx.CDR.Planning
 		public Result OnLogAdd()
 			{
 			Result res = Result.Success;
-			ILog ose = (ILog) CompList.GetByID(m_Log);
-			if (ose != null)
+			ILog log = (ILog) CompList.GetByID(m_Log);
+			if (log != null)
 				{
-				res += ose.Clear();
+				res += log.Clear();
 				this.SaveStateValue(m_STATE_IsAddNotUpdate, true);
 				res += this.OpenModalWindow(this.PagePath + "/PlanInspLogGridUpdate.aspx",620 ,436, m_Log);
 				}
@@ -266,16 +265,15 @@ namespace Welririx.CDR.Planning
 			Result res = Result.Success;
 			if (obj != null)
 				{
-				ILog ose =(ILog) CompList.GetByID(m_Log);
-				if (ose != null)
+				ILog log =(ILog) CompList.GetByID(m_Log);
+				if (log != null)
 					{
-					res += ose.Clear();
+					res += log.Clear();
 	                
 					if (res.IsSuccess)
 						{
-						GridState gdState1 = (GridState)this.GetControlValueContaining("gEventLog");
-						ose.LogKey = (int)obj[0];
-						res += ose.LoadByKey();
+						log.LogKey = (int)obj[0];
+						res += log.LoadByKey();
 						}
 					if (res.IsSuccess)
 						{
@@ -289,40 +287,40 @@ namespace Welririx.CDR.Planning
 		public Result OnLogDelete()
 			{
 			Result res = Result.Success;
-			ILog ose =(ILog) this.NewComponent("Welririx.CDR.Planning.Log");
-			string strGridInsp = GetGridID("gEventLog");
-			if (strGridInsp != null)
+			ILog log =(ILog) this.NewComponent("Welririx.CDR.Planning.Log");
+			string strGridLog = GetGridID("gEventLog");
+			if (strGridLog != null)
 				{
-				Object gridInspVal = this.GetControlValue(strGridInsp);
-				if (gridInspVal is GridState)
+				Object gridLogVal = this.GetControlValue(strGridLog);
+				if (gridLogVal is GridState)
 					{
-					ArrayList arKeys = ((GridState)gridInspVal).DeletedKeys;
+					ArrayList arKeys = ((GridState)gridLogVal).DeletedKeys;
 					if (arKeys.Count == 1)
 						{
 						string key;
 						key = arKeys[0].ToString();
 						try
 							{
-							ose.LogKey = (int)TypeDescriptor.GetConverter(typeof(int)).ConvertFromString(key);
+							log.LogKey = (int)TypeDescriptor.GetConverter(typeof(int)).ConvertFromString(key);
 							}
 						catch (Exception ex)
 							{
 							res = new Result((long)UserExceptions.UnKnownError, ResultSeverity.Error, ex.Message, ex);
 							}
-						if (res.IsSuccess && ose.LogKey > 1)
+						if (res.IsSuccess && log.LogKey > 1)
 							{
-							res += ose.LoadByKey();
+							res += log.LoadByKey();
 							if (res.IsSuccess)
 								{
-								res = ose.Delete();
+								res = log.Delete();
 								}
 							}
 						}
-					IInspection ap =(IInspection) CompList.GetByID(m_PlanInsp);
-					if (ap != null && ap.InspectionKey > 1)
+					IInspection insp =(IInspection) CompList.GetByID(m_PlanInsp);
+					if (insp != null && insp.InspectionKey > 1)
 						{
-						res += ap.LoadByKey();
-						GridState gs1 = (GridState)this.GetControlValue(strGridInsp);
+						res += insp.LoadByKey();
+						GridState gs1 = (GridState)this.GetControlValue(strGridLog);
 						if (gs1 != null)
 							gs1.Refresh(true);
 						}
@@ -345,19 +343,19 @@ namespace Welririx.CDR.Planning
 				sGridID = this.GetGridID(sGridName);
 				if (sGridID != null)
 					{
-					GridState gCompinfo = this.GetControlValue(sGridID) as GridState;
-					if (gCompinfo != null)
+					GridState gstate = this.GetControlValue(sGridID) as GridState;
+					if (gstate != null)
 						{
-						GridState.GridRowCollection gridRow = null;
+						GridState.GridRowCollection gridRows = null;
 
 						if (nActionFlag == m_nActionAdd)
-							gridRow = gCompinfo.AddedRows;
+							gridRows = gstate.AddedRows;
 						else
-							gridRow = gCompinfo.UpdatedRows;
+							gridRows = gstate.UpdatedRows;
 
-						if (gridRow.Count == 1)
+						if (gridRows.Count == 1)
 							{
-							foreach (GridState.GridCell gCell in gridRow[0].Cells)
+							foreach (GridState.GridCell gCell in gridRows[0].Cells)
 								{
 								if (gCell.Column.ID != null)
 									{
@@ -394,7 +392,7 @@ namespace Welririx.CDR.Planning
 				{
 				string stBaseAccessPath = (string)GetDelegateProperty(ParentDelegate, "BaseAccessPath");
 				string stAccessType = (string)GetDelegateProperty(ParentDelegate, "AccessType");
-				string sForwardSlash = "";
+				string sStatusBasePath = "";
 				if (stBaseAccessPath != null && stAccessType != null)
 					{
 					bool bAdd = false;
@@ -405,10 +403,10 @@ namespace Welririx.CDR.Planning
 					switch (stAccessType)
 						{
 						case "InspectionViewer":
-							sForwardSlash = @"CDR/Planning/Status Codes/Inspection/View Inspection/View Log/View Log/";
+							sStatusBasePath = @"CDR/Planning/Status Codes/Inspection/View Inspection/View Log/View Log/";
 							break;
 						case "InspRecordResult":
-							sForwardSlash = @"CDR/Planning/Status Codes/Inspection/Record Inspection Results/View Log/View Log/";
+							sStatusBasePath = @"CDR/Planning/Status Codes/Inspection/Record Inspection Results/View Log/View Log/";
 							break;
 						default:
 							break;
@@ -417,13 +415,13 @@ namespace Welririx.CDR.Planning
 					if (inspApp != null)
 						{
 						// Add 
-						bAdd = this.CurrentUser.HaveAccRight(stBaseAccessPath + "View Log/View Log/Add", sForwardSlash + "Add/Status/" + inspApp.PlanningApplication.PlanApplicationStatus.Code);
+						bAdd = this.CurrentUser.HaveAccRight(stBaseAccessPath + "View Log/View Log/Add", sStatusBasePath + "Add/Status/" + inspApp.PlanningApplication.PlanApplicationStatus.Code);
 						// Update
-						bUpdate = this.CurrentUser.HaveAccRight(stBaseAccessPath + "View Log/View Log/Update", sForwardSlash + "Update/Status/" + inspApp.PlanningApplication.PlanApplicationStatus.Code);
+						bUpdate = this.CurrentUser.HaveAccRight(stBaseAccessPath + "View Log/View Log/Update", sStatusBasePath + "Update/Status/" + inspApp.PlanningApplication.PlanApplicationStatus.Code);
 						// Delete
-						bDelete = this.CurrentUser.HaveAccRight(stBaseAccessPath + "View Log/View Log/Delete", sForwardSlash + "Delete/Status/" + inspApp.PlanningApplication.PlanApplicationStatus.Code);
+						bDelete = this.CurrentUser.HaveAccRight(stBaseAccessPath + "View Log/View Log/Delete", sStatusBasePath + "Delete/Status/" + inspApp.PlanningApplication.PlanApplicationStatus.Code);
 						// View
-						bView = this.CurrentUser.HaveAccRight(stBaseAccessPath + "View Log/View Log/View Log", sForwardSlash + "View/Status/" + inspApp.PlanningApplication.PlanApplicationStatus.Code);
+						bView = this.CurrentUser.HaveAccRight(stBaseAccessPath + "View Log/View Log/View Log", sStatusBasePath + "View/Status/" + inspApp.PlanningApplication.PlanApplicationStatus.Code);
 						}
 					Welririx.UI.Web.Controls.Grid gEventLog = (Welririx.UI.Web.Controls.Grid)this.FindControl(this.GetDecoratedName("gEventLog"));
 					if (gEventLog != null)
@@ -454,12 +452,12 @@ namespace Welririx.CDR.Planning
 			{
 			Result res = Result.Success;
 
-			IInspection plannApp = (IInspection) CompList.GetByID(m_PlanInsp);
-			if (plannApp != null)
+			IInspection insp = (IInspection) CompList.GetByID(m_PlanInsp);
+			if (insp != null)
 				{
-				plannApp.Clear();
-				plannApp.InspectionKey = (Int32)this.PrimaryKey;
-				res = plannApp.LoadByKey();
+				insp.Clear();
+				insp.InspectionKey = (Int32)this.PrimaryKey;
+				res = insp.LoadByKey();
 				GridState gridLog = (GridState)this.GetControlValueContaining("gEventLog");
 				if (gridLog != null)
 					{

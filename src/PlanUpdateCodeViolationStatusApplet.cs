@@ -68,10 +68,10 @@ namespace Welririx.CDR.Planning
 
 			if (retVal.IsSuccess)
 			{
-				IInspectionCodeViolation insp = ServerApplication.NewComponent("Welririx.CDR.Planning.InspectionCodeViolation", null, CurrentUser) as IInspectionCodeViolation;
-				if (insp != null)
+				IInspectionCodeViolation inspCodeViol = ServerApplication.NewComponent("Welririx.CDR.Planning.InspectionCodeViolation", null, CurrentUser) as IInspectionCodeViolation;
+				if (inspCodeViol != null)
 				{
-					CompList.Add(insp, m_InspCodeV);
+					CompList.Add(inspCodeViol, m_InspCodeV);
 				}
 			}
  
@@ -90,13 +90,10 @@ namespace Welririx.CDR.Planning
 		
 			if (ValidatePageControls())
 			{
-				IInspectionCodeViolation insp = CompList.GetByID(m_InspCodeV) as IInspectionCodeViolation;
-				if (insp != null)
+				IInspectionCodeViolation inspCodeViol = CompList.GetByID(m_InspCodeV) as IInspectionCodeViolation;
+				if (inspCodeViol != null)
 				{
-					DateTime vDTm = insp.StatusDateTime; 
-					string vSt = insp.ViolationStatus.Code; 
-					string vComnt = insp.Comments; 
-					retVal += CloseView(vSt, vDTm, vComnt);
+					retVal += CloseView(inspCodeViol.ViolationStatus.Code, inspCodeViol.StatusDateTime, inspCodeViol.Comments);
 				}
 			}   
 		
