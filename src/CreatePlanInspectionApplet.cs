@@ -40,7 +40,7 @@ namespace Welririx.CDR.Planning
         {
             get
             {
-                return ((Context)VContext).InstanceId + "_SOURCE";
+                return VContext.InstanceId + "_SOURCE";
             }
         }
 
@@ -168,18 +168,18 @@ namespace Welririx.CDR.Planning
         {
 
             Result result = Result.Success;
-            bool SetValues = false;
+            bool bIsPartial = false;
             bool boolFailed = false;
-            string boolSaveInsp = "";
+            string strSaveInsp = "";
             if (GetStateValue("SaveInsp") != null)
-                boolSaveInsp = (string)GetStateValue("SaveInsp");
+                strSaveInsp = (string)GetStateValue("SaveInsp");
 
             IInspection objPlanInspection = (IInspection)CompList.GetByID(m_PlanInspection);
             IPlanningApplication oPlan = (IPlanningApplication)CompList.GetByID("PlanningApplication");
             
             if (objPlanInspection != null && oPlan != null)
             {
-                if (boolSaveInsp.CompareTo("true") != 0)
+                if (strSaveInsp.CompareTo("true") != 0)
                 {
                     String strType = "";
                     String strDesc = "";
@@ -222,14 +222,14 @@ namespace Welririx.CDR.Planning
                         result += Page.AddCommand(new CmdSetValidationMsg(ebInspectionHours.ID, LoadLocalString("NegativeHours")));
                         return result;
                     }
-                    if (boolSaveInsp.CompareTo("true") != 0)
+                    if (strSaveInsp.CompareTo("true") != 0)
                     {
                         if (objPlanInspection.InspectionResult.Code.Trim() != "" && objPlanInspection.InspectionResult.CheckForPartial && objPlanInspection.IsPartial)
                         {
-                            SetValues = true;
+                            bIsPartial = true;
                         }
 
-                        if ((SetValues || objPlanInspection.InspectionResult.ResultAction == PlanningInspectionResultAction.Reinspection))
+                        if ((bIsPartial || objPlanInspection.InspectionResult.ResultAction == PlanningInspectionResultAction.Reinspection))
                         {
                             result += OpenModalWindow(PagePath + "/PlanReInspection.aspx", 700, 636, "Schedule Re-Inspection");
                             return result;
@@ -255,7 +255,7 @@ namespace Welririx.CDR.Planning
                         }
                         else
                         {
-                            if (boolSaveInsp.CompareTo("true") == 0)
+                            if (strSaveInsp.CompareTo("true") == 0)
                             {
                                 result += ScheduleReInspection(objPlanInspection);
 
@@ -276,10 +276,9 @@ namespace Welririx.CDR.Planning
 
                                     // Don't allow saving negative hours.
                                     string sInspHours = Converter.CastToString(GetControlValueContaining("ebInspHrs"));
-                                    string strNagHrsMessage = LoadLocalString("NegativeHours");
                                     if (sInspHours.Length > 0 && sInspHours.Contains("-"))
                                     {
-                                        Page.AddCommand(new CmdSetValidationMsg(ebInspectionHours.ID, strNagHrsMessage));
+                                        Page.AddCommand(new CmdSetValidationMsg(ebInspectionHours.ID, LoadLocalString("NegativeHours")));
                                     }
                                     else
                                     {
@@ -531,7 +530,7 @@ namespace Welririx.CDR.Planning
         public Result OnResultCodePopup()
         {
             Result result = Result.Success;
-            IInspectionResult iPlanInspResult = (IInspectionResult)ServerApplication.NewComponent("Welririx.CDR.Planning.InspectionResult", (IComponent)null, CurrentUser);
+            IInspectionResult iPlanInspResult = (IInspectionResult)ServerApplication.NewComponent("Welririx.CDR.Planning.InspectionResult", null, CurrentUser);
             if (iPlanInspResult != null)
             {
                 iPlanInspResult.Code = (System.String)GetControlValueContaining("ebInspectionResult");

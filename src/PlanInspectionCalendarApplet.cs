@@ -18,8 +18,7 @@ namespace Welririx.CDR.Planning
 
         public override Result InitView()
         {
-            Result oResult = Result.Success;
-            return oResult;
+            return Result.Success;
         }
 
         #endregion
@@ -61,7 +60,7 @@ namespace Welririx.CDR.Planning
 
                 if (oResult.IsSuccess && oInspections.Count > 0)
                 {
-                    for (DateTime calDate = oItems.BeginRange; calDate <= oItems.EndRange; calDate = calDate.AddDays((double)1))
+                    for (DateTime calDate = oItems.BeginRange; calDate <= oItems.EndRange; calDate = calDate.AddDays(1))
                     {
                         int count = 0;
                         foreach (IInspection oInspection in oInspections)
@@ -175,7 +174,7 @@ namespace Welririx.CDR.Planning
                 {
                     oInspection.AssignedTo.EmployeeID = empid;
                     oInspection.ScheduledDateTime = startDate;
-                    oInspection.ScheduledBy.EmployeeID = ((IEmployee) CurrentUser.Employee).EmployeeID;
+                    oInspection.ScheduledBy.EmployeeID = CurrentUser.Employee.EmployeeID;
                     oResult = oInspection.Update();
                     if (oResult.IsSuccess)
                     {

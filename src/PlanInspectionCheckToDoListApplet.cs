@@ -214,19 +214,19 @@ namespace Welririx.CDR.Planning
 			//Get Current Grid State
 			GridState gsState = GetControlValue ( sGridId ) as GridState;
       
-			int dInspectionkey = 0 ;
+			int nInspectionKey = 0 ;
             //Get the Key from gridstate
 			object oKey = gsState.SelectedKey;
 			if ( oKey != null )
 			{
-				dInspectionkey = ( int ) oKey ; 
+				nInspectionKey = ( int ) oKey ; 
 			}
 			
 			
-			if ( dInspectionkey > 1 )
+			if ( nInspectionKey > 1 )
 			{
 				CallChildApplet ( "Welririx.CDR.Planning.PlanInspectionRecordResultApplet", 
-									new EventDelegate(ReloadInspection2), dInspectionkey);
+									new EventDelegate(ReloadInspection2), nInspectionKey);
 			}
 			
 			return result;
@@ -299,7 +299,7 @@ namespace Welririx.CDR.Planning
 			Result result = Result.Success;
 			try
 			{
-				bool bListForClose  = InViewPage;
+				bool bInViewPage  = InViewPage;
 				DataTablePager dtInspection;
 
 				if(sEmployeeID == null)
@@ -310,7 +310,7 @@ namespace Welririx.CDR.Planning
 				result = ReturnDataTable(sEmployeeID, out dtInspection); 
 				if(result.IsSuccess)
 				{
-					if(bListForClose)
+					if(bInViewPage)
 					{
 						result = LoadDataTableToGrid(dtInspection, m_DispGridId);
 					}
@@ -422,7 +422,7 @@ namespace Welririx.CDR.Planning
   
 				DBOperativeCollection criteria = new DBOperativeCollection();
 				criteria.Add(new IDOperativeByCommonID("CDR.Planning", "Inspection.AssignedTo", ComparisonOperator.EqualTo, sEmployeeID));
-				criteria.Add(new IDOperativeByCommonID("CDR.Planning", "Inspection.InspectionResult", ComparisonOperator.EqualTo, (object) " "));				
+				criteria.Add(new IDOperativeByCommonID("CDR.Planning", "Inspection.InspectionResult", ComparisonOperator.EqualTo, " "));				
 
 				DBOperativeCollection criteria2 = new DBOperativeCollection();
 				criteria2.Add<IInspection>( x => x.PlanningApplication.ExpireDateTime > ServerApplication.GetDateToday());

@@ -100,8 +100,6 @@ namespace Welririx.CDR.Planning
             Result result = Result.Success;
             try
             {
-                IInspectionDetailType mgr;
-                mgr = (IInspectionDetailType) CompList.GetByID(m_DETAIL);
                 IInspectionDetailType iInspectionDetailType = (IInspectionDetailType) CompList.GetByID(m_DETAIL);
                 if (iInspectionDetailType != null)
                 {
@@ -229,7 +227,7 @@ namespace Welririx.CDR.Planning
             if (result.IsSuccess && RestrictResults)
             {
                 primaryKeys = new ArrayList();
-                tmpPager = (DataTablePager)pager.Tables[0];
+                tmpPager = pager.Tables[0];
                 foreach (DataRow tmpRow in tmpPager.Rows)
                 {
                     tmpTypeKey = Converter.CastToInt(tmpRow["APPLANINSPDTLTYPEKEY"]);
@@ -269,7 +267,7 @@ namespace Welririx.CDR.Planning
                 GridState grid = (GridState)GetControlValue(InspectionDetailTypeGridID);
                 if (pager.Tables.Count > 0)
                 {
-                    DataTablePager table = (DataTablePager)pager.Tables[0];
+                    DataTablePager table = pager.Tables[0];
                     if (grid != null)
                     {
                         grid.AddData(table);

@@ -100,9 +100,9 @@ namespace Welririx.CDR.Planning {
             Result oResult = Result.Success;
 
 
-            string sCtrlDescription = null;
+            string sControlID = null;
 
-            bool iChecked;
+            bool bChecked;
 
             DBOperativeCollection wheres = new DBOperativeCollection();
             DBOperativeCollection ORwheres = new DBOperativeCollection();
@@ -118,10 +118,10 @@ namespace Welririx.CDR.Planning {
             {
                 while (enumParams.MoveNext())
                 {
-                    sCtrlDescription = enumParams.Key.ToString();
+                    sControlID = enumParams.Key.ToString();
 
-                    if (sCtrlDescription.EndsWith("cbUnscheduledOnly")) { iChecked = (bool)enumParams.Value; if (iChecked) wheres.Add(new IDOperativeByCommonID("CDR.Planning", "Inspection.IsScheduled", ComparisonOperator.Equals, "N")); }
-                    else if (sCtrlDescription.EndsWith("cbUnassignedOnly")) { iChecked = (bool)enumParams.Value; if (iChecked) wheres.Add(new IDOperativeByCommonID("CDR.Planning", "Inspection.IsAssigned", ComparisonOperator.Equals, "N")); }
+                    if (sControlID.EndsWith("cbUnscheduledOnly")) { bChecked = (bool)enumParams.Value; if (bChecked) wheres.Add(new IDOperativeByCommonID("CDR.Planning", "Inspection.IsScheduled", ComparisonOperator.Equals, "N")); }
+                    else if (sControlID.EndsWith("cbUnassignedOnly")) { bChecked = (bool)enumParams.Value; if (bChecked) wheres.Add(new IDOperativeByCommonID("CDR.Planning", "Inspection.IsAssigned", ComparisonOperator.Equals, "N")); }
                 }
             }
             if (wheres.Count > 0)
@@ -169,17 +169,17 @@ namespace Welririx.CDR.Planning {
         public Result OnScheduleInspection()
         {
             Result result = Result.Success;
-            ArrayList listInpsKeys = null;
+            ArrayList listInspKeys = null;
 
-            listInpsKeys = GetSelectedInspections();
+            listInspKeys = GetSelectedInspections();
             
-            if (listInpsKeys !=null && listInpsKeys.Count>0)
+            if (listInspKeys !=null && listInspKeys.Count>0)
             {
                 // Call Plan Inspection Schedule Applet
                 CallChildApplet(
                 "Welririx.CDR.Planning.PlanInspectionScheduleApplet",
                 new EventDelegate(this.PlanInspectionScheduleClosed),
-                listInpsKeys);
+                listInspKeys);
             }
             else
             {

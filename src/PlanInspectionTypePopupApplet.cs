@@ -143,17 +143,17 @@ namespace Welririx.CDR.Planning {
 
                 string sControlName = GetDecoratedName("ckEffectiveOnly");
                 if (sControlName == null || (bool)GetControlValue(sControlName)) {
-                    string sComponentType = "CDR.Planning";
+                    string sAppId = "CDR.Planning";
                     string sComponentAttribute = "InspectionType";
 
                     DBOperativeCollection effTier = new DBOperativeCollection();
-                    effTier.Add(new IDOperativeByCommonID(sComponentType, sComponentAttribute + ".EffectiveDate", ComparisonOperator.IsNull, "null"));
-                    effTier.Add(new IDOperativeByCommonID(sComponentType, sComponentAttribute + ".EffectiveDate", ComparisonOperator.LessThanOrEquals, ServerApplication.GetDateToday()));
+                    effTier.Add(new IDOperativeByCommonID(sAppId, sComponentAttribute + ".EffectiveDate", ComparisonOperator.IsNull, "null"));
+                    effTier.Add(new IDOperativeByCommonID(sAppId, sComponentAttribute + ".EffectiveDate", ComparisonOperator.LessThanOrEquals, ServerApplication.GetDateToday()));
                     wheres.Add(new IDOpNestCollection(effTier));
 
                     DBOperativeCollection nterm = new DBOperativeCollection();
-                    nterm.Add(new IDOperativeByCommonID(sComponentType, sComponentAttribute + ".ExpireDate", ComparisonOperator.IsNull, "null"));
-                    nterm.Add(new IDOperativeByCommonID(sComponentType, sComponentAttribute + ".ExpireDate", ComparisonOperator.GreaterThanOrEquals, ServerApplication.GetDateToday()));
+                    nterm.Add(new IDOperativeByCommonID(sAppId, sComponentAttribute + ".ExpireDate", ComparisonOperator.IsNull, "null"));
+                    nterm.Add(new IDOperativeByCommonID(sAppId, sComponentAttribute + ".ExpireDate", ComparisonOperator.GreaterThanOrEquals, ServerApplication.GetDateToday()));
                     wheres.Add(new IDOpNestCollection(nterm));
                 }
 

@@ -82,21 +82,20 @@ namespace Welririx.CDR.Planning
                     string strCurrentPage = (string)GetStateValue("CurrentPage");
                     if (strCurrentPage.CompareTo("PlanInspectionDeleteConfirm.aspx") == 0)
                     {
-                        int nNumber = (int)GetStateValue("DeletedKey");
+                        int nDeletedKey = (int)GetStateValue("DeletedKey");
                         Label ctlTitle = (Label)this.FindControl("lblPlanDeleteConfirm");
 
-                        if (ctlTitle != null && nNumber > 1)
+                        if (ctlTitle != null && nDeletedKey > 1)
                         {
                             IInspection inspection = ServerApplication.NewComponent("Welririx.CDR.Planning.Inspection", null, CurrentUser) as IInspection;
 
                             if (inspection != null)
                             {
-                                inspection.InspectionKey = nNumber;
+                                inspection.InspectionKey = nDeletedKey;
                                 retVal = inspection.LoadByKey();
                                 if (retVal.IsSuccess)
                                 {
-                                    string sTitle = "  Delete Inspection # " + inspection.InspectionKey + "?";
-                                    ctlTitle.Text = sTitle;
+                                    ctlTitle.Text = "  Delete Inspection # " + inspection.InspectionKey + "?";
                                 }
                             }
                         }
@@ -143,11 +142,11 @@ namespace Welririx.CDR.Planning
 						{
                             if (cell.Column.ID != null && cell.Column.Bind.CompareTo("ApplicationGroup.ApplicationGroupKey") == 0)
 							{
-								int	nSourceKey = Int32.Parse(cell.Value.ToString());
+								int	nGroupKey = Int32.Parse(cell.Value.ToString());
                                 // 2012-07-05 : Added a check to see if the key value is greater than 1
-                                if (nSourceKey > 1)
+                                if (nGroupKey > 1)
                                 {
-                                    SaveStateValue("ApGroupKey", nSourceKey);
+                                    SaveStateValue("ApGroupKey", nGroupKey);
                                 }
                             }
 							else if (cell.Column.ID != null && cell.Column.Bind.CompareTo("ApplicationGroup.ApplicationGroupName") == 0)
@@ -222,14 +221,14 @@ namespace Welririx.CDR.Planning
 			if (info != null && info.Length > 0 && info[0] is GridState)
 			{
 				GridState gridState = info[0] as GridState;
-				string sBindHelpMe = "InspectionType.Code";
+				string sCodeBind = "InspectionType.Code";
 
-				if (gridState.SelectedKey != null && sBindHelpMe != null && gridState.SelectedRows.Count > 0)
+				if (gridState.SelectedKey != null && sCodeBind != null && gridState.SelectedRows.Count > 0)
 				{
 					int		nCol = 0;
 					for(nCol = 0; nCol < gridState.Columns.Count; nCol++)
 					{
-						if ( gridState.Columns[nCol].Bind == sBindHelpMe )
+						if ( gridState.Columns[nCol].Bind == sCodeBind )
 							break;
 					}
 					var valuesEnum = VContext.ControlValues.GetEnumerator();
@@ -249,7 +248,7 @@ namespace Welririx.CDR.Planning
 		{
 			Result retVal = Result.Success;
 
-			string sOperativeName = null;
+			string sControlID = null;
 			bool bChecked = false;
 			DBOperativeCollection sOpCollection = new DBOperativeCollection();
 
@@ -258,9 +257,9 @@ namespace Welririx.CDR.Planning
 			{
 				while (vcEnum.MoveNext())
 				{
-					sOperativeName = vcEnum.Key.ToString();
+					sControlID = vcEnum.Key.ToString();
 
-					if (sOperativeName.EndsWith("cbNoResultRecorded"))
+					if (sControlID.EndsWith("cbNoResultRecorded"))
 					{
 						bChecked = (bool)vcEnum.Value;
 						if(bChecked)
@@ -299,8 +298,7 @@ namespace Welririx.CDR.Planning
 					retVal = insp.PlanningApplication.DeleteInspection(insp);
 					if (retVal.IsSuccess)
 					{
-						object[] vObj = new object[] {nSelectedKey};
-						DisplayMessage("InspDeleted", vObj);                   
+						DisplayMessage("InspDeleted", new object[] {nSelectedKey});                   
                        
 						retVal += PerformSearch();
 					}
@@ -422,10 +420,10 @@ namespace Welririx.CDR.Planning
 			Result retVal = Result.Success;
            
 			// close after selected... or allow multiple selections
-			object[] appKeys = {true};
+			object[] args = {true};
 
 			VContext.Session[SessionPopupSource] = VContext.SourceID;
-			retVal = CallChildApplet("Welririx.CDR.Planning.PlanApplicationsPopupApplet", new EventDelegate(this.PopupClosed), appKeys);
+			retVal = CallChildApplet("Welririx.CDR.Planning.PlanApplicationsPopupApplet", new EventDelegate(this.PopupClosed), args);
 			return retVal;
 		}
 
